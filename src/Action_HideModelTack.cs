@@ -1,0 +1,17 @@
+/*
+ * Calls HideTack on the acceptor's ModelTack, doing nothing when the acceptor has none.
+ */
+using UnityEngine;
+
+public class Action_HideModelTack : IResponse
+{
+    protected override void ActionImplement(GameObject acceptor)
+    {
+        ModelTack modelTack = acceptor.GetComponent<ModelTack>();
+
+        if (modelTack != null)
+        {
+            modelTack.HideTack();
+        }
+    }
+}

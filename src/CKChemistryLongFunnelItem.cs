@@ -1,0 +1,49 @@
+using UnityEngine;
+using DG.Tweening;
+
+/*
+ * @Date: 2017-12-28 19:07:41
+ * @Desc: 器 - 长颈漏斗
+ */
+
+public class CKChemistryLongFunnelItem : CKChemistryBaseItem
+{
+    public Vector3 m_StartMovePos;
+    public Vector3 m_StartQue;
+
+    public override void StartMove()
+    {
+        base.StartMove();
+        cachedTransform.position = m_StartMovePos;
+        cachedTransform.rotation = Quaternion.Euler(m_StartQue.x, m_StartQue.y, m_StartQue.z);
+    }
+    public override void HandleFinish()
+    {
+        base.HandleFinish();
+    }
+    public override void OnTriggerEnter(Collider other)
+    {
+        base.OnTriggerEnter(other);
+        CKChemistryBaseItem findItem = other.gameObject.GetComponent<CKChemistryBaseItem>();
+        if (findItem != null)
+        {
+            if (findItem.ItemType == TargetTriggerType)
+            {
+                if(targetTriigerIdx >= TriggerItemList.Length - 1)
+                {
+                    HasFinish = true;
+                    CanHandler = false;
+                    return;
+                }
+                ++targetTriigerIdx;
+                TargetTriggerType = TriggerItemList[targetTriigerIdx];
+            }
+        }
+    }
+
+    public override void EndMove()
+    {
+        cachedTransform.DOMove(originPos, 1f);
+        cachedTransform.DORotateQuaternion(originQua, 1f);
+    }
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using DG.Tweening;
+
+/*
+ * @Date: 2017-12-28 19:05:49
+ * @Desc: 器 - 胶头
+ */
+
+public class CKChemistryRubberItem : CKChemistryBaseItem{
+
+    public Vector3 m_StartMovePos;
+    public Vector3 m_StartQue;
+
+    public override void HandleFinish()
+    {
+        base.HandleFinish();
+    }
+    public override void OnTriggerEnter(Collider other)
+    {
+        base.OnTriggerEnter(other);
+        CKChemistryBaseItem findItem = other.gameObject.GetComponent<CKChemistryBaseItem>();
+        if (findItem != null)
+        {
+            if (findItem.ItemType == TargetTriggerType)
+            {
+                HasFinish = true;
+                CanHandler = false;
+            }
+        }
+    }
+    public override void OnTriggerExit(Collider other)
+    {
+        base.OnTriggerExit(other);
+        CKChemistryBaseItem findItem = other.gameObject.GetComponent<CKChemistryBaseItem>();
+        if (findItem != null)
+        {
+            if (findItem.ItemType == TargetTriggerType)
+            {
+                HasFinish = false;
+                CanHandler = true;
+            }
+        }
+    }
+
+    public override void EndMove()
+    {
+        cachedTransform.DOMove(originPos, 1f);
+        cachedTransform.DORotateQuaternion(originQua, 1f);
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// 优惠券界面
+/// </summary>
+public class CouponPanel : UnityEngine.MonoBehaviour
+{
+    public Button btnBack;
+
+    void Start()
+    {
+        btnBack.onClick.AddListener(() =>
+        {
+            //判定上个界面是否为user
+            if(CUIManager.instance.PreBWindow.name.Equals("UserPanel"))
+            {
+                //回到用户页
+                EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(103, 3);
+            }
+            else
+            {
+                CUIManager.instance.ExchangeWindow();
+            }
+        });
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 支付成功
+/// </summary>
+public class PaySucessPanel : MonoBehaviour
+{
+    [SerializeField] Button btnBack;
+    [SerializeField] Button btnResult;
+    // Use this for initialization
+    void Start()
+    {
+        // Both buttons lead back to the book screen.
+        btnBack.onClick.AddListener(()=>
+        {
+            CUIManager.instance.OpenBottomWindow("BookPanel");
+        });
+
+        btnResult.onClick.AddListener(() =>
+        {
+            CUIManager.instance.OpenBottomWindow("BookPanel");
+        });
+    }
+}
