@@ -150,7 +150,7 @@ public class CABManager : MonoBehaviour
     /// <param name="url"></param>
     /// <param name="complete"></param>
     /// <param name="progress"></param>
-    public void LoadAssetBundle(string url,string version, Action<string, AssetBundle> complete, Action<string, float, float> progress)
+    public void LoadAssetBundle(string url,string version, Action<string, AssetBundle> complete, Action<string, float, float> progress = null)
     {
         if (string.IsNullOrEmpty(url))
         {

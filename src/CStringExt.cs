@@ -31,6 +31,14 @@ public static class CStringExt
     }
 
     /// <summary>
+    /// Json对象是否有这个键
+    /// </summary>
+    public static bool Contains(this JsonData js, string key)
+    {
+        return ((IDictionary)js).Contains(key);
+    }
+
+    /// <summary>
     /// 尝试读取Json值(存在不读,不存在返回空)
     /// </summary>
     /// <param name="js"></param>

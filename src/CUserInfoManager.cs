@@ -36,6 +36,13 @@ public class CUserInfoManager : MonoBehaviour
     public List<ShopBookItem> m_DicBookInfo = new List<ShopBookItem>();//整整片储存的书籍数据
 
     public CUserInfo m_UserInfo = new CUserInfo();
+    public CUserInfo m_TempUserInfo = new CUserInfo();
+    public SettingXML m_Settinginfo = SettingXML.inst;
+    List<CSubjectInfo> m_Subjects = new List<CSubjectInfo>();
+    public List<CSubjectInfo> GetSubjects
+    {
+        get { return m_Subjects; }
+    }
 
     private Dictionary<string, List<int>> m_SearchKeysMap = new Dictionary<string, List<int>>();
 	private Dictionary<int, List<int>> m_SubjectBook = new Dictionary<int, List<int>>();

@@ -48,8 +48,8 @@ public class HomePagePanel : MonoBehaviour
         itemPlaceholder.GetComponent<RectTransform>().sizeDelta = grid.cellSize;
         btnSearch.onClick.AddListener(() =>
         {
-            CUIManager.instance.OpenBottomWindow("Search");
-            CUIManager.instance.CloseUIWindow("Tab", CUIManager.WindowLayer.MidWindow);
+            MonoSingleton<UIMgr>.GetInst().PushPanel("Search");
+            MonoSingleton<UIMgr>.GetInst().CloseTopOrMidUI("Tab", UILAYER.MID);
         });
         btnScan.onClick.AddListener(() =>
         {
@@ -107,7 +107,7 @@ public class HomePagePanel : MonoBehaviour
     void OnFinishUserInfo()
     {
         // Subject 0, page 0, up to 16 books; only the first six are shown.
-        CHttpManager.instance.GetHomePageBook(0, 0, 16, ResolverBooks);
+        Singleton<PostMgr>.GetInst().GetHomePageBook(0, 0, 16, ResolverBooks);
     }
 
     void ResolverBooks(JsonData json)

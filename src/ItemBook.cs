@@ -31,7 +31,7 @@ public class ItemBook : MonoBehaviour
                 if (m_BookInfo.m_isSearchTarget)
                 {
                     CUserInfoManager.instance.m_CurrBookName = m_BookInfo.m_strSearchKidBookName;
-                    EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(3001, m_BookInfo.m_nSearchKid);
+                    Singleton<EventMgr>.GetInst().EventTrigger(3001, m_BookInfo.m_nSearchKid);
                 }
                 else
                 {
@@ -41,11 +41,11 @@ public class ItemBook : MonoBehaviour
                         // Teachers and students get different purchase windows.
                         if (!CUserInfoManager.instance.m_UserInfo.IsTeacher)
                         {
-                            CUIManager.instance.OpenUIWindow("PayTipWindow", CUIManager.WindowLayer.TopWindow);
+                            MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipWindow", UILAYER.TOP);
                         }
                         else
                         {
-                            CUIManager.instance.OpenUIWindow("PayTipForTeacher", CUIManager.WindowLayer.TopWindow);
+                            MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipForTeacher", UILAYER.TOP);
                         }                           
                     }
                     else
@@ -84,7 +84,7 @@ public class ItemBook : MonoBehaviour
             // Pooled items are reused, so a late image for an earlier book is ignored when the
             // book id has since changed.
             int target = m_BookInfo.m_nBookID;
-            CHttpManager.instance.LoadImage(m_BookInfo.m_strImageUrl, (Sprite sprite) =>
+            Singleton<PostMgr>.GetInst().LoadImage(m_BookInfo.m_strImageUrl, (Sprite sprite) =>
             {
                 int current = m_BookInfo.m_nBookID;
                 if (target == current)

@@ -8,6 +8,15 @@ using UnityEngine;
 
 public static class  ObjectExt
 {
+    /// <summary>
+    /// The object's text, or defaultValue when it is null.
+    /// </summary>
+    public static string ObjToString(this object source, string defaultValue = "")
+    {
+        return source == null ? defaultValue : source.ToString();
+    }
+
+
     public static Transform FindAChild(this Transform parentTF, string childName)
     {
         //找父对象中子对象----1直接找:第一层

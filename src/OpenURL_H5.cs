@@ -94,6 +94,7 @@ public class OpenURL_H5 : MonoSingleton<OpenURL_H5>
         // A random query value forces a fresh page load, but it is appended to the stored url, so
         // every call adds another "?number".
         m_url = m_url + "?" + UnityEngine.Random.Range(1000, 9999);
+        if (view_ == null) view_ = gameObject.AddComponent<UniWebView>();
         view_.OpenUrl(m_url);
 
 

@@ -665,5 +665,54 @@ public class PostMgr : Singleton<PostMgr>
         keyfroms.Add("Id", orderNum);
         Post("http://openapi.readerapp.example/Shopping/AppleRechargeSuccess", keyfroms, callback);
     }
+    //首页/课程页书籍列表(页码从0开始,CategoryId为0时不分科目)
+    public void GetHomePageBook(int CategoryId, int pageIndex, int pageSize, Action<JsonData> callback)
+    {
+        GetHomePageBook(CategoryId, pageIndex, pageSize, callback, string.Empty);
+    }
+    //按年级筛选的书籍列表(GradeId为空时不分年级)
+    public void GetHomePageBook(int CategoryId, int pageIndex, int pageSize, Action<JsonData> callback, string GradeId)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("CategoryId", CategoryId.ToString());
+        keyfroms.Add("pageIndex", pageIndex.ToString());
+        keyfroms.Add("pageSize", pageSize.ToString());
+        keyfroms.Add("GradeId", GradeId);
+        Post("http://openapi.readerapp.example/Book/GetHomePageBook", keyfroms, callback);
+    }
+    //单本书籍简介(是否购买、价格)
+    public void GetHomePageBook(int BookId, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("BookId", BookId.ToString());
+        Post("http://openapi.readerapp.example/Book/GetHomePageBook", keyfroms, callback);
+    }
+    //科目列表(全部年级)
+    public void GetCategoryData(Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("GradeId", "0");
+        Post("http://openapi.readerapp.example/Book/GetCategoryList", keyfroms, callback);
+    }
+    //下载图片并生成Sprite,下载失败时不回调
+    public void LoadImage(string url, Action<Sprite> callback)
+    {
+        obterix.VCoroutineMgr.Instance.StartCoroutine(DownloadImage(url, callback));
+    }
+    IEnumerator DownloadImage(string url, Action<Sprite> callback)
+    {
+        UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(url);
+        yield return uwr.SendWebRequest();
+        if (uwr.isHttpError || uwr.isNetworkError)
+        {
+            Debug.LogError(string.Format("图片下载失败:<color=cyan>{0}</color>", url));
+            uwr.Dispose();
+            yield break;
+        }
+        Texture2D texture = ((DownloadHandlerTexture)uwr.downloadHandler).texture;
+        uwr.Dispose();
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        callback?.Invoke(sprite);
+    }
     public string imgbase64 = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAEsAAABLCAMAAAAPkIrYAAAAwFBMVEX///8kRkF5RTSrNgKqQwusSRa5SgazTBHGSQK7UxfGVQe7WCHGWxfUWwXFXiDmWADVYhFshXrLZSngaRHzYwDmaQbHcEKteGnwbwbqcRP6dQW6hXDbgEH/fQXTjF6Tpp7ImoDepIHMq5PNuZ3TwKLmuqLWxKnXybHqxK7UzrjkybfxxK/ez7jS1MTm0MD5zLb60bzq2cb828Xt4tr84sz259Lx6OP95tD06dv96NP969f/7Nb+7tn/8t//+un//vq3ygTiAAAAAXRSTlMAQObYZgAACw9JREFUeNqNmMuT4zhyxj9kAgRJiZS6qvox1TPl8a69sRcf9jIRPvlv3+scfHH44kPHumdqume6HhIpPkAgEz6oqruqn0aEIkQI/PHLBzJBWQA/3f5GjQ6sibc7YPHB66Jlq11sDht3dTJPnnhCOXMTHe/ChjEIEtwW8KsUQUX9M2DxH911TC3mXIeMtFT1LpK4pcxjwzDcndhutdTC2Gc/BsOrrQRdlnUvVfFO4E5LA53nv7V/t+gGIM/lxPALJj2gmNQH+DHe6hYy9sU48wHIDDWp1G5uSEFga8a6ueZr/d5HoAfsTzewPSRWC+LcSpGmEw4zQxxGDrXYVut+Qi1JHJxolSbZgrpYL6ubBdudTYsHgP4nOwJUspVm3oktBuaw57WF25vMfpzQKkV2cXQEioqovpp27SDTWoa6n8v2YG8qFwGMdgHUsgSVAm4vSL44hBPheuKa/FwCvaCWSUFQ1AGza/SmzrJbLcF0WhvRZAFgsQrA1LslJmNHpuiZ277bhmhL2ttqohjXQjUfiNUtURyCGgKBh4LN1PnVDQEAoBbkMQ3qoqPZVgOf9vuyCn1GSftCZg6oY+IZnDPcEquJkS0f1m5YeNsXYcco8xFmOUa5SZWLSJUMqIRZiMQ6d1UKOMBDacAKpc7wAVWomh48nrVdMSfUMWz0TpildDgUKBUCcaNhBQsMgJsnMVQBHlHVVR0VU1a2wigj1ubqj2fbABtBtZuNHlmBEhPmhrPNYAHcEpEN9lU5YyqL2ahUzUi0r3gJBXPt4jSvzvqo5CKDaWj4aKTNarOsnVqF2gBxMZGYqiu2cclVExBlXYeAdCb9Ge0G48NCeaybSFCMngFwPLJcpGKefITz+0ASFEqmDKaVOfkVQsC6xhixoZ1W53K538fCM1TAQqAEhbN3LKYooeAR6ja37DSII1svG8LBs8SAdY3dQq0fsd1kc5H/uLn2zSgMgR6eDMYPOd35PpLVYhujeqhXrheIi5fU8DUKiQe3IewCnZk46/d1QuLnz19fDjaywGmeVwPjflhw5TUGRFOLsg1ikkOWt5VWwqm0gitUTU59vGgEMCr2YnsZZK4Ro5mYRdkuBgBsNYwqC1EBAF5ms+Lh2ZTzaKwJhkebqPFx0fyn85QBwEhq29dvZlT77JbJ3SJkLwrA9t1Ept2n/EQjFQdUXE79i7fZ5MFuAYS6kSVK/eeN3KU3TLI/yOVhIAOTFKVeN54VsL+RFcJZ3POsnIOBQyFj28HkdL3y3qND05iTWvTeL4TXOMFlrqJUCLYcbU+FAtZaZEzq65uSaLZwEJawcddYjbk1ABq/dQbpvYtBb3CRN/5/51oarHCrBXXWCayBsOZ5Zj+z6mm/1IMUcR5Xw4jtv2QY5MmZnMwHVnpqY6ZzfrWswqEAWaSYVhOsi2bdz86Jq5fkRx6v0d56scsqhb9kNflXWODMCukHYQqD9Dy8XgnxYnO0ogmw9ZgiyggT3RbawQY/KAnH5RS9F/cLfkDuo8UHFDRbytCLfb9KzNC7TWTheGAfo4uH6FAotTexGjcx5zivYK9wETMaCB6M7Iar7tlzXPzXYmOLW6dwAFkFpZUFRbOeACjTZhS4A2cWZ0y0yM4gW0F+kOD/CezW9ebiNWXHlJzJ6hYLFgWgQC2LNWwxIzzpFQAUGSstbn7F7k/nyb7XRv8AgN06f9ePcbeyMtnf6am1oBmc4TQEMJMAEqtytsnLep114+jXVwBebZWrO5jJHQAk9G0TTdrXqljkl5UlnZzMUALAxAs0FSvhtPahLbJW0FcAgKsf30mT7lg7AGjhwrPfs9dk/a33abBxz/XeegUtAAuamB3FyG7JlU0Q94+jmA5P32ItAJAJAC5OUHXt2SULyUgJaOxQpwUEiA/5LEwVFA4RFqb2ADK6I6sFXryrjmFMfx3RngCg3MC7fjkZ8uzZbkPYrK6KQiHUB1+rEABwcusmAXyfVs8BrKejMLgf7xKtP90sSyBCLufWXtU1wUeIVE1fNNExoBG01FtkGMQdAOCiepBfdr59cvwW2vVlvT7Ecq8My8u2F3OaZ9RgYEgnjAi3NC9chFIstzsAF0chR1VZX1zdJUcJD1TD3trooq3mKysy1SU0xhrAvJpZMz/1oiCQPjupcXK/qwFka8auPApT1o2JKEI7GA/rY9p0OtUEiHOcvRu4tsv3TWAQoFptHm8f0+11Si/eratpz02q2r3hPCD70VoBzGrZsfCK4pXJcSmX8ocmuQhABejae9AM2Ksx+pdvjEV3SFT2RVvvr7Tm8QRiU9LcYkkrzMO2V5495lQ2WTIBEap2AfKxeg0nGTOer9+EP4+1agFxGQ4WpboowQbWbtsnH1NzPRezE+OiGw8rUoJCAbXvnhoAyG/bMsWnwm+6i6wQjChgMxwQBDPIHhhyWIrFoitmdvbJbR1hkUHQu11fvENVh3lY1ZPjiEN3Xo0ATCMjBPBmiGUxS23hoggEjJhd78YT0iJWazn6ChCMq2LQKWLjJwdydj5vAgC3H58X1hgEY7Gwi7Dbfu1CEkaUbXkW3+w2M4cS5lhzlII0AQ20EQ0kZJycIpIAPqbdVgHEwkGlgLXJ12BRF+WfzgGcvJ0QXz5LONbkrD6oRY/mpmYoKakRmMy6fh1f3gAEgYtkKG1PbWwikwsqL88VwJPtL7DnutAxyVlT3aMp/M3rf5+OCWYAKJpfpx/0RAkGgIovqhKW422x5cSbU2T8kcqzC+QIzgALoIAUECfTd5fbVoIADMCbX4YLP4JAWd066cYRomWU0jcUK83muqzfXZ7f94m7kpCtyTm9qN+82RVtfayFV3v8qxkIYDeiuJUX1hjAwu1rGV1cxES7yd//evn9facXgBRABqyZXk675Y0DAdBp850uDgAZLZ5lMKAK29NJx4sldFtsxL7zY79+1MBMBmCAgV6a8TZDwfUFIu4Oz9kCJuuxPQ3b1ZCWYtVlKzyGl2nJ9wTSY4u+0zkQvwQMcpaM4zRJn9+fDmxhdqfuChWGXy4SxINKfW8kHd9cABAAYkQl80j09AEFK4YjnBZwrzebtA67zZ2FSmC5x+CIIjxGEYaH5fbJToTV5GzMf/94jtMZZChHY0hJGe+PEXT8PELBHOTBhO2LvnWbjoKs5dX+7LSeyvy6ejqzAUgZgJKCAAbh/m3lbrB0Dy/tyPbGC2N2pSt202/FsBqnovXRcAZB+aiHAVL62MLrRzrtD90iI1d7XRas6mXEelp8+J9/swKTAVLw3Y0KGDw4hYH6+Ein5faGqmVvvYvhxhepHrl02P92ngxMfmDVMYIPUJy6x96zhp+KAgoneJdWlk+uFKv025lLgMGHBzMeD8YfH0XCApbV2aSkJL8P2J9t9tFtbi7/+Rgp5I+Dd4/6PX80b2EEFCMgkPLkuixvvFNx7u3Z+u5Ug88NO91+jILFAyfYJ2sd61sjcy77q+ahnz8SZfru04fYhxeSHazUOpfAFt36CyRD+Xb6jF77eJUATGalRTC5X31eGOPQfdZy+8kMIUdMQDZz9Vnzpi593omfsvR93eqLT4QZmqfpC+H4DOvDfWlq9P9p3rdYwPiRxxi3k/ny8q+xTBrWH2V6+grq67o+MjD/IV9DfYMlj1Bv81dR32CNm/cO+zYK9ssbBUCj5r2vvokiW8xf/DHbVpe7UmNuPqrPn47C1l9hrd+XL9tP30Khtj//rf8Syq2BYmEAPPXfDHPzs0WLL6zLTx40x/xNVAuLv+OncflMADJ54E5YqvX2a54//u/7f5vUXbdZ92WpAAAAAElFTkSuQmCC";
 }

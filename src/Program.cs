@@ -72,8 +72,8 @@ public class CorsePanel : MonoBehaviour
         });
         btnSearch.onClick.AddListener(() =>
         {
-            CUIManager.instance.OpenBottomWindow("Search");
-            CUIManager.instance.CloseUIWindow("Tab", CUIManager.WindowLayer.MidWindow);
+            MonoSingleton<UIMgr>.GetInst().PushPanel("Search");
+            MonoSingleton<UIMgr>.GetInst().CloseTopOrMidUI("Tab", UILAYER.MID);
         });
         // The pool and cell size must exist before any tab can raise 1001, which may happen as
         // soon as tabs start.
@@ -126,7 +126,7 @@ public class CorsePanel : MonoBehaviour
             currSubjectsItemId = subjectsItemId;
             if (currSubjectsItemId != -1)
             {
-                CHttpManager.instance.GetHomePageBook(currSubjectsItemId, currPageIndex, currPageSize, ResolverSujectsBooks);
+                Singleton<PostMgr>.GetInst().GetHomePageBook(currSubjectsItemId, currPageIndex, currPageSize, ResolverSujectsBooks);
             }
         }
     }
@@ -299,7 +299,7 @@ public class CorsePanel : MonoBehaviour
 
     void InitSubjectItem()
     {
-        CHttpManager.instance.GetCategoryData(ResolverSubjects);
+        Singleton<PostMgr>.GetInst().GetCategoryData(ResolverSubjects);
     }
     void CreatSubjects()
     {
@@ -312,6 +312,7 @@ public class CorsePanel : MonoBehaviour
             {
 
                 GameObject item = CTools.addUIChild(subjectsItem.gameObject, midTabContainer.gameObject);
+                item.SetActive(true);
                 SubjectsItem subjectItem = item.GetComponent<SubjectsItem>();
                 subjectItem.InitSubjectsItem(subjectInfos[i]);
                 subjectsItems.Add(subjectInfos[i].m_nSubjectID, subjectItem);

@@ -54,6 +54,7 @@ public class StartLoading : MonoSingleton<StartLoading>
         Singleton<PostMgr>.GetInst().GetPlatformType = jo.Call<string>("SetPlatformType");
         CUserInfoManager.instance.m_UserInfo.m_Token = token;
         Singleton<PostMgr>.GetInst().DeviceUniqueIdentifier = client;
+        CheckUserInfo();
     }
 
     // Update is called once per frame

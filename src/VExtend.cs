@@ -143,4 +143,59 @@ public class VExtend
         // The disabled lights are returned so the caller can switch them back on.
         return array;
     }
+
+    /// <summary>
+    /// 取子节点:对象的键或数组的下标,没有时(或父节点为空)返回null
+    /// </summary>
+    public static JsonData JGetRef(JsonData data, string key)
+    {
+        if (data == null || !data.IsObject || !data.ContainsKey(key))
+        {
+            return null;
+        }
+        return data[key];
+    }
+
+    public static JsonData JGetRef(JsonData data, int index)
+    {
+        if (data == null || !data.IsArray || index < 0 || index >= data.Count)
+        {
+            return null;
+        }
+        return data[index];
+    }
+
+    /// <summary>
+    /// 取子节点的文本,没有时返回null
+    /// </summary>
+    public static string JGetString(JsonData data, string key)
+    {
+        return JToString(JGetRef(data, key));
+    }
+
+    public static string JGetString(JsonData data, int index)
+    {
+        return JToString(JGetRef(data, index));
+    }
+
+    static string JToString(JsonData node)
+    {
+        if (node == null)
+        {
+            return null;
+        }
+        return node.IsString ? (string)node : node.ToJson();
+    }
+
+    /// <summary>
+    /// 解析json文本,空文本返回null
+    /// </summary>
+    public static JsonData ToJsonData(string json)
+    {
+        if (string.IsNullOrEmpty(json))
+        {
+            return null;
+        }
+        return JsonMapper.ToObject(json);
+    }
 }

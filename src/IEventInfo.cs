@@ -1,0 +1,4 @@
+// Marker for the per-code listener holders that EventMgr keeps.
+public interface IEventInfo
+{
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class VLog
+{
+    public static void Log(object message)
+    {
+        Debug.Log(message);
+    }
+
+    public static void LogError(object message)
+    {
+        Debug.LogError(message);
+    }
+}

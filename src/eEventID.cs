@@ -1,0 +1,12 @@
+/*
+ * Event ids of EventMgr used by the H5 entry (Main_H5) and Utils.Quit. Entering a knowledge point
+ * is the same event as EventDefine.Event_OpenKnowledgePointWindow (3001, with the knowledge point
+ * id): StartLoading raises it by number, Main_H5 by this name, and both CGameManager and Main_H5
+ * listen for it.
+ */
+public enum eEventID
+{
+    ENTER_KONW_LEDGE = 3001,
+    START_LOAD_KP = 3013,
+    MAINDOOR_QUIT = 3014,
+}

@@ -1,0 +1,4 @@
+// Order state numbers as the server sends them (CStringExt.GetOrderInfo casts them unchecked).
+public enum eOrderState
+{
+}

@@ -1,0 +1,308 @@
+// Stand-in for the Unity player and the Android host app: builds the start scene in code, runs frames, carries out typed commands.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class PlayerHost
+{
+    /// <summary>The host activity's settings.</summary>
+    public class Options
+    {
+        public string Token = "demo-token";
+        public string Client = "player-client";
+        public string PlatformType = "1";
+        /// <summary>The backend's base URL; null starts the server stand-in on a free loopback port.</summary>
+        public string ServerUrl;
+        public string DataFolder = "./PlayerData";
+        public bool Online = true;
+    }
+
+    public const float FrameTime = 0.02f;
+    // Frames run after each command so that replies posted meanwhile are handled.
+    const float SettleTime = 0.2f;
+
+    public const string CommandList =
+        "screen | tap PATH | type PATH TEXT | pick PATH INDEX | send OBJECT METHOD [ARG] | wait SECONDS | pause | resume | offline | online | quit";
+
+    /// <summary>The backend address the host hands to the app.</summary>
+    public static string ServerUrl { get; private set; }
+
+    public static void Start(Options options)
+    {
+        if (options == null)
+            options = new Options();
+        EngineLoop.Reset();
+        EngineLoop.Install();
+        Application.SetDataRoot(options.DataFolder);
+        Application.internetReachability = options.Online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+
+        ServerUrl = options.ServerUrl ?? ServerHost.Start("http://127.0.0.1:0");
+        AndroidHost.Token = options.Token;
+        AndroidHost.Client = options.Client;
+        AndroidHost.PlatformType = options.PlatformType;
+        AndroidHost.HttpBaseUrl = ServerUrl;
+        AndroidHost.Calls.Clear();
+
+        BuildStartScene();
+        EngineLoop.Step(FrameTime);
+    }
+
+    // The start scene as a scene file would hold it. Roots are built inactive and woken in order
+    // once their objects and fields are in place, as a scene load does.
+    static void BuildStartScene()
+    {
+        var roots = new List<GameObject>();
+
+        GameObject gameManager = Root("GameManager", roots);
+        CGameManager game = gameManager.AddComponent<CGameManager>();
+        Child("Main", gameManager, false);
+        GameObject knowledge = Child("CKnowledgeManager", gameManager, false);
+        GameObject knowledgeUI = Child("CKUIManager", knowledge, true);
+        knowledgeUI.AddComponent<Canvas>();
+        knowledgeUI.AddComponent<GraphicRaycaster>();
+        game.buglyInfo_ = new CGameManager.BuglyInfo();
+        game.normalCameras_ = new List<Camera>();
+        game.m_CKnowledgeManager = knowledge.AddComponent<CKnowledgeManager>();
+        game.m_KnowledgeWidget = knowledgeUI;
+
+        Root("CUserInfoManager", roots).AddComponent<CUserInfoManager>();
+
+        GameObject loadingRoot = Root("StartLoading", roots);
+        StartLoading loading = loadingRoot.AddComponent<StartLoading>();
+        loading.m_Base = Child("m_Base", loadingRoot, false);
+        loading.m_DontDestroy = Child("m_DontDestroy", loadingRoot, false);
+        loading.m_Loading = Child("m_Loading", loadingRoot, false);
+
+        GameObject h5 = Root("Main_H5", roots);
+        h5.AddComponent<Main_H5>();
+        GameObject uiRoot = Child("UIRoot", h5, true);
+        uiRoot.AddComponent<Canvas>();
+        uiRoot.AddComponent<CanvasScaler>();
+        uiRoot.AddComponent<GraphicRaycaster>();
+        Child("LoadImag", uiRoot, true).AddComponent<Image>();
+
+        Root("CABManager", roots).AddComponent<CABManager>();
+        Root("CScenesManager", roots).AddComponent<CScenesManager>();
+        Root("LuaManager", roots).AddComponent<LuaManager>();
+        // Its Awake turns it off: it starts inactive.
+        Root("OpenURL_H5", roots).AddComponent<OpenURL_H5>();
+
+        GameObject events = Root("EventSystem", roots);
+        events.AddComponent<EventSystem>();
+        events.AddComponent<StandaloneInputModule>();
+
+        GameObject camera = Root("Main Camera", roots);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+
+        foreach (GameObject root in roots)
+            root.SetActive(true);
+    }
+
+    static GameObject Root(string name, List<GameObject> roots)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        roots.Add(go);
+        return go;
+    }
+
+    static GameObject Child(string name, GameObject parent, bool ui)
+    {
+        GameObject go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>Runs one command line and returns its text output.</summary>
+    public static string Execute(string line)
+    {
+        List<string> words = Split(line);
+        if (words.Count == 0)
+            return string.Empty;
+        string command = words[0].ToLowerInvariant();
+        string result;
+        switch (command)
+        {
+            case "screen":
+                Run(SettleTime);
+                return ScreenLines();
+            case "tap":
+                if (words.Count < 2)
+                    return "usage: tap PATH";
+                GameObject target = GameObject.Find(words[1]);
+                if (target == null)
+                    result = "not found: " + words[1];
+                else
+                    result = PointerInput.Tap(target) ? "tapped" : "not tappable: " + words[1];
+                break;
+            case "type":
+                if (words.Count < 2)
+                    return "usage: type PATH TEXT";
+                InputField field = Find<InputField>(words[1], out result);
+                if (field != null)
+                    result = PointerInput.Type(field, Rest(line, 2)) ? "typed" : "not typeable: " + words[1];
+                break;
+            case "pick":
+                int index;
+                if (words.Count < 3 || !int.TryParse(words[2], out index))
+                    return "usage: pick PATH INDEX";
+                Dropdown dropdown = Find<Dropdown>(words[1], out result);
+                if (dropdown != null)
+                    result = PointerInput.Pick(dropdown, index) ? "picked " + dropdown.options[index].text : "not pickable: " + words[1] + " " + index;
+                break;
+            case "send":
+                if (words.Count < 3)
+                    return "usage: send OBJECT METHOD [ARG]";
+                GameObject receiver = GameObject.Find(words[1]);
+                if (receiver == null)
+                    result = "not found: " + words[1];
+                else
+                {
+                    // UnitySendMessage always hands over a string argument.
+                    receiver.SendMessage(words[2], Rest(line, 3));
+                    result = "sent";
+                }
+                break;
+            case "wait":
+                float seconds;
+                if (words.Count < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)
+                    return "usage: wait SECONDS";
+                Run(seconds);
+                return "waited " + words[1] + " s";
+            case "pause":
+                EngineLoop.ApplicationPause(true);
+                result = "paused";
+                break;
+            case "resume":
+                EngineLoop.ApplicationPause(false);
+                result = "resumed";
+                break;
+            case "offline":
+                Application.internetReachability = NetworkReachability.NotReachable;
+                result = "offline";
+                break;
+            case "online":
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                result = "online";
+                break;
+            case "quit":
+                EngineLoop.Quit();
+                return "bye";
+            default:
+                return "unknown command: " + command + "\ncommands: " + CommandList;
+        }
+        Run(SettleTime);
+        return result;
+    }
+
+    static T Find<T>(string path, out string error) where T : Component
+    {
+        GameObject go = GameObject.Find(path);
+        error = null;
+        if (go == null)
+        {
+            error = "not found: " + path;
+            return null;
+        }
+        T component = go.GetComponent<T>();
+        if (component == null)
+            error = "no " + typeof(T).Name + " on " + path;
+        return component;
+    }
+
+    /// <summary>Steps frames of FrameTime for that long, in real time too, so HTTP replies and timers arrive.</summary>
+    static void Run(float seconds)
+    {
+        int frames = (int)Math.Round(seconds / FrameTime);
+        var clock = Stopwatch.StartNew();
+        for (int i = 1; i <= frames && !EngineLoop.QuitRequested; i++)
+        {
+            EngineLoop.Step(FrameTime);
+            int ahead = (int)(i * FrameTime * 1000 - clock.ElapsedMilliseconds);
+            Thread.Sleep(Math.Max(1, ahead));
+        }
+    }
+
+    /// <summary>The active objects under each root, one a line, indented by depth, with their UI as text.</summary>
+    static string ScreenLines()
+    {
+        var text = new StringBuilder();
+        foreach (GameObject root in EngineLoop.Roots)
+            Describe(root, 0, text);
+        return text.ToString().TrimEnd('\n');
+    }
+
+    static void Describe(GameObject go, int depth, StringBuilder text)
+    {
+        if (go == null || !go.activeSelf)
+            return;
+        text.Append(' ', depth * 2).Append(go.name);
+        string ui = ScreenText.Describe(go);
+        if (ui.Length > 0)
+            text.Append(": ").Append(ui);
+        text.Append('\n');
+        foreach (Transform child in go.transform)
+            Describe(child.gameObject, depth + 1, text);
+    }
+
+    // Words split on spaces; "double quotes" keep a word with spaces (an object name) together.
+    static List<string> Split(string line)
+    {
+        var words = new List<string>();
+        var word = new StringBuilder();
+        bool quoted = false, any = false;
+        foreach (char c in line ?? string.Empty)
+        {
+            if (c == '"')
+            {
+                quoted = !quoted;
+                any = true;
+            }
+            else if (char.IsWhiteSpace(c) && !quoted)
+            {
+                if (any)
+                    words.Add(word.ToString());
+                word.Clear();
+                any = false;
+            }
+            else
+            {
+                word.Append(c);
+                any = true;
+            }
+        }
+        if (any)
+            words.Add(word.ToString());
+        return words;
+    }
+
+    // The line's text after its first n words, as typed (a typed text or message argument keeps its spaces).
+    static string Rest(string line, int n)
+    {
+        int i = 0;
+        line = line.Trim();
+        for (int w = 0; w < n && i < line.Length; w++)
+        {
+            bool quoted = false;
+            while (i < line.Length && (quoted || !char.IsWhiteSpace(line[i])))
+            {
+                if (line[i] == '"')
+                    quoted = !quoted;
+                i++;
+            }
+            while (i < line.Length && char.IsWhiteSpace(line[i]))
+                i++;
+        }
+        string rest = i < line.Length ? line.Substring(i) : string.Empty;
+        if (rest.Length >= 2 && rest[0] == '"' && rest[rest.Length - 1] == '"')
+            rest = rest.Substring(1, rest.Length - 2);
+        return rest;
+    }
+}

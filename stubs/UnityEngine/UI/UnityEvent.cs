@@ -1,0 +1,92 @@
+// Stand-in for UnityEngine.Events (UnityEvent and UnityAction; engine not available here).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    // Listeners added in code; there are no persistent (inspector) listeners here.
+    public abstract class UnityEventBase
+    {
+        private readonly List<Delegate> m_Listeners = new List<Delegate>();
+
+        protected void AddDelegate(Delegate call)
+        {
+            if (call != null)
+                m_Listeners.Add(call);
+        }
+
+        protected void RemoveDelegate(Delegate call)
+        {
+            m_Listeners.RemoveAll(d => d.Equals(call));
+        }
+
+        // A copy, so a listener may add or remove listeners while the event runs.
+        protected Delegate[] GetListeners()
+        {
+            return m_Listeners.ToArray();
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Listeners.Clear();
+        }
+
+        public int GetPersistentEventCount()
+        {
+            return 0;
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
+
+        public void Invoke()
+        {
+            foreach (Delegate d in GetListeners())
+                ((UnityAction)d)();
+        }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate d in GetListeners())
+                ((UnityAction<T0>)d)(arg0);
+        }
+    }
+
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (Delegate d in GetListeners())
+                ((UnityAction<T0, T1>)d)(arg0, arg1);
+        }
+    }
+
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { AddDelegate(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveDelegate(call); }
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            foreach (Delegate d in GetListeners())
+                ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
+        }
+    }
+}
