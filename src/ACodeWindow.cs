@@ -80,7 +80,7 @@ public class ACodeWindow : MonoBehaviour
         
         // Sends the temporary profile back with the validated invitation code; ResolverJson
         // receives the updated user.
-        CHttpManager.instance.UpdateUserInfo(m_UserInfo.StrUserID, m_UserInfo.StrPhoneNumber, m_UserInfo.StrName, m_UserInfo.StrUserAccount, m_UserInfo.StrUserName, m_UserInfo.m_strMail, m_UserInfo.m_strGrade, "cn", m_UserInfo.m_strPCdoe, m_UserInfo.m_strCityCdoe, m_UserInfo.m_strDistrictCode, m_UserInfo.StrSchoolName, m_UserInfo.m_strFocusCateId, m_UserInfo.m_strClassName, string.Empty, m_UserInfo.StrSchoolID, m_UserInfo.StrJobID, m_UserInfo.m_strCardURL, inputcode.text, string.Empty, ResolverJson);
+        Singleton<PostMgr>.GetInst().UpdateUserInfo(m_UserInfo.StrUserID, m_UserInfo.StrPhoneNumber, m_UserInfo.StrName, m_UserInfo.StrUserAccount, m_UserInfo.StrUserName, m_UserInfo.m_strMail, m_UserInfo.m_strGrade, "cn", m_UserInfo.m_strPCdoe, m_UserInfo.m_strCityCdoe, m_UserInfo.m_strDistrictCode, m_UserInfo.StrSchoolName, m_UserInfo.m_strFocusCateId, m_UserInfo.m_strClassName, string.Empty, m_UserInfo.StrSchoolID, m_UserInfo.StrJobID, m_UserInfo.m_strCardURL, inputcode.text, string.Empty, ResolverJson);
 
     }
 
@@ -148,12 +148,12 @@ public class ACodeWindow : MonoBehaviour
         CUserInfoManager.instance.m_UserInfo = m_UserInfo;
         CUserInfoManager.instance.m_TempUserInfo = new CUserInfo();
         EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1002);
-        CUIManager.instance.OpenUIWindow("ActivateTip", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("ActivateTip", UILAYER.MID);
         Cancel();
     }
     void CheckCode()
     {
-        CHttpManager.instance.GetValidInviteCode(inputcode.text, ResolverInviteCodeJson);
+        Singleton<PostMgr>.GetInst().GetValidInviteCode(inputcode.text, ResolverInviteCodeJson);
     }
     void ResolverInviteCodeJson(JsonData json)
     {

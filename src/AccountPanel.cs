@@ -2,7 +2,7 @@
  * Shows the signed-in user's details from a deep copy of the shared CUserInfo and lets the user
  * change followed categories, edit single fields through ModifyPanel, go back or log out. Category
  * toggles edit the copy's comma-separated m_strFocusCateId and raise a flag; Update sends the
- * whole copy through CHttpManager.UpdateUserInfo once in any frame where the flag is set.
+ * whole copy through PostMgr.UpdateUserInfo once in any frame where the flag is set.
  * ResolverJson then commits the copy to CUserInfoManager on code 0 or discards it, and redraws the
  * panel from the shared info.
  */
@@ -90,8 +90,8 @@ public class AccountPanel : MonoBehaviour
             CUserInfoManager.instance.m_UserInfo = new CUserInfo();
             CUserInfoManager.instance.m_LoginStatus = false;
             CXMLInfoManager.instance.UpdateTokenXMLInfo(string.Empty);
-            CUIManager.instance.CloseUIWindow("AccountPanel", CUIManager.WindowLayer.BottomWindow);
-            CUIManager.instance.OpenUIWindow("LoginPanel", CUIManager.WindowLayer.MidWindow);
+            MonoSingleton<UIMgr>.GetInst().BackToLastPanel();
+            MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LoginPanel", UILAYER.MID);
         });
         //返回
         btnBack.onClick.AddListener(() => { EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>(103, 3); });
@@ -128,7 +128,7 @@ public class AccountPanel : MonoBehaviour
         if(isFocusCateIdChanged)
         {
             isFocusCateIdChanged = false;
-            CHttpManager.instance.UpdateUserInfo(info, ResolverJson);
+            Singleton<PostMgr>.GetInst().UpdateUserInfo(info, ResolverJson);
         }
     }
 

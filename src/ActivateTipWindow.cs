@@ -59,7 +59,7 @@ public class ActivateTipWindow : MonoBehaviour
             return;
         }
 
-        CHttpManager.instance.BookActivate(bookID.ToString(), _code, ResolverJson);
+        Singleton<PostMgr>.GetInst().BookActivate(bookID.ToString(), _code, ResolverJson);
     }
 
     void ResolverJson(JsonData json)

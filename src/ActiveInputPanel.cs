@@ -18,7 +18,7 @@ public class ActiveInputPanel : MonoBehaviour
         });
         back.onClick.AddListener(()=> 
         {
-            CUIManager.instance.OpenBottomWindow("bookpanel");
+            MonoSingleton<UIMgr>.GetInst().PushPanel("bookpanel");
         });
     }
 
@@ -32,7 +32,7 @@ public class ActiveInputPanel : MonoBehaviour
             return;
         }
 
-        CHttpManager.instance.BookActivate(bookId.ToString(), code, ResolverJson);
+        Singleton<PostMgr>.GetInst().BookActivate(bookId.ToString(), code, ResolverJson);
 
     }
 
@@ -48,6 +48,6 @@ public class ActiveInputPanel : MonoBehaviour
         }
 
         EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1201);
-        CUIManager.instance.OpenBottomWindow("ActivePanel");
+        MonoSingleton<UIMgr>.GetInst().PushPanel("ActivePanel");
     }
 }

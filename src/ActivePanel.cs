@@ -10,12 +10,12 @@ public class ActivePanel : MonoBehaviour
     {
         btnBack.onClick.AddListener(() =>
         {
-            CUIManager.instance.ExchangeWindow();
+            MonoSingleton<UIMgr>.GetInst().BackToLastPanel();
         });
 
         btnGoBook.onClick.AddListener(() =>
         {
-            CUIManager.instance.OpenBottomWindow("bookpanel");
+            MonoSingleton<UIMgr>.GetInst().PushPanel("bookpanel");
         });
     }
 }

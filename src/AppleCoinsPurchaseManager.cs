@@ -34,6 +34,7 @@ public class AppleCoinsPurchaseManager : MonoBehaviour, IStoreListener
         {
             instance = this;
         }
+        Init();
         gameObject.SetActive(false);
     }
 

@@ -26,6 +26,7 @@ public class ApplePurchaseManager : MonoBehaviour, IStoreListener
         {
             instance = this;
         }
+        Init();
         gameObject.SetActive(false);
     }
 

@@ -106,7 +106,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
         m_btnNavHomePage.onClick.AddListener(delegate
         {
             //回到首页
-            m_EventManager.getSyncListenEventManager.NotifyListenerHasChange(103, 1);
+            m_EventManager.getSyncListenEventManager.NotifyListenerHasChange(2024, 0);
         });
 
         // Switching to the intro shrinks the scroll content back to the default height, because
@@ -134,7 +134,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
         m_btnBuyBook.onClick.AddListener(RequestBuyBook);
         m_btnActivate.onClick.AddListener(() =>
         {
-            CUIManager.instance.OpenBottomWindow("ActiveInputPanel");
+            MonoSingleton<UIMgr>.GetInst().PushPanel("ActiveInputPanel");
         });
     }
 
@@ -175,7 +175,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
         string orderId = order["orderId"].ObjToString();
         string identityId = order["orderIdentifyId"].ObjToString();
         CUserInfoManager.instance.m_OrderInfo.m_nOrderID = orderId;
-        CUIManager.instance.OpenUIWindow("paypanel", CUIManager.WindowLayer.BottomWindow);
+        MonoSingleton<UIMgr>.GetInst().PushPanel("paypanel");
     }
 
     /// <summary>
@@ -188,7 +188,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
         {
             m_BookImage.gameObject.SetActive(false);
             //获取书籍的简介信息
-            CHttpManager.instance.GetHomePageBook(CUserInfoManager.instance.m_CurrBID, ResolverBookInfo);
+            Singleton<PostMgr>.GetInst().GetHomePageBook(CUserInfoManager.instance.m_CurrBID, ResolverBookInfo);
         }
     }
 
@@ -268,7 +268,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
 
         m_CurrBID = bid;
         FreeScetionItems();
-        CHttpManager.instance.GetBookDir(bid, ResolverBookDir);
+        Singleton<PostMgr>.GetInst().GetBookDir(bid, ResolverBookDir);
     }
 
 
@@ -325,7 +325,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
             // The book id is captured so that a late image for a book that is no longer shown is
             // not applied. SetNativeSize still runs in that case.
             int id = m_BookInfo.m_nBookID;
-            CHttpManager.instance.LoadImage(m_BookInfo.m_strImageUrl, sprite =>
+            Singleton<PostMgr>.GetInst().LoadImage(m_BookInfo.m_strImageUrl, sprite =>
             {
                 int curId = m_BookInfo.m_nBookID;
                 if(id == curId)
@@ -489,6 +489,6 @@ public class BookPanel : UnityEngine.MonoBehaviour
     {
         int bid = CUserInfoManager.instance.m_CurrBID;
         //申请购买书籍
-        CHttpManager.instance.BuyBook(bid.ToString(), "0", ResolverJson);//免费订单
+        Singleton<PostMgr>.GetInst().ShopBuyBooK(bid, ResolverJson);//免费订单
     }
 }

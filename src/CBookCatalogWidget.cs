@@ -59,10 +59,10 @@ public class CBookCatalogWidget : MonoBehaviour
            // a logged-in user.
            if (!CUserInfoManager.instance.m_LoginStatus)
             {              
-                CUIManager.instance.OpenUIWindow("LoginBuyTipsWidget", CUIManager.WindowLayer.MidWindow);
+                MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LoginBuyTipsWidget", UILAYER.MID);
                 return;
             }         
-           CUIManager.instance.OpenUIWindow("PayTipWindow", CUIManager.WindowLayer.MidWindow);
+           MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipWindow", UILAYER.MID);
         });
 
     }
@@ -133,8 +133,8 @@ public class CBookCatalogWidget : MonoBehaviour
         m_BookImage.gameObject.SetActive(false);
         // Book info and directory are requested separately; each reply fills its own part of the
         // screen, in whatever order they arrive.
-        CHttpManager.instance.GetHomePageBook(_BID, ResolverBookInfo);
-        CHttpManager.instance.GetBookDir(_BID, ResolverBookDir);
+        Singleton<PostMgr>.GetInst().GetHomePageBook(_BID, ResolverBookInfo);
+        Singleton<PostMgr>.GetInst().GetBookDir(_BID, ResolverBookDir);
     }
 
     private void ResolverBookInfo(LitJson.JsonData json)
@@ -191,7 +191,7 @@ public class CBookCatalogWidget : MonoBehaviour
                 int currBid = m_BookInfo.m_nBookID;
                 // The book ID is saved before the load starts and compared when it finishes, so a
                 // late image for an earlier book does not replace the current cover.
-                CHttpManager.instance.LoadImage(m_BookInfo.m_strImageUrl, (sprite) =>
+                Singleton<PostMgr>.GetInst().LoadImage(m_BookInfo.m_strImageUrl, (sprite) =>
                 {
                     int rid = m_BookInfo.m_nBookID;
                     if (currBid == rid)

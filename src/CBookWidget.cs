@@ -14,7 +14,7 @@ using UnityEngine.UI;
 public class CBookWidget : MonoBehaviour
 {
     //绘本池
-    ObjectPoolSystem.CObjectPoolManager<BookItem> m_BooksPool;
+    ObjectPoolSystem.CObjectPoolManager<ItemBook> m_BooksPool;
 
     // 绘本对象池
     [SerializeField]
@@ -24,7 +24,7 @@ public class CBookWidget : MonoBehaviour
 
     public GameObject m_LoadBooksTips;
 
-    public BookItem m_bookItem;
+    public ItemBook m_bookItem;
     public Text m_lbNullTips;
     public RectTransform m_rtGridPool;
     int m_PageIndex;
@@ -40,7 +40,7 @@ public class CBookWidget : MonoBehaviour
     private float m_GridDefaultHeight = 750;
     private float m_GridHorizontalHeigt = 396;
     //当前已加载绘本
-    private List<BookItem> BookItems = new List<BookItem>();
+    private List<ItemBook> BookItems = new List<ItemBook>();
 
     //加载数量
     int m_PageSize = 16;
@@ -50,7 +50,7 @@ public class CBookWidget : MonoBehaviour
     //初始化数据
     void Start()
     {
-        m_BooksPool = new ObjectPoolSystem.CObjectPoolManager<BookItem>();
+        m_BooksPool = new ObjectPoolSystem.CObjectPoolManager<ItemBook>();
         m_BooksPool.InitUIPool(m_bookItem, 10, 25, m_Pool, "BookItem");
     }
 
@@ -78,7 +78,7 @@ public class CBookWidget : MonoBehaviour
         // Page index resets to 0 on every new category, and the reply handlers treat page 0 as a
         // fresh list.
         m_PageIndex = 0;
-        CHttpManager.instance.GetHomePageBook(cateId, m_PageIndex, m_PageSize, ResolverBooks,grade);
+        Singleton<PostMgr>.GetInst().GetHomePageBook(cateId, m_PageIndex, m_PageSize, ResolverBooks,grade);
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ public class CBookWidget : MonoBehaviour
         m_lbNullTips.gameObject.SetActive(false);
         m_strSearchKey = key;
         m_PageIndex = 0;
-        CHttpManager.instance.GetKnowledgeKeyName(key, m_PageIndex, m_PageSize, ResolverSearchKeys);
+        Singleton<PostMgr>.GetInst().GetKnowledgeKeyName(key, m_PageIndex, m_PageSize, ResolverSearchKeys);
     }
 
     /// <summary>
@@ -101,13 +101,13 @@ public class CBookWidget : MonoBehaviour
         m_PageIndex += 1;
         if (m_IsSearchWidget)
         {
-            CHttpManager.instance.GetKnowledgeKeyName(m_strSearchKey, m_PageIndex, m_PageSize, ResolverSearchKeys);
+            Singleton<PostMgr>.GetInst().GetKnowledgeKeyName(m_strSearchKey, m_PageIndex, m_PageSize, ResolverSearchKeys);
         }
         else
         {
             // Later pages go without a grade filter, so only the first page of a category uses the
             // grade given to InitBookWidget.
-            CHttpManager.instance.GetHomePageBook(m_CurrCateId, m_PageIndex, m_PageSize, ResolverBooks, string.Empty);
+            Singleton<PostMgr>.GetInst().GetHomePageBook(m_CurrCateId, m_PageIndex, m_PageSize, ResolverBooks, string.Empty);
         }
     }
 
@@ -271,7 +271,7 @@ public class CBookWidget : MonoBehaviour
         int nCount = infos.Count;
         for (int i=0;i< nCount;i++)
         {
-            BookItem bItem = m_BooksPool.Allocate();
+            ItemBook bItem = m_BooksPool.Allocate();
             bItem.GetComponent<RectTransform>().SetParent(m_BookGrid.transform,true);
             bItem.GetComponent<RectTransform>().localPosition = Vector3.zero;
             bItem.GetComponent<RectTransform>().localScale = Vector3.one;

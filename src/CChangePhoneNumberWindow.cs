@@ -95,7 +95,7 @@ public class CChangePhoneNumberWindow : MonoBehaviour
         string mail = userInfo.m_strMail;
         string cardUrl = userInfo.m_strCardURL;
         string strInvitation = userInfo.m_strInvitation;
-        CHttpManager.instance.UpdateUserInfo(userInfo.StrUserID,
+        Singleton<PostMgr>.GetInst().UpdateUserInfo(userInfo.StrUserID,
                                                     m_strPhoneNumber,
                                                     userInfo.StrName,
                                                     userInfo.StrUserAccount,
@@ -209,7 +209,7 @@ public class CChangePhoneNumberWindow : MonoBehaviour
         }
         m_lbPhoneTips.gameObject.SetActive(false);
 
-        CHttpManager.instance.GetCheckPhone(m_strPhoneNumber, ResolverCheckPhoneJson);
+        Singleton<PostMgr>.GetInst().GetCheckPhone(m_strPhoneNumber, ResolverCheckPhoneJson);
     }
 
     private void ResolverCheckPhoneJson(JsonData json)
@@ -274,7 +274,7 @@ public class CChangePhoneNumberWindow : MonoBehaviour
             return;
         }
         m_GetCode.interactable = false;
-        CHttpManager.instance.GetValidatePhoneAsync(phone, "1", ResolverJson);
+        Singleton<PostMgr>.GetInst().GetValidatePhoneAsync(phone, "1", ResolverJson);
     }
 
     private void ResolverJson(JsonData json)

@@ -14,6 +14,7 @@ public class CGameManager : MonoBehaviour
 
 
     public string VERSION_NEW = "";
+    public JsonData versionInfoData;
 
     public static string VERSION_NUMBER = "1.0.5";
     public bool IsRegisterPanelPlayAnim { get; set; }

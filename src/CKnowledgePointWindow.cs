@@ -56,7 +56,7 @@ public class CKnowledgePointWindow : MonoBehaviour
 
         // The request for the book's contents goes out before the layout is chosen, so the reply
         // handler decides which nav is shown.
-        CHttpManager.instance.GetBookDir(CUserInfoManager.instance.m_CurrBID, ResolverJsonAndInitNavWidget);
+        Singleton<PostMgr>.GetInst().GetBookDir(CUserInfoManager.instance.m_CurrBID, ResolverJsonAndInitNavWidget);
         ////////////////////////////////////////////////////////////////////////////////如if(风格一) else(bottomNavWidget)
         if (CUserInfoManager.instance.m_Settinginfo.style.CompareTo("风格一") == 0 || CUserInfoManager.instance.m_Settinginfo.style == "0")
         {

@@ -63,10 +63,10 @@ public class CLearnInfoWidget : MonoBehaviour
         // and does not add to them.
         ClearLearnBookItem();
         // 处理学习进度
-        CHttpManager.instance.GetLearnProgress(ResolverLearnProgress);
+        Singleton<PostMgr>.GetInst().GetLearnProgress(ResolverLearnProgress);
 
         ClearCollectionBook();
-        CHttpManager.instance.GetLearnCollection(ResolverLearnCollection);
+        Singleton<PostMgr>.GetInst().GetLearnCollection(ResolverLearnCollection);
     }
 
     private void ResolverLearnProgress(JsonData json)

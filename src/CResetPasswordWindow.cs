@@ -45,7 +45,7 @@ public class CResetPasswordWindow : MonoBehaviour
         });
         m_btnForgotPassword.onClick.AddListener(delegate
         {
-            CUIManager.instance.OpenUIWindow("RecoverPanel", CUIManager.WindowLayer.MidWindow);
+            MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("RecoverPanel", UILAYER.MID);
             CloseWindow();
         });
         m_InputFieldPrePassword.onValueChanged.AddListener(delegate {
@@ -97,7 +97,7 @@ public class CResetPasswordWindow : MonoBehaviour
             return;
         }
         string strUserName = CUserInfoManager.instance.m_UserInfo.StrUserName;
-        CHttpManager.instance.GetCheckOldPassWord(strUserName, m_strPrePW, ResolverLogin);
+        Singleton<PostMgr>.GetInst().GetCheckOldPassWord(strUserName, m_strPrePW, ResolverLogin);
     }
 
     void ResolverLogin(LitJson.JsonData json)
@@ -180,7 +180,7 @@ public class CResetPasswordWindow : MonoBehaviour
     {
         if (isNewPw && isOldPw)
         {
-            CHttpManager.instance.GetChangePassword(CUserInfoManager.instance.m_UserInfo.StrUserName, m_strPrePW, m_strNewPW, m_strCFPW, ResolverChangePassword);
+            Singleton<PostMgr>.GetInst().GetChangePassword(CUserInfoManager.instance.m_UserInfo.StrUserName, m_strPrePW, m_strNewPW, m_strCFPW, ResolverChangePassword);
         }
         else
         {

@@ -82,7 +82,7 @@ public class CSearchBar : MonoBehaviour
             if (!CUserInfoManager.instance.m_LoginStatus)
             {
                 // The AR button opens the login window when the user is not logged in.
-                CUIManager.instance.OpenUIWindow(WindowsPath.WINDOW_LOGINPANEL, CUIManager.WindowLayer.MidWindow);
+                MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI(WindowsPath.WINDOW_LOGINPANEL, UILAYER.MID);
             }
             else
             {
@@ -114,7 +114,7 @@ public class CSearchBar : MonoBehaviour
         {
             // Asks for suggestions starting at 0 with up to 16 results. Only as many as there are
             // pooled items get shown.
-            CHttpManager.instance.GetKnowledgeKeyName(value, 0, 16, ResolverJson);
+            Singleton<PostMgr>.GetInst().GetKnowledgeKeyName(value, 0, 16, ResolverJson);
         }
     }
 

@@ -122,6 +122,11 @@ public class CUserInfo
     
     public string m_strFocusCateId = string.Empty;
 
+    public string m_strGrade = string.Empty;       // 年级名称(旧版资料)
+    public string m_strVipCode = string.Empty;     // 教师VIP码
+    public string m_strCardURL = string.Empty;     // 证件照片地址
+    public string m_teacherInviteCode = string.Empty; // 教师邀请码
+
     /// <summary>
     /// Backing value for Str_idCard01. Because it is public, it can also be set without going
     /// through the property.

@@ -168,7 +168,7 @@ public class CUserInfoWidget : MonoBehaviour {
         CUserInfoManager.instance.m_TempUserInfo.StrJobID = CUserInfoManager.instance.m_UserInfo.StrJobID;
         CUserInfoManager.instance.m_TempUserInfo.StrSchoolID = m_SearchSchool.m_strSchoolID;
         CUserInfoManager.instance.m_TempUserInfo.m_strGrade = m_GradeDropdown.m_StrGrade;
-        CUIManager.instance.OpenUIWindow("ACodeWindow", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("ACodeWindow", UILAYER.MID);
     }
 
     //刷新事件监听
@@ -228,7 +228,7 @@ public class CUserInfoWidget : MonoBehaviour {
         if (m_UserInfo.m_strCardURL.Length > 0)
         {
             m_imUserCard.gameObject.SetActive(false);
-            CHttpManager.instance.LoadImage(m_UserInfo.m_strCardURL, SetSprite);
+            Singleton<PostMgr>.GetInst().LoadImage(m_UserInfo.m_strCardURL, SetSprite);
         }
 
         if (m_UserInfo.m_strGrade.Length >= 0)
@@ -285,7 +285,7 @@ public class CUserInfoWidget : MonoBehaviour {
         }
         else
         {
-            CHttpManager.instance.LoadImage(CUserInfoManager.instance.m_UserInfo.m_strCardURL, SetSprite);
+            Singleton<PostMgr>.GetInst().LoadImage(CUserInfoManager.instance.m_UserInfo.m_strCardURL, SetSprite);
         }
 
         // Callbacks are reassigned on every init, so each dropdown keeps only one handler.
@@ -352,7 +352,7 @@ public class CUserInfoWidget : MonoBehaviour {
     /// </summary>
     private void OnClickResetPassword()
     {
-        CUIManager.instance.OpenUIWindow("CResetPasswordWindow", CUIManager.WindowLayer.TopWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("CResetPasswordWindow", UILAYER.TOP);
     }
 
     /// <summary>
@@ -360,7 +360,7 @@ public class CUserInfoWidget : MonoBehaviour {
     /// </summary>
     private void OnClickChangePhoneNumber()
     {
-        CUIManager.instance.OpenUIWindow("CChangePhoneNumberWindow", CUIManager.WindowLayer.TopWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("CChangePhoneNumberWindow", UILAYER.TOP);
     }
 
     /// <summary>
@@ -463,7 +463,7 @@ public class CUserInfoWidget : MonoBehaviour {
         else
         {
             tipInviteCode.gameObject.SetActive(false);
-            CHttpManager.instance.GetValidTeacherInviteCode(m_strInviteCode, ResolverInviteCodeJson);
+            Singleton<PostMgr>.GetInst().GetValidTeacherInviteCode(m_strInviteCode, ResolverInviteCodeJson);
         }
     }
 
@@ -521,7 +521,7 @@ public class CUserInfoWidget : MonoBehaviour {
 
         // Argument order must match UpdateUserInfo; the city code and school id are each passed
         // twice.
-        CHttpManager.instance.UpdateUserInfo(m_UserInfo.StrUserID, m_UserInfo.StrPhoneNumber, m_UserInfo.StrName,
+        Singleton<PostMgr>.GetInst().UpdateUserInfo(m_UserInfo.StrUserID, m_UserInfo.StrPhoneNumber, m_UserInfo.StrName,
             m_UserInfo.StrUserAccount, m_UserInfo.StrUserName, m_InputMailName.text, grade, "cn", pcode, ccode, ccode, schoolId, 
             sid, className, string.Empty, schoolId, jobId, m_strImageUrl, m_strInviteCode,string.Empty, ResolverJson);
     }
@@ -606,7 +606,7 @@ public class CUserInfoWidget : MonoBehaviour {
         // Leaves edit mode only after the shared profile was refreshed, so the labels above show
         // the saved values.
         UpdateWidget();
-        CUIManager.instance.OpenUIWindow("ChangeUserInfoTipsWidget", CUIManager.WindowLayer.TopWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("ChangeUserInfoTipsWidget", UILAYER.TOP);
     }
 
     /// <summary>
@@ -727,7 +727,7 @@ public class CUserInfoWidget : MonoBehaviour {
         else
         {
             m_TempImage = www.texture;
-            CHttpManager.instance.UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
+            Singleton<PostMgr>.GetInst().UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
         }
     }
 
@@ -750,7 +750,7 @@ public class CUserInfoWidget : MonoBehaviour {
         JsonData user = json["data"];
         string imageUrl = user["imageUrl"].ObjToString();
         m_strImageUrl = imageUrl;
-        CHttpManager.instance.LoadImage(imageUrl, SetSprite);
+        Singleton<PostMgr>.GetInst().LoadImage(imageUrl, SetSprite);
     }
 
     private void SetSprite(Sprite sprite)

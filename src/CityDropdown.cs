@@ -69,7 +69,7 @@ public class CityDropdown : MonoBehaviour
         {
             m_Dropdown.gameObject.SetActive(true);
             m_btnReturnSchoolList.gameObject.SetActive(true);
-            CHttpManager.instance.GetCities(mcode, ResolverSchoolList);
+            Singleton<PostMgr>.GetInst().GetCities(mcode, ResolverSchoolList);
         }
     }
 

@@ -37,7 +37,7 @@ public class CollectItem : UnityEngine.MonoBehaviour
         btnItem.onClick.AddListener(() =>
         {
             CUserInfoManager.instance.m_CurrKID = m_knowledgeInfo.m_KID;
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(3001, m_knowledgeInfo.m_KID);
+            Singleton<EventMgr>.GetInst().EventTrigger(3001, m_knowledgeInfo.m_KID);
         });
         btnText.onClick.AddListener(RequestUnCollectKnowledge);
     }
@@ -57,6 +57,6 @@ public class CollectItem : UnityEngine.MonoBehaviour
     void RequestUnCollectKnowledge()
     {
         string kId = m_knowledgeInfo.m_KID.ToString();
-        CHttpManager.instance.CancelFavorList(kId, ResolverJsonUnCollect);
+        Singleton<PostMgr>.GetInst().CancelFavorList(kId, ResolverJsonUnCollect);
     }
 }

@@ -60,7 +60,7 @@ public class CollectPanel : UnityEngine.MonoBehaviour
     /// </summary>
     public void InitLearnInfoWidget()
     {
-        CHttpManager.instance.GetLearnCollection(ResolverLearnCollection);
+        Singleton<PostMgr>.GetInst().GetLearnCollection(ResolverLearnCollection);
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ public class CollectionKPItem : MonoBehaviour
             // The current topic id is set before the view-change event is raised, so listeners
             // read the new id.
             CUserInfoManager.instance.m_CurrKID = m_knowledgeInfo.m_KID;
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>(ListenTypeEnum.MSG_VIEW_WINDOW.CHANGE, m_knowledgeInfo.m_KID);
+            Singleton<EventMgr>.GetInst().EventTrigger<int>(ListenTypeEnum.MSG_VIEW_WINDOW.CHANGE, m_knowledgeInfo.m_KID);
 
         });
 
@@ -72,7 +72,7 @@ public class CollectionKPItem : MonoBehaviour
     private void tt()
     {
         string knowledgeId = m_knowledgeInfo.m_KID.ToString();
-        CHttpManager.instance.CancelFavorList(knowledgeId, ResolverJsonUnCollect);
+        Singleton<PostMgr>.GetInst().CancelFavorList(knowledgeId, ResolverJsonUnCollect);
 
     }
 

@@ -14,14 +14,14 @@ public class CouponPanel : UnityEngine.MonoBehaviour
         btnBack.onClick.AddListener(() =>
         {
             //判定上个界面是否为user
-            if(CUIManager.instance.PreBWindow.name.Equals("UserPanel"))
+            if(MonoSingleton<UIMgr>.GetInst().PreBWindow.name.Equals("UserPanel"))
             {
                 //回到用户页
                 EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(103, 3);
             }
             else
             {
-                CUIManager.instance.ExchangeWindow();
+                MonoSingleton<UIMgr>.GetInst().BackToLastPanel();
             }
         });
     }

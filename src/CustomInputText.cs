@@ -27,7 +27,7 @@ public class CustomInputText : MonoBehaviour
 
     private InputField _inputField = null;
 
-    public InputField.OnChangeEvent onValueChanged;
+    public InputField.OnChangeEvent onValueChanged = new InputField.OnChangeEvent();
 
     public InputField inputField
     {

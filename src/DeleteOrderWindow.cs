@@ -27,7 +27,7 @@ public class DeleteOrderWindow : MonoBehaviour
     /// </summary>
     private void Delete()
     {
-        CHttpManager.instance.CancelOrder(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverJson);
+        Singleton<PostMgr>.GetInst().DeleteOrder(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverJson);
 
     }
     //取消

@@ -29,7 +29,7 @@ public class FeedBackTipsWidget : MonoBehaviour {
             string strCommitId = m_FeedbackDetails.text;
             string userId = CUserInfoManager.instance.m_UserInfo.m_realID.ToString();
             Debug.Log("Feedback:" + userId);
-            CHttpManager.instance.GetSubmitComment(userId, strCommitId, ResolverJson);
+            Singleton<PostMgr>.GetInst().GetSubmitComment(userId, strCommitId, ResolverJson);
         }
         else
         {

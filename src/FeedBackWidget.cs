@@ -66,7 +66,7 @@ public class FeedBackWidget : MonoBehaviour {
             tipContent.gameObject.SetActive(true);
             return;
         }
-        CHttpManager.instance.GetNewsComment("0", FeedbackIF.text, contactWayIF.text,ResolverJson);
+        Singleton<PostMgr>.GetInst().GetNewsComment("0", FeedbackIF.text, contactWayIF.text,ResolverJson);
     }
 
     void ResolverJson(JsonData jsonData) {

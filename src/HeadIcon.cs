@@ -15,7 +15,7 @@ public class HeadIcon : MonoBehaviour
     public Button btnModifyName;
     void Start()
     {
-        btnModifyName.onClick.AddListener(() => { CUIManager.instance.OpenUIWindow("ModifyUserName", CUIManager.WindowLayer.MidWindow); });
+        btnModifyName.onClick.AddListener(() => { MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("ModifyUserName", UILAYER.MID); });
     }
 
     public void InitHeadIcon(CUserInfo userInfo)

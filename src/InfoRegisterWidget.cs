@@ -12,6 +12,7 @@ public class InfoRegisterWidget : MonoBehaviour
     {
         // 关闭注册页面
         EventManager.instance.getSyncListenEventManager.AddListener((int)UserModuleListen.CloseRegisterWindow, CloseRegisterWidget);
+        InitInfoRegisterWidget();
     }
 
     void OnDisable()
@@ -50,6 +51,6 @@ public class InfoRegisterWidget : MonoBehaviour
     {
         m_RegisterFirst.gameObject.SetActive(false);
 
-        CUIManager.instance.OpenUIWindow("CompleteTip", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("CompleteTip", UILAYER.MID);
     }
 }

@@ -52,7 +52,7 @@ public class JobDropdown : MonoBehaviour
             FreeDropdownItems();
             m_Dropdown.gameObject.SetActive(true);
             m_btnCloseJobList.gameObject.SetActive(true);
-            CHttpManager.instance.GetJOBList(ResolverJobList);
+            Singleton<PostMgr>.GetInst().GetJOBList(ResolverJobList);
         }
     }
     void ResolverTest(JsonData json)

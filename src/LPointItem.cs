@@ -44,7 +44,7 @@ public class LPointItem : MonoBehaviour
             if (CUserInfoManager.instance.m_UserInfo.m_guID.Length > 0)
             {
                 //HttpStart 报告阅读结束
-                CHttpManager.instance.ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
+                Singleton<PostMgr>.GetInst().ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
                     CUserInfoManager.instance.m_UserInfo.m_guID, CUserInfoManager.instance.m_CurrKID.ToString(), this.ResolveReadEnd);
                 //HttpEnd
             }
@@ -56,11 +56,11 @@ public class LPointItem : MonoBehaviour
                 if (!CUserInfoManager.instance.m_UserInfo.IsTeacher)
                 {
                     //如果是普通用户的话则弹出支付窗口                    
-                    CUIManager.instance.OpenUIWindow("PayTipWindow", CUIManager.WindowLayer.TopWindow);
+                    MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipWindow", UILAYER.TOP);
                 }
                 else
                 {
-                    CUIManager.instance.OpenUIWindow("PayTipForTeacher", CUIManager.WindowLayer.TopWindow);
+                    MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipForTeacher", UILAYER.TOP);
                 }
             }
             else
@@ -79,7 +79,7 @@ public class LPointItem : MonoBehaviour
                 EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(LIN_LISTENCODE.NAVCONTENT_HIDEOROPEN, m_KnowledgeInfo.m_LID);
                 // Code 3001 with the point id starts playback. This is the only place in these
                 // files that sends it.
-                EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(3001, m_KnowledgeInfo.m_KID);
+                Singleton<EventMgr>.GetInst().EventTrigger(3001, m_KnowledgeInfo.m_KID);
                 LayoutRebuilder.ForceRebuildLayoutImmediate(GetComponent<RectTransform>());
             }
         });

@@ -236,7 +236,7 @@ public class LSectionItem : MonoBehaviour
     //调用支付窗口
     private void PayWindow()
     {
-        CUIManager.instance.OpenUIWindow("PayWindow", CUIManager.WindowLayer.TopWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayWindow", UILAYER.TOP);
         CDebug.Log("打开支付界面");
     }
 }

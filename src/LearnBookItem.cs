@@ -30,7 +30,7 @@ public class LearnBookItem : MonoBehaviour
 	        CUserInfoManager.instance.m_CurrKID = m_LearnBookInfo.m_LastNodeKPID;
 	        CUserInfoManager.instance.m_CurrBID = m_LearnBookInfo.m_BID;
 	        CUserInfoManager.instance.m_CurrBookName = m_LearnBookInfo.m_strName;//设置当前书籍名称
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>(ListenTypeEnum.MSG_VIEW_WINDOW.CHANGE, m_LearnBookInfo.m_LastNodeKPID);
+            Singleton<EventMgr>.GetInst().EventTrigger<int>(ListenTypeEnum.MSG_VIEW_WINDOW.CHANGE, m_LearnBookInfo.m_LastNodeKPID);
         });
 	}
 
@@ -60,7 +60,7 @@ public class LearnBookItem : MonoBehaviour
             m_KPName.text = info.m_strLastNodeKPName;//查看知识点
             // The cover stays hidden until LoadImage returns a sprite through SetBookImage.
             m_BookImage.gameObject.SetActive(false);
-            CHttpManager.instance.LoadImage(info.m_ImgUrl, SetBookImage);
+            Singleton<PostMgr>.GetInst().LoadImage(info.m_ImgUrl, SetBookImage);
 
         }
     }

@@ -21,7 +21,7 @@ public class LearnItem : MonoBehaviour
             CUserInfoManager.instance.m_CurrKID = m_LearnBookInfo.m_LastNodeKPID;
             CUserInfoManager.instance.m_CurrBID = m_LearnBookInfo.m_BID;
             CUserInfoManager.instance.m_CurrBookName = m_LearnBookInfo.m_strName;
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>(3001, m_LearnBookInfo.m_LastNodeKPID);
+            Singleton<EventMgr>.GetInst().EventTrigger<int>(3001, m_LearnBookInfo.m_LastNodeKPID);
         });
     }
 
@@ -34,7 +34,7 @@ public class LearnItem : MonoBehaviour
         m_lbProgress.text = string.Format("{0}%",info.m_fPercent *100);
         m_KPName.text = info.m_strLastNodeKPName;
         m_BookImage.gameObject.SetActive(false);
-        CHttpManager.instance.LoadImage(info.m_ImgUrl, SetBookImage);
+        Singleton<PostMgr>.GetInst().LoadImage(info.m_ImgUrl, SetBookImage);
     }
 
     private void SetBookImage(Sprite sprite)

@@ -23,8 +23,8 @@ public class LeftNavWidget : MonoBehaviour
         // remaining free day.
         btnAllLessons.onClick.AddListener(() =>
         {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(3003);
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1102);
+            Singleton<EventMgr>.GetInst().EventTrigger(3003);
+            MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel");
             //左侧导航条出现，变为全书目录。
             if (CUserInfoManager.instance.m_UserInfo.m_FreeDay > 0)
             {
@@ -41,7 +41,7 @@ public class LeftNavWidget : MonoBehaviour
                 {
                     CUserInfoManager.instance.m_Settinginfo.isTipFeedback = (CUserInfoManager.instance.m_UserInfo.m_FreeDay - 1).ObjToString();
                     SettingXML.inst.UpdateXml(CUserInfoManager.instance.m_Settinginfo);
-                    CUIManager.instance.OpenUIWindow("FeedBackTipsWidget", CUIManager.WindowLayer.MidWindow);
+                    MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("FeedBackTipsWidget", UILAYER.MID);
                 }
             }
 
@@ -69,7 +69,7 @@ public class LeftNavWidget : MonoBehaviour
                 {
                     CUserInfoManager.instance.m_Settinginfo.isTipFeedback = (CUserInfoManager.instance.m_UserInfo.m_FreeDay - 1).ObjToString();
                     SettingXML.inst.UpdateXml(CUserInfoManager.instance.m_Settinginfo);
-                    CUIManager.instance.OpenUIWindow("FeedBackTipsWidget", CUIManager.WindowLayer.MidWindow);
+                    MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("FeedBackTipsWidget", UILAYER.MID);
                 }
             }
         });

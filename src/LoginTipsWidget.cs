@@ -33,7 +33,7 @@ public class LoginTipsWidget : MonoBehaviour
 
     private void OpenLoginWindow()
     {
-        CUIManager.instance.OpenUIWindow("loginpanel", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("loginpanel", UILAYER.MID);
         GameObject.Destroy(this.gameObject);
     }
 }

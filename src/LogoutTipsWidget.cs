@@ -57,7 +57,7 @@ public class LogoutTipsWidget : MonoBehaviour
         {
             Destroy(FindObjectOfType<LoadingWindow>().gameObject);
         }
-        CUIManager.instance.OpenUIWindow("loginpanel", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("loginpanel", UILAYER.MID);
         // The login panel is opened before Close runs, so the session is cleared and the prompt
         // destroyed after the panel exists.
         Close();

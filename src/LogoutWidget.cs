@@ -54,7 +54,7 @@ public class LogoutWidget : MonoBehaviour
         {
             Destroy(FindObjectOfType<LoadingWindow>().gameObject);
         }
-        CUIManager.instance.OpenUIWindow("loginpanel", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("loginpanel", UILAYER.MID);
         GameObject.Destroy(this.gameObject);
     }
 }

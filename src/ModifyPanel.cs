@@ -231,7 +231,7 @@ public class ModifyPanel : MonoBehaviour
         m_Info.m_strCode = validatePhoneCode;
         m_Info.StrPhoneNumber = validatePhone;
 
-        CHttpManager.instance.UpdateUserInfo(m_Info, ResolverJsonSave);
+        Singleton<PostMgr>.GetInst().UpdateUserInfo(m_Info, ResolverJsonSave);
     }
 
     private void ChangeUserInfo()
@@ -291,7 +291,7 @@ public class ModifyPanel : MonoBehaviour
             OpenTip(result);
             return;
         }
-        CHttpManager.instance.UpdateUserInfo(m_Info, ResolverJsonSave);
+        Singleton<PostMgr>.GetInst().UpdateUserInfo(m_Info, ResolverJsonSave);
     }
 
     private void ChangeProvince(ProvinceItem s)
@@ -376,7 +376,7 @@ public class ModifyPanel : MonoBehaviour
     private void GetCheckPhone(string phone)
     {
         checkingPhone = phone;
-        CHttpManager.instance.GetCheckPhone(phone, ResolverCheckPhoneJson);
+        Singleton<PostMgr>.GetInst().GetCheckPhone(phone, ResolverCheckPhoneJson);
     }
 
     private void ResolverCheckPhoneJson(JsonData json)
@@ -396,7 +396,7 @@ public class ModifyPanel : MonoBehaviour
 
         this.CancelInvoke("GetCodeAgain");
 
-        CHttpManager.instance.GetValidatePhoneAsync(validatePhone, "1", ResolverValidateCodeJson);
+        Singleton<PostMgr>.GetInst().GetValidatePhoneAsync(validatePhone, "1", ResolverValidateCodeJson);
     }
 
     private void GetValidatePhoneAsync(string phone)
@@ -478,7 +478,7 @@ public class ModifyPanel : MonoBehaviour
             OpenTip("请输入6-18位长度的确认密码！");
             return;
         }
-        CHttpManager.instance.GetChangePassword(CUserInfoManager.instance.m_UserInfo.StrUserName, oldpass, newpass, confrinnewpass, ResolverChangePasswordJson);
+        Singleton<PostMgr>.GetInst().GetChangePassword(CUserInfoManager.instance.m_UserInfo.StrUserName, oldpass, newpass, confrinnewpass, ResolverChangePasswordJson);
     }
 
     private void ResolverChangePasswordJson(JsonData json)

@@ -25,7 +25,7 @@ public class ModifyTip : MonoBehaviour {
 
         if (gameObject.activeSelf)
         {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)EEventID.EVENT_WIN_CLOSED);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEventID.EVENT_WIN_CLOSED);
             gameObject.SetActive(false);
         }
     }

@@ -1,7 +1,7 @@
 /*
  * Lets the user change the display name of their account. Start fills the input from the shared
  * user record in CUserInfoManager. Save sends the whole stored profile back through
- * CHttpManager.UpdateUserInfo with only the name taken from the field, and ResolverJson writes the
+ * PostMgr.UpdateUserInfo with only the name taken from the field, and ResolverJson writes the
  * server's reply into that same shared record. On success it stores the returned token, redraws
  * the user-centre widget, raises the user-info-updated event and closes the panel. On a non-zero
  * code it only redraws the widget and the panel stays open.
@@ -73,7 +73,7 @@ public class ModifyUserName : MonoBehaviour {
         // Every argument except the new name comes from the stored profile, so the request sends
         // the current values back unchanged. The school ID fills two positions and "cn" is a fixed
         // argument.
-        CHttpManager.instance.UpdateUserInfo(m_UserInfo.StrUserID, m_UserInfo.StrPhoneNumber, userNameIF.text, m_UserInfo.StrUserAccount, m_UserInfo.StrUserName, m_UserInfo.m_strMail, m_UserInfo.m_strGrade, "cn", m_UserInfo.m_strPCdoe, m_UserInfo.m_strCityCdoe, m_UserInfo.m_strDistrictCode, strSchool, m_UserInfo.m_strFocusCateId, m_UserInfo.m_strClassName, string.Empty, strSchool, strJobID, USerCardURL,strInvitation, string.Empty,ResolverJson);
+        Singleton<PostMgr>.GetInst().UpdateUserInfo(m_UserInfo.StrUserID, m_UserInfo.StrPhoneNumber, userNameIF.text, m_UserInfo.StrUserAccount, m_UserInfo.StrUserName, m_UserInfo.m_strMail, m_UserInfo.m_strGrade, "cn", m_UserInfo.m_strPCdoe, m_UserInfo.m_strCityCdoe, m_UserInfo.m_strDistrictCode, strSchool, m_UserInfo.m_strFocusCateId, m_UserInfo.m_strClassName, string.Empty, strSchool, strJobID, USerCardURL,strInvitation, string.Empty,ResolverJson);
     }
     private void Cancel()
     {

@@ -95,7 +95,7 @@ public class MyOrderWidget : MonoBehaviour {
         // If the toggle was off, setting it fires OnClickToggleAll. The rows were just freed, so
         // that call returns early on the empty list.
         this.allOrderTog.isOn = true;
-        CHttpManager.instance.GetOrderList("0","15","0", ResloverJson);
+        Singleton<PostMgr>.GetInst().GetOrderList("0","15","0", ResloverJson);
     }
     /// <summary>
     /// 解析Json

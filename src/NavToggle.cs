@@ -7,7 +7,7 @@ using System;
 /// Letter button for the school list; pointer down on an already selected letter triggers the
 /// scroll callback.
 /// </summary>
-public class NavToggle : MonoBehaviour, IPointerDownHandler
+public partial class NavToggle : MonoBehaviour, IPointerDownHandler
 {
     public Text m_Text;
     public Image m_Bg;

@@ -27,7 +27,7 @@ public class NavWidget : MonoBehaviour
     private void Start()
     {
         // This is subscribed in Start and removed in OnDestroy, so the pair must stay matched.
-        EventManager.instance.getSyncListenEventManager.AddListener((int)eEvent.EVENT_UIEVENT_KNOW_LEAGE, IsNextORbefore, false);
+        Singleton<EventMgr>.GetInst().AddEventListener((int)eEvent.EVENT_UIEVENT_KNOW_LEAGE, IsNextORbefore);
         m_btnBook.onClick.AddListener(() =>
         {
             backBook();
@@ -50,7 +50,7 @@ public class NavWidget : MonoBehaviour
         // An empty guID means no reading session was started, so no end is reported on quit.
         if (CUserInfoManager.instance.m_UserInfo.m_guID.Length > 0)
         {
-            CHttpManager.instance.ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
+            Singleton<PostMgr>.GetInst().ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
                 CUserInfoManager.instance.m_UserInfo.m_guID, CUserInfoManager.instance.m_CurrKID.ToString(),
                   ResolveReadEnd);
         }
@@ -72,7 +72,7 @@ public class NavWidget : MonoBehaviour
              //开始计时-阅读
         CUserInfoManager.instance.m_UserInfo.m_guID = System.Guid.NewGuid().ToString("N");
 
-        CHttpManager.instance.ReadNodeStart(CUserInfoManager.instance.m_UserInfo.m_realID,
+        Singleton<PostMgr>.GetInst().ReadNodeStart(CUserInfoManager.instance.m_UserInfo.m_realID,
             CUserInfoManager.instance.m_UserInfo.m_guID, kid.ToString(),
           ResolveReadStart);
 
@@ -168,11 +168,11 @@ public class NavWidget : MonoBehaviour
     private void backBook()
     {
 
-        CHttpManager.instance.ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
+        Singleton<PostMgr>.GetInst().ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
             CUserInfoManager.instance.m_UserInfo.m_guID, nowKid.ToString(),
           ResolveReadEnd);
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEvent.EVENT_UIEVENT_JUGADRAW_PLACE);
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEvent.EVENT_UIEVENT_BACK);
+        Singleton<EventMgr>.GetInst().EventTrigger((int)eEvent.EVENT_UIEVENT_JUGADRAW_PLACE);
+        Singleton<EventMgr>.GetInst().EventTrigger((int)eEvent.EVENT_UIEVENT_BACK);
 
         // The feedback prompt applies only when m_FreeDay is above zero and job ID "9" is not in
         // the comma-separated StrJobID.
@@ -203,7 +203,7 @@ public class NavWidget : MonoBehaviour
                 CUserInfoManager.instance.m_Settinginfo.isTipFeedback = (CUserInfoManager.instance.m_UserInfo.m_FreeDay - 1).ObjToString();
                 SettingXML.inst.UpdateXml(CUserInfoManager.instance.m_Settinginfo);
 
-                CUIManager.instance.OpenUIWindow("FeedBackTipsWidget", CUIManager.WindowLayer.MidWindow);
+                MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("FeedBackTipsWidget", UILAYER.MID);
             }
         }
     }
@@ -216,17 +216,17 @@ public class NavWidget : MonoBehaviour
         {
             if (!CUserInfoManager.instance.m_UserInfo.IsTeacher)
             {
-                CUIManager.instance.OpenUIWindow("PayTipWindow", CUIManager.WindowLayer.TopWindow);
+                MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipWindow", UILAYER.TOP);
             }
             else
             {
-                CUIManager.instance.OpenUIWindow("PayTipForTeacher", CUIManager.WindowLayer.TopWindow);
+                MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipForTeacher", UILAYER.TOP);
             }
             return;
         }
 
              //回调 下一个知识点
-        CHttpManager.instance.ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
+        Singleton<PostMgr>.GetInst().ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
             CUserInfoManager.instance.m_UserInfo.m_guID, nowKid.ToString(),
           ResolveReadEnd);
 
@@ -235,7 +235,7 @@ public class NavWidget : MonoBehaviour
 
         CUserInfoManager.instance.m_CurrLID = knowleagelist[nextIndex].m_LID;
         NotifyKPointChange(CUserInfoManager.instance.m_CurrLID);
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>((int)eEvent.EVENT_UIEVENT_KMARK_READ, knowleagelist[nextIndex].m_KID);
+        Singleton<EventMgr>.GetInst().EventTrigger<int>((int)eEvent.EVENT_UIEVENT_KMARK_READ, knowleagelist[nextIndex].m_KID);
     }
 
     private void PrePoint()
@@ -244,16 +244,16 @@ public class NavWidget : MonoBehaviour
         {
             if (!CUserInfoManager.instance.m_UserInfo.IsTeacher)
             {
-                CUIManager.instance.OpenUIWindow("PayTipWindow", CUIManager.WindowLayer.TopWindow);
+                MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipWindow", UILAYER.TOP);
             }
             else
             {
-                CUIManager.instance.OpenUIWindow("PayTipForTeacher", CUIManager.WindowLayer.TopWindow);
+                MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PayTipForTeacher", UILAYER.TOP);
             }
             return;
         }
 
-        CHttpManager.instance.ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
+        Singleton<PostMgr>.GetInst().ReadNodeEnd(CUserInfoManager.instance.m_UserInfo.m_realID,
             CUserInfoManager.instance.m_UserInfo.m_guID, nowKid.ToString(),
           ResolveReadEnd);
 
@@ -261,7 +261,7 @@ public class NavWidget : MonoBehaviour
 
         CUserInfoManager.instance.m_CurrLID = knowleagelist[preIndex].m_LID;
         NotifyKPointChange(CUserInfoManager.instance.m_CurrLID);
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>((int)eEvent.EVENT_UIEVENT_KMARK_READ, knowleagelist[preIndex].m_KID);
+        Singleton<EventMgr>.GetInst().EventTrigger<int>((int)eEvent.EVENT_UIEVENT_KMARK_READ, knowleagelist[preIndex].m_KID);
     }
     //初始化 上一节和下一节
     private void InitOtherButton(int kid)
@@ -362,12 +362,12 @@ public class NavWidget : MonoBehaviour
         yield return new WaitForSeconds(1f);
         if (isNorB)
         {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>(3001,knowleagelist[nextIndex].m_KID);
+            Singleton<EventMgr>.GetInst().EventTrigger<int>(3001,knowleagelist[nextIndex].m_KID);
             InitNavWidget(knowleagelist[nextIndex].m_KID, BookName, knowleagelist);
         }
         else
         {
-          EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<int>(3001,knowleagelist[preIndex].m_KID);
+          Singleton<EventMgr>.GetInst().EventTrigger<int>(3001,knowleagelist[preIndex].m_KID);
             InitNavWidget(knowleagelist[preIndex].m_KID, BookName, knowleagelist);
 
         }
@@ -379,12 +379,12 @@ public class NavWidget : MonoBehaviour
         // empty list until InitNavWidget supplies a new one.
         knowleagelist.Clear();
         yield return new WaitForSeconds(1.5f);
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEvent.EVENT_UIEVENT_JUGADRAW_PLACE);
+        Singleton<EventMgr>.GetInst().EventTrigger((int)eEvent.EVENT_UIEVENT_JUGADRAW_PLACE);
     }
 
     private void OnDestroy()
     {
-        EventManager.instance.getSyncListenEventManager.RemoveListener((int)eEvent.EVENT_UIEVENT_KNOW_LEAGE, IsNextORbefore);
+        Singleton<EventMgr>.GetInst().RemoveEventListener((int)eEvent.EVENT_UIEVENT_KNOW_LEAGE, IsNextORbefore);
     }
 
     ///知识点变化通知

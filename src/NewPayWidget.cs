@@ -132,7 +132,7 @@ public class NewPayWidget : MonoBehaviour
         inviteCodeIF.text = string.Empty;
         OrderNO.text = string.Format("商品订单：{0}", CUserInfoManager.instance.m_OrderInfo.m_nOrderNo);
         // 反正进来就请求一次订单详情，有利于坚持订单状态
-        CHttpManager.instance.TakeDetails(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverJson);
+        Singleton<PostMgr>.GetInst().GetPaymentOrderDetail(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverJson);
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ public class NewPayWidget : MonoBehaviour
         // per showing.
         if (bookImg.sprite == null)
         {
-            CHttpManager.instance.LoadImage(imgUrl, (Sprite sprite) =>
+            Singleton<PostMgr>.GetInst().LoadImage(imgUrl, (Sprite sprite) =>
             {
                 bookImg.sprite = sprite;
             });
@@ -294,7 +294,7 @@ public class NewPayWidget : MonoBehaviour
         m_GoodNOText.text = orderInfo.m_nOrderNo;
         m_GoodPriceText.text = "￥" + orderInfo.m_nOrderPrice + "元";
         m_GoodNameText.text = orderInfo.m_nOrderShopName;
-        CHttpManager.instance.PluginsPayment(orderInfo.m_nOrderID, inviteCode, ResolverPayMentJson);
+        Singleton<PostMgr>.GetInst().PluginsPayment(orderInfo.m_nOrderID, inviteCode, ResolverPayMentJson);
         // First poll runs at once, then every 5 seconds, until status 30, back from payscan or
         // OnDisable cancels it.
         InvokeRepeating("UpdateTakeDetails", 0, 5); // 每5秒钟调用一次，用来判断微信接口的异步返回
@@ -327,7 +327,7 @@ public class NewPayWidget : MonoBehaviour
     void UpdateTakeDetails()
     {
         string orderId = CUserInfoManager.instance.m_OrderInfo.m_nOrderID;
-        CHttpManager.instance.TakeDetails(orderId, ResolverJsonOrederStatus);
+        Singleton<PostMgr>.GetInst().GetPaymentOrderDetail(orderId, ResolverJsonOrederStatus);
     }
 
     /// <summary>
@@ -384,7 +384,7 @@ public class NewPayWidget : MonoBehaviour
     private void SetPayImg(string url)
     {
         // Replaces the QR image whenever the load finishes.
-        CHttpManager.instance.LoadImage(url, (Sprite sprite) =>
+        Singleton<PostMgr>.GetInst().LoadImage(url, (Sprite sprite) =>
         {
             m_ErweimaImg.sprite = sprite;
         });
@@ -413,7 +413,7 @@ public class NewPayWidget : MonoBehaviour
     private void PluginsPayMent()
     {
         string orderId = CUserInfoManager.instance.m_OrderInfo.m_nOrderID;
-        CHttpManager.instance.PluginsPayment(orderId, inviteCode, ResolverPayMentJson);
+        Singleton<PostMgr>.GetInst().PluginsPayment(orderId, inviteCode, ResolverPayMentJson);
     }
 
 

@@ -28,4 +28,13 @@ public class OrderInfo
     public string m_OrderDate = string.Empty;
     public string m_PayDate = string.Empty;
     public List<OrderBookInfo> m_OrderBookList = new List<OrderBookInfo>();
+
+    //旧版名称,与上面的字段是同一份数据
+    public string m_nOrderID { get { return m_OrderID; } set { m_OrderID = value; } }
+    public string m_nOrderNo { get { return m_OrderNo; } set { m_OrderNo = value; } }
+    public string m_nOrderPrice { get { return m_OrderPrice; } set { m_OrderPrice = value; } }
+    public string m_nOrderShopName { get { return m_OrderShopName; } set { m_OrderShopName = value; } }
+    public string m_nOrderContent { get { return m_OrderContent; } set { m_OrderContent = value; } }
+    public string m_strVendor { get { return m_StrVendor; } set { m_StrVendor = value; } }
+    public string m_strImageUrl { get { return m_StrImageUrl; } set { m_StrImageUrl = value; } }
 }

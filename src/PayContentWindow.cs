@@ -69,7 +69,7 @@ public class PayContentWindow : MonoBehaviour
         transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack);
         tipConfirmSverice.gameObject.SetActive(false);
         string myBookId = CUserInfoManager.instance.m_OrderInfo.m_nOrderID;
-        CHttpManager.instance.TakeDetails(myBookId, ResolverJson);
+        Singleton<PostMgr>.GetInst().GetPaymentOrderDetail(myBookId, ResolverJson);
     }
 
     void ResolverJson(LitJson.JsonData json)
@@ -95,7 +95,7 @@ public class PayContentWindow : MonoBehaviour
         // image loads.
         if (bookImg.sprite == null)
         {
-            CHttpManager.instance.LoadImage(picture, (Sprite sprite) =>
+            Singleton<PostMgr>.GetInst().LoadImage(picture, (Sprite sprite) =>
             {
                 bookImg.sprite = sprite;
             });

@@ -14,7 +14,7 @@ public class PayDefaetPanel : MonoBehaviour
         btnBack.onClick.AddListener(() =>
         {
             // Leaves the failure page by going back to the book screen.
-            CUIManager.instance.OpenBottomWindow("BookPanel");
+            MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel");
         });
     }
 }

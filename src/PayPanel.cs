@@ -43,12 +43,12 @@ public class PayPanel : MonoBehaviour
 
 	void OnbackClicked()
 	{
-		CUIManager.instance.OpenUIWindow("BookPanel", CUIManager.WindowLayer.BottomWindow);
+		MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel");
 	}
 
 	void OnAddCoupousClicked()
 	{
-		CUIManager.instance.OpenUIWindow("CouponPanel", CUIManager.WindowLayer.BottomWindow);
+		MonoSingleton<UIMgr>.GetInst().PushPanel("CouponPanel");
 	}
 
 	void OnargeeValueChanged(bool value)
@@ -97,7 +97,7 @@ public class PayPanel : MonoBehaviour
 		else
 		{
 			this.payType = payType;
-			CHttpManager.instance.PayBook(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, payType, ResolverPayJson);
+			Singleton<PostMgr>.GetInst().GetPayment(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, payType, ResolverPayJson);
 		}
 	}
 
@@ -176,7 +176,7 @@ public class PayPanel : MonoBehaviour
 			if (checkOrderStateInterval <= 0)
 			{
 				//查询订单状态
-				CHttpManager.instance.TakeDetails(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverOrderStateJson);
+				Singleton<PostMgr>.GetInst().GetPaymentOrderDetail(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverOrderStateJson);
 			}
 		}
 
@@ -189,11 +189,11 @@ public class PayPanel : MonoBehaviour
 		// of showing success directly.
 		if ("9000".Equals(resultStatus))
 		{//支付成功
-			CHttpManager.instance.TakeDetails(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverOrderStateJson);
+			Singleton<PostMgr>.GetInst().GetPaymentOrderDetail(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverOrderStateJson);
 			return;
 		}
 
-		CUIManager.instance.OpenBottomWindow("PayDefaetPanel");
+		MonoSingleton<UIMgr>.GetInst().PushPanel("PayDefaetPanel");
 
 	}
 
@@ -223,7 +223,7 @@ public class PayPanel : MonoBehaviour
 			{
 				if (orderStatus == ((int)OrderStatus.PAYMENT).ToString())
 				{  //订单完成 
-					CUIManager.instance.OpenBottomWindow("PaySucessPanel");
+					MonoSingleton<UIMgr>.GetInst().PushPanel("PaySucessPanel");
 					return;
 				}
 			}
@@ -244,7 +244,7 @@ public class PayPanel : MonoBehaviour
 	public void InitPayPanel()
 	{
 		// Runs on every OnEnable, so reopening the panel refreshes the order from the server.
-		CHttpManager.instance.TakeDetails(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverJson);
+		Singleton<PostMgr>.GetInst().GetPaymentOrderDetail(CUserInfoManager.instance.m_OrderInfo.m_nOrderID, ResolverJson);
 	}
 
 	/// <summary>
@@ -281,7 +281,7 @@ public class PayPanel : MonoBehaviour
 			order.m_strImageUrl = imgUrl;
 			order.m_nOrderPrice = finalPrice;
 
-			CHttpManager.instance.LoadImage(imgUrl, delegate (Sprite sprite)
+			Singleton<PostMgr>.GetInst().LoadImage(imgUrl, delegate (Sprite sprite)
 			{
 				bookImg.sprite = sprite;
 				bookImg.gameObject.SetActive(true);

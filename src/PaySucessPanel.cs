@@ -14,12 +14,12 @@ public class PaySucessPanel : MonoBehaviour
         // Both buttons lead back to the book screen.
         btnBack.onClick.AddListener(()=>
         {
-            CUIManager.instance.OpenBottomWindow("BookPanel");
+            MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel");
         });
 
         btnResult.onClick.AddListener(() =>
         {
-            CUIManager.instance.OpenBottomWindow("BookPanel");
+            MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel");
         });
     }
 }

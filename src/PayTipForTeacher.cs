@@ -20,7 +20,7 @@ public class PayTipForTeacher : MonoBehaviour {
     {
         if (CARWindow.instance != null && CARWindow.instance.gameObject.activeSelf)
         {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)EEventID.EVENT_APPRECOG_UPDATE_NOTE);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEventID.EVENT_APPRECOG_UPDATE_NOTE);
         }
         Destroy(gameObject);
     }
@@ -28,7 +28,7 @@ public class PayTipForTeacher : MonoBehaviour {
     private void CompleteUInfo()
     {
         btnCompleteUser.interactable = false;
-        CUIManager.instance.OpenBottomWindow("paypanel");
+        MonoSingleton<UIMgr>.GetInst().PushPanel("paypanel");
         Destroy(gameObject);
     }
 }

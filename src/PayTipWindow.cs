@@ -66,7 +66,7 @@ public class PayTipWindow : MonoBehaviour
         // The content stays hidden until ResolverJson gets a successful reply.
         m_Content.gameObject.SetActive(false);
 
-        CHttpManager.instance.BuyBook(bookid.ToString(), "0", ResolverJson);
+        Singleton<PostMgr>.GetInst().ShopBuyBooK(bookid, ResolverJson);
     }
 
     private void ResolverJson(LitJson.JsonData json)
@@ -100,14 +100,14 @@ public class PayTipWindow : MonoBehaviour
     {
         // Disabling the button blocks repeat clicks while the window is still on screen.
         btnActivate.interactable = false;
-        CUIManager.instance.OpenBottomWindow("ActiveInputPanel");
+        MonoSingleton<UIMgr>.GetInst().PushPanel("ActiveInputPanel");
         Destroy(gameObject);
     }
 
     private void OpenPayWindow()
     {
         btnGoBuy.interactable = false;
-        CUIManager.instance.OpenUIWindow("PayPanel", CUIManager.WindowLayer.BottomWindow);
+        MonoSingleton<UIMgr>.GetInst().PushPanel("PayPanel");
         CloseWindow();
     }
 
@@ -121,6 +121,6 @@ public class PayTipWindow : MonoBehaviour
         //关闭面板
         Destroy(gameObject);
         // Unity defers Destroy to the end of the frame, so this call still runs.
-        CUIManager.instance.OpenBottomWindow("AccountPanel");
+        MonoSingleton<UIMgr>.GetInst().PushPanel("AccountPanel");
     }
 }

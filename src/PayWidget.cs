@@ -90,14 +90,14 @@ public class PayWidget : MonoBehaviour
         OrderPayText.text = info.m_nOrderPrice;
         OrderNeedPayText.text = string.Format("￥ {0}",info.m_nOrderPrice);
 
-        CHttpManager.instance.PluginsPayment(info.m_nOrderID, string.Empty, ResolverPayMentJson);
+        Singleton<PostMgr>.GetInst().PluginsPayment(info.m_nOrderID, string.Empty, ResolverPayMentJson);
         InvokeRepeating("UpdateTakeDetails", 0, 5f);
     }
 
     private void UpdateTakeDetails()
     {
         string orderid = CUserInfoManager.instance.m_OrderInfo.m_nOrderID;
-        CHttpManager.instance.TakeDetails(orderid, ResolverJson);
+        Singleton<PostMgr>.GetInst().GetPaymentOrderDetail(orderid, ResolverJson);
     }
 
     private void ResolverJson(JsonData json)
@@ -144,7 +144,7 @@ public class PayWidget : MonoBehaviour
     private void PluginsPayMent()
     {
         string orderid = CUserInfoManager.instance.m_OrderInfo.m_nOrderID;
-        CHttpManager.instance.PluginsPayment(orderid, string.Empty, ResolverPayMentJson);
+        Singleton<PostMgr>.GetInst().PluginsPayment(orderid, string.Empty, ResolverPayMentJson);
     }
     private void ResolverPayMentJson(JsonData json)
     {
@@ -175,7 +175,7 @@ public class PayWidget : MonoBehaviour
     private void setPayImg(string url)
     {
 
-        CHttpManager.instance.LoadImage(url, (Sprite sprite) =>
+        Singleton<PostMgr>.GetInst().LoadImage(url, (Sprite sprite) =>
          {
              PayImg.sprite = sprite;
 
@@ -184,7 +184,7 @@ public class PayWidget : MonoBehaviour
     }
     private void BackHomepAGE()
     {
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)EEventID.EVENT_WIN_CLOSED);
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEventID.EVENT_WIN_CLOSED);
         gameObject.SetActive(false);
 
     }
@@ -212,6 +212,6 @@ public class PayWidget : MonoBehaviour
     //支付成功－返回首页
     private void ResultSucessReturn()
     {
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)EEventID.EVENT_WX_PAY_SUCCESS);
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEventID.EVENT_WX_PAY_SUCCESS);
     }
 }

@@ -43,6 +43,8 @@ public class PostMgr : Singleton<PostMgr>
         {
             url = url.Replace("http://openapi.readerapp.example/", HttpCode.HttpBaseUrl);
         }
+        else if (!string.IsNullOrEmpty(HttpCode.HttpBaseUrl) && url.IndexOf("http://api.readerapp.example/") == 0)
+            url = url.Replace("http://api.readerapp.example/", HttpCode.HttpBaseUrl);
         return url;
     }
     // 版本更新
@@ -50,6 +52,35 @@ public class PostMgr : Singleton<PostMgr>
     {
         keyfroms.Clear();
         Post("http://openapi.readerapp.example/Version/GetVersion", keyfroms, callback);
+    }
+    //版本说明(title、content);与GetVersionInfo同一接口
+    public void GetVersionDec(Action<JsonData> callback)
+    {
+        GetVersionInfo(callback);
+    }
+    //意见反馈(data为是否提交成功)
+    public void GetNewsComment(string type, string content, string contact, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("Type", type);
+        keyfroms.Add("Content", content);
+        keyfroms.Add("Contact", contact);
+        Post("http://openapi.readerapp.example/Feedback/NewsComment", keyfroms, callback);
+    }
+    //试用期反馈
+    public void GetSubmitComment(string userId, string content, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("UserId", userId);
+        keyfroms.Add("Content", content);
+        Post("http://openapi.readerapp.example/Feedback/SubmitComment", keyfroms, callback);
+    }
+    //设置界面风格
+    public void SetStyle(string style, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("Style", style);
+        Post("http://openapi.readerapp.example/User/SetStyle", keyfroms, callback);
     }
     //获取订单详情+
     internal void GetOrderDetail(string m_OrderID, Action<JsonData> callback)
@@ -388,6 +419,31 @@ public class PostMgr : Singleton<PostMgr>
         keyfroms.Add("id", UserType.ToString());
         Post("http://openapi.readerapp.example/User/UpdateUserType", keyfroms, callback);
     }
+    //订单列表(旧版:每条一本书,PayState为是否已支付)
+    public void GetOrderList(string pageIndex, string pageSize, string orderState, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("pageIndex", pageIndex);
+        keyfroms.Add("pageSize", pageSize);
+        keyfroms.Add("OrderState", orderState);
+        Post("http://openapi.readerapp.example/Order/GetOrderList", keyfroms, callback);
+    }
+    //扫码支付:获取订单的付款二维码
+    public void PluginsPayment(string orderId, string inviteCode, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("orderId", orderId);
+        keyfroms.Add("inviteCode", inviteCode ?? string.Empty);
+        Post("http://openapi.readerapp.example/Shopping/PluginsPayment", keyfroms, callback);
+    }
+    //激活码激活书籍
+    public void BookActivate(string bookId, string code, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("bookId", bookId);
+        keyfroms.Add("code", code);
+        Post("http://openapi.readerapp.example/Book/BookActivate", keyfroms, callback);
+    }
     public void GetAllOrders(string orderState, string payState, int pageSize, Action<JsonData> callback)
     {
         keyfroms.Clear();
@@ -665,6 +721,59 @@ public class PostMgr : Singleton<PostMgr>
         keyfroms.Add("Id", orderNum);
         Post("http://openapi.readerapp.example/Shopping/AppleRechargeSuccess", keyfroms, callback);
     }
+    //搜索知识点(页码从0开始;返回kid、name、bookid、bookname、imgurl)
+    public void GetKnowledgeKeyName(string key, int pageIndex, int pageSize, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("key", key);
+        keyfroms.Add("pageIndex", pageIndex.ToString());
+        keyfroms.Add("pageSize", pageSize.ToString());
+        Post("http://openapi.readerapp.example/Book/GetKnowledgeKeyName", keyfroms, callback);
+    }
+    //学习进度(每本书的进度和最后学习的知识点)
+    public void GetLearnProgress(Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        Post("http://openapi.readerapp.example/Book/GetLearnProgress", keyfroms, callback);
+    }
+    //收藏的知识点(按书、章、节)
+    public void GetLearnCollection(Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        Post("http://openapi.readerapp.example/Book/GetLearnCollection", keyfroms, callback);
+    }
+    //收藏知识点
+    public void AddBookNodeToMyFavorList(string bookNodeId, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("BookNodeId", bookNodeId);
+        Post("http://openapi.readerapp.example/Book/AddBookNodeToMyFavorList", keyfroms, callback);
+    }
+    //取消收藏知识点
+    public void CancelFavorList(string bookNodeId, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("BookNodeId", bookNodeId);
+        Post("http://openapi.readerapp.example/Book/CancelFavorList", keyfroms, callback);
+    }
+    //开始阅读知识点(realID、guID标记本次阅读);与StartReadBook同一接口
+    public void ReadNodeStart(string realID, string guID, string knowledgeId, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("BookNodeId", knowledgeId);
+        keyfroms.Add("realID", realID);
+        keyfroms.Add("guID", guID);
+        Post("http://openapi.readerapp.example/Book/StartReadBook", keyfroms, callback);
+    }
+    //结束阅读知识点;与EndReadBook同一接口
+    public void ReadNodeEnd(string realID, string guID, string knowledgeId, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("BookNodeId", knowledgeId);
+        keyfroms.Add("realID", realID);
+        keyfroms.Add("guID", guID);
+        Post("http://openapi.readerapp.example/Book/EndReadBook", keyfroms, callback);
+    }
     //首页/课程页书籍列表(页码从0开始,CategoryId为0时不分科目)
     public void GetHomePageBook(int CategoryId, int pageIndex, int pageSize, Action<JsonData> callback)
     {
@@ -713,6 +822,167 @@ public class PostMgr : Singleton<PostMgr>
         uwr.Dispose();
         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         callback?.Invoke(sprite);
+    }
+    //注册(手机号、验证码、密码,再加资料);与GetRegisterRequest同一接口
+    public void GetRegister(string userName, string name, string phone, string password, string confirmPassword, string code, string jobId, string schoolId, string schoolName, string cardUrl, string inviteCode, string email, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("code", code);
+        keyfroms.Add("password ", password);
+        keyfroms.Add("confirmPassword", confirmPassword);
+        keyfroms.Add("phone", phone);
+        keyfroms.Add("UserName", userName);
+        keyfroms.Add("Name", name);
+        keyfroms.Add("RoleId", jobId);
+        keyfroms.Add("DepartmentId", schoolId);
+        keyfroms.Add("SchoolName", schoolName);
+        keyfroms.Add("CardImgUrl", cardUrl);
+        keyfroms.Add("TeacherInviteCode", inviteCode);
+        keyfroms.Add("Email", email);
+        Post("http://openapi.readerapp.example/User/Register", keyfroms, callback);
+    }
+    public void GetRegister(string userName, string phone, string name, string nickName, string email, string country, string provinceCode, string cityCode, string districtCode, string schoolId, string schoolName, string className, string password, string confirmPassword, string code, string jobId, string inviteCode, string cardUrl, string vipCode, string grade, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("code", code);
+        keyfroms.Add("password ", password);
+        keyfroms.Add("confirmPassword", confirmPassword);
+        keyfroms.Add("phone", phone);
+        keyfroms.Add("UserName", userName);
+        keyfroms.Add("Name", name);
+        keyfroms.Add("NickName", nickName);
+        keyfroms.Add("Email", email);
+        keyfroms.Add("Country", country);
+        keyfroms.Add("PCode", provinceCode);
+        keyfroms.Add("CityCode", cityCode);
+        keyfroms.Add("DistrictCode", districtCode);
+        keyfroms.Add("DepartmentId", schoolId);
+        keyfroms.Add("SchoolName", schoolName);
+        keyfroms.Add("ClassName", className);
+        keyfroms.Add("RoleId", jobId);
+        keyfroms.Add("TeacherInviteCode", inviteCode);
+        keyfroms.Add("CardImgUrl", cardUrl);
+        keyfroms.Add("VipCode", vipCode);
+        keyfroms.Add("Grade", grade);
+        Post("http://openapi.readerapp.example/User/Register", keyfroms, callback);
+    }
+    //用户名是否已被使用(0未使用)
+    public void CheckUserName(string userName, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("UserName", userName);
+        Post("http://openapi.readerapp.example/User/CheckUserName", keyfroms, callback);
+    }
+    //手机号是否已注册(0未注册)
+    public void GetCheckPhone(string phone, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("phone", phone);
+        Post("http://openapi.readerapp.example/User/CheckPhone", keyfroms, callback);
+    }
+    //发送验证码(data为验证码);与MobileCode同一接口
+    public void GetValidatePhoneAsync(string phone, string type, Action<JsonData> callback)
+    {
+        MobileCode(phone, type, callback);
+    }
+    //核对验证码(不消耗验证码)
+    public void CheckSmsCode(string phone, string code, string type, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("phone", phone);
+        keyfroms.Add("code", code);
+        keyfroms.Add("type", type);
+        Post("http://openapi.readerapp.example/Common/CheckSmsCode", keyfroms, callback);
+    }
+    //邀请码是否有效
+    public void GetValidInviteCode(string inviteCode, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("InviteCode", inviteCode);
+        Post("http://openapi.readerapp.example/User/ValidInviteCode", keyfroms, callback);
+    }
+    //教师邀请码是否有效
+    public void GetValidTeacherInviteCode(string inviteCode, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("InviteCode", inviteCode);
+        Post("http://openapi.readerapp.example/User/ValidTeacherInviteCode", keyfroms, callback);
+    }
+    //上传证件照片(data.imageUrl)
+    public void UpLoadingCard(Texture2D texture, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("image", Convert.ToBase64String(texture.EncodeToPNG()));
+        Post("http://openapi.readerapp.example/Common/UpLoadingCard", keyfroms, callback);
+    }
+    //修改用户资料(code为换手机号时的验证码)
+    public void UpdateUserInfo(string userId, string phone, string name, string userAccount, string userName, string email, string grade, string country, string provinceCode, string cityCode, string districtCode, string schoolName, string focusCateId, string className, string reserved, string schoolId, string jobId, string cardUrl, string inviteCode, string code, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("Id", userId);
+        keyfroms.Add("Phone", phone);
+        keyfroms.Add("Name", name);
+        keyfroms.Add("UserAccount", userAccount);
+        keyfroms.Add("UserName", userName);
+        keyfroms.Add("Email", email);
+        keyfroms.Add("Grade", grade);
+        keyfroms.Add("Country", country);
+        keyfroms.Add("PCode", provinceCode);
+        keyfroms.Add("CityCode", cityCode);
+        keyfroms.Add("DistrictCode", districtCode);
+        keyfroms.Add("SchoolName", schoolName);
+        keyfroms.Add("FocusCateId", focusCateId);
+        keyfroms.Add("ClassName", className);
+        keyfroms.Add("DepartmentId", schoolId);
+        keyfroms.Add("RoleId", jobId);
+        keyfroms.Add("CardImgUrl", cardUrl);
+        keyfroms.Add("TeacherInviteCode", inviteCode);
+        keyfroms.Add("code", code);
+        Post("http://openapi.readerapp.example/User/UpdateUserInfo", keyfroms, callback);
+    }
+    public void UpdateUserInfo(CUserInfo info, Action<JsonData> callback)
+    {
+        UpdateUserInfo(info.StrUserID, info.StrPhoneNumber, info.StrName, info.StrUserAccount, info.StrUserName, info.m_strMail, info.m_strGrade, "cn", info.m_strPCdoe, info.m_strCityCdoe, info.m_strDistrictCode, info.StrSchoolName, info.m_strFocusCateId, info.m_strClassName, string.Empty, info.StrSchoolID, info.StrJobID, info.m_strCardURL, info.m_teacherInviteCode, info.m_strCode, callback);
+    }
+    //找回密码;与UserGetPassword同一接口
+    public void GetResetPassword(string phone, string newPassword, string code, Action<JsonData> callback)
+    {
+        UserGetPassword(newPassword, code, phone, callback);
+    }
+    //修改密码;与UserChangePassword同一接口(确认密码在本地核对)
+    public void GetChangePassword(string userName, string oldPassword, string newPassword, string confirmPassword, Action<JsonData> callback)
+    {
+        UserChangePassword(oldPassword, newPassword, callback);
+    }
+    //核对原密码
+    public void GetCheckOldPassWord(string userName, string oldPassword, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("oldPassword", oldPassword);
+        Post("http://openapi.readerapp.example/User/CheckOldPassword", keyfroms, callback);
+    }
+    //省份(国家下一级地区);与GetDistrict同一接口
+    public void GetProvince(string country, Action<JsonData> callback)
+    {
+        GetDistrict(string.Empty, callback);
+    }
+    //城市;与GetDistrict同一接口
+    public void GetCities(string provinceCode, Action<JsonData> callback)
+    {
+        GetDistrict(provinceCode, callback);
+    }
+    //城市下的学校
+    public void GetSchoolList(string cityCode, Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        keyfroms.Add("CityCode", cityCode);
+        Post("http://openapi.readerapp.example/Common/GetSchoolList", keyfroms, callback);
+    }
+    //职业列表
+    public void GetJOBList(Action<JsonData> callback)
+    {
+        keyfroms.Clear();
+        Post("http://openapi.readerapp.example/Common/GetJobList", keyfroms, callback);
     }
     public string imgbase64 = "data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAEsAAABLCAMAAAAPkIrYAAAAwFBMVEX///8kRkF5RTSrNgKqQwusSRa5SgazTBHGSQK7UxfGVQe7WCHGWxfUWwXFXiDmWADVYhFshXrLZSngaRHzYwDmaQbHcEKteGnwbwbqcRP6dQW6hXDbgEH/fQXTjF6Tpp7ImoDepIHMq5PNuZ3TwKLmuqLWxKnXybHqxK7UzrjkybfxxK/ez7jS1MTm0MD5zLb60bzq2cb828Xt4tr84sz259Lx6OP95tD06dv96NP969f/7Nb+7tn/8t//+un//vq3ygTiAAAAAXRSTlMAQObYZgAACw9JREFUeNqNmMuT4zhyxj9kAgRJiZS6qvox1TPl8a69sRcf9jIRPvlv3+scfHH44kPHumdqume6HhIpPkAgEz6oqruqn0aEIkQI/PHLBzJBWQA/3f5GjQ6sibc7YPHB66Jlq11sDht3dTJPnnhCOXMTHe/ChjEIEtwW8KsUQUX9M2DxH911TC3mXIeMtFT1LpK4pcxjwzDcndhutdTC2Gc/BsOrrQRdlnUvVfFO4E5LA53nv7V/t+gGIM/lxPALJj2gmNQH+DHe6hYy9sU48wHIDDWp1G5uSEFga8a6ueZr/d5HoAfsTzewPSRWC+LcSpGmEw4zQxxGDrXYVut+Qi1JHJxolSbZgrpYL6ubBdudTYsHgP4nOwJUspVm3oktBuaw57WF25vMfpzQKkV2cXQEioqovpp27SDTWoa6n8v2YG8qFwGMdgHUsgSVAm4vSL44hBPheuKa/FwCvaCWSUFQ1AGza/SmzrJbLcF0WhvRZAFgsQrA1LslJmNHpuiZ277bhmhL2ttqohjXQjUfiNUtURyCGgKBh4LN1PnVDQEAoBbkMQ3qoqPZVgOf9vuyCn1GSftCZg6oY+IZnDPcEquJkS0f1m5YeNsXYcco8xFmOUa5SZWLSJUMqIRZiMQ6d1UKOMBDacAKpc7wAVWomh48nrVdMSfUMWz0TpildDgUKBUCcaNhBQsMgJsnMVQBHlHVVR0VU1a2wigj1ubqj2fbABtBtZuNHlmBEhPmhrPNYAHcEpEN9lU5YyqL2ahUzUi0r3gJBXPt4jSvzvqo5CKDaWj4aKTNarOsnVqF2gBxMZGYqiu2cclVExBlXYeAdCb9Ge0G48NCeaybSFCMngFwPLJcpGKefITz+0ASFEqmDKaVOfkVQsC6xhixoZ1W53K538fCM1TAQqAEhbN3LKYooeAR6ja37DSII1svG8LBs8SAdY3dQq0fsd1kc5H/uLn2zSgMgR6eDMYPOd35PpLVYhujeqhXrheIi5fU8DUKiQe3IewCnZk46/d1QuLnz19fDjaywGmeVwPjflhw5TUGRFOLsg1ikkOWt5VWwqm0gitUTU59vGgEMCr2YnsZZK4Ro5mYRdkuBgBsNYwqC1EBAF5ms+Lh2ZTzaKwJhkebqPFx0fyn85QBwEhq29dvZlT77JbJ3SJkLwrA9t1Ept2n/EQjFQdUXE79i7fZ5MFuAYS6kSVK/eeN3KU3TLI/yOVhIAOTFKVeN54VsL+RFcJZ3POsnIOBQyFj28HkdL3y3qND05iTWvTeL4TXOMFlrqJUCLYcbU+FAtZaZEzq65uSaLZwEJawcddYjbk1ABq/dQbpvYtBb3CRN/5/51oarHCrBXXWCayBsOZ5Zj+z6mm/1IMUcR5Xw4jtv2QY5MmZnMwHVnpqY6ZzfrWswqEAWaSYVhOsi2bdz86Jq5fkRx6v0d56scsqhb9kNflXWODMCukHYQqD9Dy8XgnxYnO0ogmw9ZgiyggT3RbawQY/KAnH5RS9F/cLfkDuo8UHFDRbytCLfb9KzNC7TWTheGAfo4uH6FAotTexGjcx5zivYK9wETMaCB6M7Iar7tlzXPzXYmOLW6dwAFkFpZUFRbOeACjTZhS4A2cWZ0y0yM4gW0F+kOD/CezW9ebiNWXHlJzJ6hYLFgWgQC2LNWwxIzzpFQAUGSstbn7F7k/nyb7XRv8AgN06f9ePcbeyMtnf6am1oBmc4TQEMJMAEqtytsnLep114+jXVwBebZWrO5jJHQAk9G0TTdrXqljkl5UlnZzMUALAxAs0FSvhtPahLbJW0FcAgKsf30mT7lg7AGjhwrPfs9dk/a33abBxz/XeegUtAAuamB3FyG7JlU0Q94+jmA5P32ItAJAJAC5OUHXt2SULyUgJaOxQpwUEiA/5LEwVFA4RFqb2ADK6I6sFXryrjmFMfx3RngCg3MC7fjkZ8uzZbkPYrK6KQiHUB1+rEABwcusmAXyfVs8BrKejMLgf7xKtP90sSyBCLufWXtU1wUeIVE1fNNExoBG01FtkGMQdAOCiepBfdr59cvwW2vVlvT7Ecq8My8u2F3OaZ9RgYEgnjAi3NC9chFIstzsAF0chR1VZX1zdJUcJD1TD3trooq3mKysy1SU0xhrAvJpZMz/1oiCQPjupcXK/qwFka8auPApT1o2JKEI7GA/rY9p0OtUEiHOcvRu4tsv3TWAQoFptHm8f0+11Si/eratpz02q2r3hPCD70VoBzGrZsfCK4pXJcSmX8ocmuQhABejae9AM2Ksx+pdvjEV3SFT2RVvvr7Tm8QRiU9LcYkkrzMO2V5495lQ2WTIBEap2AfKxeg0nGTOer9+EP4+1agFxGQ4WpboowQbWbtsnH1NzPRezE+OiGw8rUoJCAbXvnhoAyG/bMsWnwm+6i6wQjChgMxwQBDPIHhhyWIrFoitmdvbJbR1hkUHQu11fvENVh3lY1ZPjiEN3Xo0ATCMjBPBmiGUxS23hoggEjJhd78YT0iJWazn6ChCMq2LQKWLjJwdydj5vAgC3H58X1hgEY7Gwi7Dbfu1CEkaUbXkW3+w2M4cS5lhzlII0AQ20EQ0kZJycIpIAPqbdVgHEwkGlgLXJ12BRF+WfzgGcvJ0QXz5LONbkrD6oRY/mpmYoKakRmMy6fh1f3gAEgYtkKG1PbWwikwsqL88VwJPtL7DnutAxyVlT3aMp/M3rf5+OCWYAKJpfpx/0RAkGgIovqhKW422x5cSbU2T8kcqzC+QIzgALoIAUECfTd5fbVoIADMCbX4YLP4JAWd066cYRomWU0jcUK83muqzfXZ7f94m7kpCtyTm9qN+82RVtfayFV3v8qxkIYDeiuJUX1hjAwu1rGV1cxES7yd//evn9facXgBRABqyZXk675Y0DAdBp850uDgAZLZ5lMKAK29NJx4sldFtsxL7zY79+1MBMBmCAgV6a8TZDwfUFIu4Oz9kCJuuxPQ3b1ZCWYtVlKzyGl2nJ9wTSY4u+0zkQvwQMcpaM4zRJn9+fDmxhdqfuChWGXy4SxINKfW8kHd9cABAAYkQl80j09AEFK4YjnBZwrzebtA67zZ2FSmC5x+CIIjxGEYaH5fbJToTV5GzMf/94jtMZZChHY0hJGe+PEXT8PELBHOTBhO2LvnWbjoKs5dX+7LSeyvy6ejqzAUgZgJKCAAbh/m3lbrB0Dy/tyPbGC2N2pSt202/FsBqnovXRcAZB+aiHAVL62MLrRzrtD90iI1d7XRas6mXEelp8+J9/swKTAVLw3Y0KGDw4hYH6+Ein5faGqmVvvYvhxhepHrl02P92ngxMfmDVMYIPUJy6x96zhp+KAgoneJdWlk+uFKv025lLgMGHBzMeD8YfH0XCApbV2aSkJL8P2J9t9tFtbi7/+Rgp5I+Dd4/6PX80b2EEFCMgkPLkuixvvFNx7u3Z+u5Ug88NO91+jILFAyfYJ2sd61sjcy77q+ahnz8SZfru04fYhxeSHazUOpfAFt36CyRD+Xb6jF77eJUATGalRTC5X31eGOPQfdZy+8kMIUdMQDZz9Vnzpi593omfsvR93eqLT4QZmqfpC+H4DOvDfWlq9P9p3rdYwPiRxxi3k/ny8q+xTBrWH2V6+grq67o+MjD/IV9DfYMlj1Bv81dR32CNm/cO+zYK9ssbBUCj5r2vvokiW8xf/DHbVpe7UmNuPqrPn47C1l9hrd+XL9tP30Khtj//rf8Syq2BYmEAPPXfDHPzs0WLL6zLTx40x/xNVAuLv+OncflMADJ54E5YqvX2a54//u/7f5vUXbdZ92WpAAAAAElFTkSuQmCC";
 }

@@ -14,7 +14,7 @@ public class ProvicesController : ReuseScroller.BaseController<ProvinceItem>
 
     protected override void OnEnable()
     {
-        CHttpManager.instance.GetProvince(string.Empty, ResolverJson);
+        Singleton<PostMgr>.GetInst().GetProvince(string.Empty, ResolverJson);
     }
 
     public void ResolverJson(JsonData jsonData)

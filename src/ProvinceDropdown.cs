@@ -52,7 +52,7 @@ public class ProvinceDropdown : MonoBehaviour{
             m_Dropdown.gameObject.SetActive(true);
             m_btnReturnSchoolList.gameObject.SetActive(true);
             // Requests provinces for "cn"; items appear only once the response arrives.
-            CHttpManager.instance.GetProvince("cn", ResolverSchoolList);
+            Singleton<PostMgr>.GetInst().GetProvince("cn", ResolverSchoolList);
         }
     }
     void ResolverSchoolList(JsonData json)

@@ -156,7 +156,7 @@ public class RecoverFirst : MonoBehaviour
                 return;
             }
 
-            CHttpManager.instance.GetCheckPhone(inputPhone.text, ResolverCheckPhoneJson);
+            Singleton<PostMgr>.GetInst().GetCheckPhone(inputPhone.text, ResolverCheckPhoneJson);
             
     }
 
@@ -193,7 +193,7 @@ public class RecoverFirst : MonoBehaviour
             btnGetAuthCode.interactable = false;
             if (inputPhone.text.Length > 0)
             {
-                CHttpManager.instance.GetValidatePhoneAsync(inputPhone.text.Trim(), "1", ResolverJson);
+                Singleton<PostMgr>.GetInst().GetValidatePhoneAsync(inputPhone.text.Trim(), "1", ResolverJson);
             }
         }
         else

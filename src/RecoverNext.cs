@@ -158,7 +158,7 @@ public class RecoverNext : MonoBehaviour {
         }
         string phoneNumber = CUserInfoManager.instance.m_UserInfo.StrPhoneNumber;
         string authCode = CUserInfoManager.instance.m_UserInfo.m_strCode;
-        CHttpManager.instance.GetResetPassword(CUserInfoManager.instance.m_UserInfo.StrUserName, inputPassIF.text, authCode, ResolverJs);
+        Singleton<PostMgr>.GetInst().GetResetPassword(CUserInfoManager.instance.m_UserInfo.StrUserName, inputPassIF.text, authCode, ResolverJs);
     }
 
     private void ResolverJs(JsonData js)

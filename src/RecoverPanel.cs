@@ -94,7 +94,7 @@ public class RecoverPanel : MonoBehaviour
 
     private void OnBackClicked()
     {
-        CUIManager.instance.OpenUIWindow("LoginPanel", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LoginPanel", UILAYER.MID);
         Destroy(gameObject);
     }
 
@@ -173,7 +173,7 @@ public class RecoverPanel : MonoBehaviour
     private void GetCheckPhone(string phone)
     {
         checkingPhone = phone;
-        CHttpManager.instance.GetCheckPhone(phone, ResolverCheckPhoneJson);
+        Singleton<PostMgr>.GetInst().GetCheckPhone(phone, ResolverCheckPhoneJson);
     }
     /// <summary>
     /// 在调用获取验证码接口 的回调 处理 返回的数据（电话号码是否已经注册）
@@ -193,7 +193,7 @@ public class RecoverPanel : MonoBehaviour
         checkingPhone = string.Empty;
         validatePhoneCode = string.Empty;
         CancelInvoke("GetCodeAgain");
-        CHttpManager.instance.GetValidatePhoneAsync(validatePhone, "1", ResolverValidateCodeJson);
+        Singleton<PostMgr>.GetInst().GetValidatePhoneAsync(validatePhone, "1", ResolverValidateCodeJson);
     }
 
     /// <summary>
@@ -284,7 +284,7 @@ public class RecoverPanel : MonoBehaviour
             return;
         }
 
-        CHttpManager.instance.GetResetPassword(validatePhone, pass, validatePhoneCode, ResolverResetPasswordJson);
+        Singleton<PostMgr>.GetInst().GetResetPassword(validatePhone, pass, validatePhoneCode, ResolverResetPasswordJson);
     }
 
     #region 从后台获取重置密码的Json数据
@@ -305,7 +305,7 @@ public class RecoverPanel : MonoBehaviour
     #endregion
     private void OnGoClicked()
     {
-        CUIManager.instance.OpenUIWindow("LoginPanel", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LoginPanel", UILAYER.MID);
         Destroy(gameObject);
     }
 

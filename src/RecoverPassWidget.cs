@@ -58,7 +58,7 @@ public class RecoverPassWidget : MonoBehaviour
     private void BackHomePage()
     {
         CDebug.Log("返回首页");
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)EEventID.EVENT_RECOVERSUCCESS);
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)eEventID.EVENT_RECOVERSUCCESS);
         gameObject.SetActive(false);
     }
 }

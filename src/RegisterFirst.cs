@@ -110,7 +110,7 @@ public class RegisterFirst : MonoBehaviour
             m_isSucceed = true;
             return;
         }
-        CHttpManager.instance.CheckSmsCode(m_strPhoneNumber, m_strCode, "0", ResolverCheckSmsCodeJson);
+        Singleton<PostMgr>.GetInst().CheckSmsCode(m_strPhoneNumber, m_strCode, "0", ResolverCheckSmsCodeJson);
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public class RegisterFirst : MonoBehaviour
             tipUserName.text = "账号不能为空！";
             return;
         }
-        CHttpManager.instance.CheckUserName(m_strUserName, ResolverCheckUserNameJson);
+        Singleton<PostMgr>.GetInst().CheckUserName(m_strUserName, ResolverCheckUserNameJson);
     }
 
     //用户名验证回调
@@ -195,7 +195,7 @@ public class RegisterFirst : MonoBehaviour
             return;
         }
         //验证手机号
-        CHttpManager.instance.GetCheckPhone(m_strPhoneNumber, ResolverCheckPhoneJson);
+        Singleton<PostMgr>.GetInst().GetCheckPhone(m_strPhoneNumber, ResolverCheckPhoneJson);
     }
 
     // 检测手机号回调
@@ -253,7 +253,7 @@ public class RegisterFirst : MonoBehaviour
         btnGetAuthCode.interactable = false;
         if (m_strPhoneNumber.Length > 0)
         {
-            CHttpManager.instance.GetValidatePhoneAsync(m_strPhoneNumber, "0",ResolverJson);
+            Singleton<PostMgr>.GetInst().GetValidatePhoneAsync(m_strPhoneNumber, "0",ResolverJson);
         }
         else
         {

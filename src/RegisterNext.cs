@@ -209,7 +209,7 @@ public class RegisterNext : MonoBehaviour {
         string phone = CUserInfoManager.instance.m_UserInfo.StrPhoneNumber;
         string pwd = CUserInfoManager.instance.m_UserInfo.StrPhoneNumber;
         string sms = CUserInfoManager.instance.m_UserInfo.m_strCode;
-        CHttpManager.instance.GetRegister(phone, pwd, phone, m_Password, m_strConfirmPassword, sms, m_strJobID, m_strSchoolID, m_strSchoolName, m_UserCardURL, m_strInviteCode, m_strMail, ResolverRegister);
+        Singleton<PostMgr>.GetInst().GetRegister(phone, pwd, phone, m_Password, m_strConfirmPassword, sms, m_strJobID, m_strSchoolID, m_strSchoolName, m_UserCardURL, m_strInviteCode, m_strMail, ResolverRegister);
     }
 
     private void ResolverRegister(JsonData json) {
@@ -375,7 +375,7 @@ public class RegisterNext : MonoBehaviour {
             tipInviteCode.gameObject.SetActive(false);
             // Validation is asynchronous, so m_isTeacherInviteCode stays false until the reply
             // arrives.
-            CHttpManager.instance.GetValidInviteCode(m_strInviteCode, ResolverInviteCodeJson);
+            Singleton<PostMgr>.GetInst().GetValidInviteCode(m_strInviteCode, ResolverInviteCodeJson);
         }
     }
 
@@ -467,7 +467,7 @@ public class RegisterNext : MonoBehaviour {
             m_TempImage = www.texture;
             // The texture is sent as loaded. The server reply, not the local load, decides
             // m_isTeacherCardURL.
-            CHttpManager.instance.UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
+            Singleton<PostMgr>.GetInst().UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
         }
     }
 

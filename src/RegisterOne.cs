@@ -116,7 +116,7 @@ public class RegisterOne : MonoBehaviour
 			return;  
 		}
 
-		CHttpManager.instance.GetCheckPhone (strPhoneNumber, ResolverCheckPhoneJson) ;
+		Singleton<PostMgr>.GetInst().GetCheckPhone (strPhoneNumber, ResolverCheckPhoneJson) ;
     }
 
 	/// <summary>
@@ -164,7 +164,7 @@ public class RegisterOne : MonoBehaviour
 
 		// 核对验证码
 		if (strCode.CompareTo (targetCode) != 0) {
-			CHttpManager.instance.CheckSmsCode (strPhoneNumber, strCode, "0", ResolverCheckSmsCodeJson);
+			Singleton<PostMgr>.GetInst().CheckSmsCode (strPhoneNumber, strCode, "0", ResolverCheckSmsCodeJson);
 			return;
 		}
 
@@ -224,7 +224,7 @@ public class RegisterOne : MonoBehaviour
 		tipPhoneText.gameObject.SetActive (false);
 		btnGetAuthCode.interactable = false;
 		if(strPhoneNumber.Length > 0)
-			CHttpManager.instance.GetValidatePhoneAsync (strPhoneNumber, "0", ResolverJson);
+			Singleton<PostMgr>.GetInst().GetValidatePhoneAsync (strPhoneNumber, "0", ResolverJson);
 		else
 			tipPhoneText.text = "请输入正确的手机号";
     }
@@ -317,7 +317,7 @@ public class RegisterOne : MonoBehaviour
 		}
 			
 		if (ChecckPass()) {
-			CHttpManager.instance.GetRegister ("", phoneIF.text, "", "", "", "cn", "", "", 
+			Singleton<PostMgr>.GetInst().GetRegister ("", phoneIF.text, "", "", "", "cn", "", "", 
 				"", "", "", "", passwordIF.text, confirmPassIF.text, authcodeIF.text, 
                 m_JobDropdown.m_JobID, string.Empty, string.Empty, string.Empty, string.Empty, ResolverJsonRegister);
 		}

@@ -45,5 +45,6 @@ public class RegisterSucessTip : MonoBehaviour
 	{
 		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange (1201);
 		gameObject.SetActive (false);
+		CallBACK?.Invoke ();
 	}
 }

@@ -124,7 +124,7 @@ public class RegisterTwo : MonoBehaviour
             isAccoutPass = false;
             return;
         }
-        CHttpManager.instance.CheckUserName(strUserAccount, ResolverCheckUserAccountJson);
+        Singleton<PostMgr>.GetInst().CheckUserName(strUserAccount, ResolverCheckUserAccountJson);
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ public class RegisterTwo : MonoBehaviour
         else
         {
             tipInviteCode.gameObject.SetActive(false);
-            CHttpManager.instance.GetValidInviteCode(strInviteCode, ResolverInviteCodeJson);
+            Singleton<PostMgr>.GetInst().GetValidInviteCode(strInviteCode, ResolverInviteCodeJson);
         }
     }
 
@@ -492,7 +492,7 @@ public class RegisterTwo : MonoBehaviour
                 subjectIDs = strSubjectID.Substring(0, strSubjectID.Length - 1);
             }
             // ResolverJson handles the reply.
-            CHttpManager.instance.UpdateUserInfo(userID, phoneNumber, SuName, strUserAccount, phoneNumber, strEmail, grade, "cn", strProvinceCode, strCityCode, strCityCode, strSchoolName, subjectIDs, strClass, string.Empty, schoolID, StrJobID, m_UserCardURL, strInviteCode, string.Empty, ResolverJson);
+            Singleton<PostMgr>.GetInst().UpdateUserInfo(userID, phoneNumber, SuName, strUserAccount, phoneNumber, strEmail, grade, "cn", strProvinceCode, strCityCode, strCityCode, strSchoolName, subjectIDs, strClass, string.Empty, schoolID, StrJobID, m_UserCardURL, strInviteCode, string.Empty, ResolverJson);
         }
     }
 
@@ -620,7 +620,7 @@ public class RegisterTwo : MonoBehaviour
         else
         {
             m_TempImage = www.texture;
-            CHttpManager.instance.UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
+            Singleton<PostMgr>.GetInst().UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
         }
     }
 

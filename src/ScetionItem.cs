@@ -24,7 +24,7 @@ public class ScetionItem : UnityEngine.MonoBehaviour
     public LessonItem m_LessonItem;
 
     //知识点组件
-    public PointItem m_PointItem;
+    public LPointItem m_PointItem;
 
     public Image m_Icon;
 
@@ -130,7 +130,7 @@ public class ScetionItem : UnityEngine.MonoBehaviour
                 GameObject kItemGo = CTools.addUIChild(m_PointItem.gameObject, m_Grid);
                 Targets.Add(kItemGo);
                 kItemGo.SetActive(false);
-                kItemGo.GetComponent<PointItem>().InitPointItem(kInfo);
+                kItemGo.GetComponent<LPointItem>().InitPointItem(kInfo);
                 kpItems.Add(kItemGo);
             }
             // Lesson ids must be unique within a section, because Dictionary.Add throws on a

@@ -63,7 +63,7 @@ public class SchoolController : ReuseScroller.BaseController<SchoolItem>
         {
             pCode = CUserInfoManager.instance.m_UserInfo.m_strCityCdoe;
         }
-        CHttpManager.instance.GetSchoolList(pCode, ResolverJson);
+        Singleton<PostMgr>.GetInst().GetSchoolList(pCode, ResolverJson);
     }
 
     private void ResolverJson(JsonData jsonData)

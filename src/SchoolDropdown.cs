@@ -52,7 +52,7 @@ public class SchoolDropdown : MonoBehaviour{
             m_btnReturnSchoolList.gameObject.SetActive(true);
             // Nav letters are built right after the request is sent, before the async response, so
             // the response can enable the letters that have schools.
-            CHttpManager.instance.GetSchoolList(string.Empty,ResolverSchoolList);
+            Singleton<PostMgr>.GetInst().GetSchoolList(string.Empty,ResolverSchoolList);
             CreateNav();
         }
     }

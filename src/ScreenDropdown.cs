@@ -68,7 +68,7 @@ public class ScreenDropdown : MonoBehaviour {
 
         m_DropdownItemsPool = new CObjectPoolManager<DropdownItem>();
 
-        m_DropdownItemsPool.InitUIPool<DropdownItem>(m_DropdownItem, 10, 50, m_Pool, "DropdownItem"); 
+        m_DropdownItemsPool.InitUIPool(m_DropdownItem, 10, 50, m_Pool, "DropdownItem"); 
 
         m_btnOpenRPList.onClick.AddListener(() => {
             InitProvinceDropdown();
@@ -152,8 +152,8 @@ public class ScreenDropdown : MonoBehaviour {
 }
 
 
-public class NavToggle {
-    public Toggle m_Toggle;
+// The rest of NavToggle (NavToggle.cs), which declares m_Toggle.
+public partial class NavToggle {
     public int count;
     public float viewportY = 0.0f;
 }

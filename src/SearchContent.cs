@@ -8,20 +8,21 @@ using UnityEngine.UI;
 public class SearchContent : MonoBehaviour
 {
     [SerializeField] GameObject m_Pool;
-    ObjectPoolSystem.CObjectPoolManager<BookItem> m_BooksPool;
-    public BookItem m_bookItem;
+    ObjectPoolSystem.CObjectPoolManager<ItemBook> m_BooksPool;
+    public ItemBook m_bookItem;
     public GameObject m_BookGrid;
     public Text m_lbNullTips;
     private int m_PageIndex = 0;
     private int m_PageSize = 10;
     Action LoadOverCallback;
-    List<BookItem> BookItems = new List<BookItem>();
+    List<ItemBook> BookItems = new List<ItemBook>();
     public string m_strSearchKey = "人";
 
     void Awake()
     {
-        m_BooksPool = new ObjectPoolSystem.CObjectPoolManager<BookItem>();
+        m_BooksPool = new ObjectPoolSystem.CObjectPoolManager<ItemBook>();
         m_BooksPool.InitUIPool(m_bookItem, 10, 25, m_Pool, "BookItem");
+        EventManager.instance.getSyncListenEventManager.AddListener<string>(UpdateEvent.UP_TO_PARENT_SETINHOMEPAGE_SEARCHVALUE, InitKpointItem);
     }
 
     void OnEnable()
@@ -29,11 +30,16 @@ public class SearchContent : MonoBehaviour
         InitKpointItem(m_strSearchKey);
     }
 
+    void OnDestroy()
+    {
+        EventManager.instance.getSyncListenEventManager.RemoveListener<string>(UpdateEvent.UP_TO_PARENT_SETINHOMEPAGE_SEARCHVALUE, InitKpointItem);
+    }
+
     private void InitKpointItem(string key)
     {
         m_strSearchKey = key;
         m_PageIndex = 0;
-        CHttpManager.instance.GetKnowledgeKeyName(key, m_PageIndex, m_PageSize, ResolverSearchKeys);
+        Singleton<PostMgr>.GetInst().GetKnowledgeKeyName(key, m_PageIndex, m_PageSize, ResolverSearchKeys);
     }
 
 

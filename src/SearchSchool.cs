@@ -59,7 +59,7 @@ public class SearchSchool : MonoBehaviour
             Debug.Log("地区---------------->" + m_UseCode);
             if (searchIF.text.Length > 0)
             {
-                CHttpManager.instance.GetSchoolList(m_UseCode, ResolverJson);
+                Singleton<PostMgr>.GetInst().GetSchoolList(m_UseCode, ResolverJson);
                 return;
             }
             FreeDropdownItems();         

@@ -32,7 +32,7 @@ public class SettingPanel : MonoBehaviour
                     CDebug.Log("清理：" + filesList[i]);
                 }
                 CABManager.instance.UnloadAllAssetBundles();
-                CommonTips.instance.ShowTips("缓存清除完成",false);
+                MonoSingleton<CommonTips>.GetInst().ShowTips("缓存清除完成",false);
             }
 
         });

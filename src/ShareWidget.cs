@@ -96,6 +96,7 @@ public class ShareWidget : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
         btnQQShare.gameObject.SetActive(false);
         WXerweima.gameObject.SetActive(false);
         loadError.gameObject.SetActive(false);
+        AddEventListen();
     }
 
     private void AddEventListen()
@@ -155,7 +156,7 @@ public class ShareWidget : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
 
     private void UsePen()
     {
-        CUIManager.instance.OpenUIWindow("PaintWindow", CUIManager.WindowLayer.TopWindow);
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PaintWindow", UILAYER.TOP);
         if (btnPen != null && m_Painting != null)
         {
             btnPen.GetComponent<Image>().sprite = m_Painting;
@@ -262,9 +263,9 @@ public class ShareWidget : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
         // Chooses the request from local state: not a favourite sends an add, a favourite sends a
         // cancel, both keyed by m_CurrKID as a string.
         if (!isCollect)
-            CHttpManager.instance.AddBookNodeToMyFavorList(CUserInfoManager.instance.m_CurrKID.ToString(), ResolverJsonCollect);
+            Singleton<PostMgr>.GetInst().AddBookNodeToMyFavorList(CUserInfoManager.instance.m_CurrKID.ToString(), ResolverJsonCollect);
         else
-            CHttpManager.instance.CancelFavorList(CUserInfoManager.instance.m_CurrKID.ToString(), ResolverJsonUnCollect);
+            Singleton<PostMgr>.GetInst().CancelFavorList(CUserInfoManager.instance.m_CurrKID.ToString(), ResolverJsonUnCollect);
     }
 
     private void ResolverJsonCollect(LitJson.JsonData jsonData)

@@ -43,7 +43,7 @@ public class StudyCenterPanel : MonoBehaviour
     private void Start()
     {
         btnGologin.onClick.AddListener(delegate() {
-            CUIManager.instance.OpenBottomWindow("LoginPanel");
+            MonoSingleton<UIMgr>.GetInst().PushPanel("LoginPanel");
         });
     }
 
@@ -56,7 +56,7 @@ public class StudyCenterPanel : MonoBehaviour
     {
         LogoutGo.gameObject.SetActive(false);
         ClearLearnBookItem();
-        CHttpManager.instance.GetLearnProgress(ResolverLearnProgress);
+        Singleton<PostMgr>.GetInst().GetLearnProgress(ResolverLearnProgress);
     }
     /// <summary>
     /// 用Http方式，获取学习进度

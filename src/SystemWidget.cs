@@ -2,7 +2,7 @@
  * Shows and edits the resolution and UI style kept in CUserInfoManager.m_Settinginfo. Modify
  * switches to edit mode: it shows Save, Cancel and the style dropdown and hides the divider line.
  * Save applies a new resolution from screenDropdown in windowed mode and sends a chosen style
- * through CHttpManager.SetStyle. Cancel and OnEnable go back to display mode and redraw the stored
+ * through PostMgr.SetStyle. Cancel and OnEnable go back to display mode and redraw the stored
  * values. A stored style of "0" is shown as the first style name, 风格一.
  */
 using UnityEngine;
@@ -56,7 +56,7 @@ public class SystemWidget : MonoBehaviour {
             // message, so a failed request does not undo it.
             CUserInfoManager.instance.m_Settinginfo.style = styleDropdown.m_StrWidth;
             curStyleText.text = string.Format("UI风格：{0}", styleDropdown.m_StrWidth);
-            CHttpManager.instance.SetStyle(styleDropdown.m_StrWidth, Resolver);
+            Singleton<PostMgr>.GetInst().SetStyle(styleDropdown.m_StrWidth, Resolver);
         }
         else
         {

@@ -67,8 +67,8 @@ public class TrialTipsWidget : MonoBehaviour
     {
         // The feedback window is opened and the Tab window closed before the notice destroys
         // itself.
-        CUIManager.instance.OpenBottomWindow("UserFeedBackPanel");
-        CUIManager.instance.CloseUIWindow("Tab", CUIManager.WindowLayer.MidWindow);
+        MonoSingleton<UIMgr>.GetInst().PushPanel("UserFeedBackPanel");
+        MonoSingleton<UIMgr>.GetInst().CloseTopOrMidUI("Tab", UILAYER.MID);
         Close();
     }
     private void Close()

@@ -7,7 +7,7 @@
  *   top panel shows; panels are kept by name and shown again when pushed again. A BasePanel root
  *   also gets OnEnter, OnPause, OnResume and OnExit; any root is shown and hidden with SetActive;
  * - the MID and TOP layers (OpenTopOrMidUI, CloseTopOrMidUI): windows over the panels, made anew on
- *   every open and destroyed on close. A window that already stands under UIRoot in the scene
+ *   every open (a BasePanel root gets OnEnter) and destroyed on close. A window that already stands under UIRoot in the scene
  *   (LoadImag) is shown and hidden instead;
  * - the panels kept open over the others (OpenDontDestroyPanel, CloseDontDestroyPanel).
  * Event 2024 on the older bus switches the main page: 0 the home page, 1 the course page.
@@ -39,6 +39,8 @@ public class UIMgr : MonoSingleton<UIMgr>
     {
         DontDestroyOnLoad(gameObject);
         EventManager.instance.getSyncListenEventManager.AddListener<int>(2024, SwitchMainPage);
+        //旧版主窗口的页面事件(CHomePageWindow)从这里开始监听
+        _ = CHomePageWindow.instance;
     }
 
     protected override void OnDestroy()
@@ -214,6 +216,18 @@ public class UIMgr : MonoSingleton<UIMgr>
     }
 
     /// <summary>
+    /// 当前面板下面的那个面板(没有时为null)
+    /// </summary>
+    public GameObject PreBWindow
+    {
+        get
+        {
+            m_PanelStack.RemoveAll(p => p == null);
+            return m_PanelStack.Count > 1 ? m_PanelStack[m_PanelStack.Count - 2] : null;
+        }
+    }
+
+    /// <summary>
     /// 返回上一个面板(栈底的面板不出栈)
     /// </summary>
     public void BackToLastPanel()
@@ -293,6 +307,11 @@ public class UIMgr : MonoSingleton<UIMgr>
         GameObject window = LoadView(panelName, layer == UILAYER.TOP ? m_Top : m_Mid);
         window.transform.SetAsLastSibling();
         m_MidOrTopPool.Add(key, window);
+        BasePanel basePanel = window.GetComponent<BasePanel>();
+        if (basePanel != null)
+        {
+            basePanel.OnEnter();
+        }
     }
 
     public void OpenTopOrMidUI(EPanelType panelType, UILAYER layer)

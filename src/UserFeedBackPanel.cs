@@ -27,7 +27,7 @@ public class UserFeedBackPanel : MonoBehaviour
 
     private void SubmitFeedBack()
     {
-        CHttpManager.instance.GetNewsComment("0",inputFieldFeedBack.text,"00000000", ResolverJson);
+        Singleton<PostMgr>.GetInst().GetNewsComment("0",inputFieldFeedBack.text,"00000000", ResolverJson);
     }
 
     private void SetTip(string str)
@@ -49,14 +49,14 @@ public class UserFeedBackPanel : MonoBehaviour
         if (code != 0)
         {
             string message = ObjectExt.ObjToString(jsonData["msg"], string.Empty);
-            CommonTips.instance.ShowTips(message, false);
+            MonoSingleton<CommonTips>.GetInst().ShowTips(message, false);
         }
         else
         {
             bool data = bool.Parse(ObjectExt.ObjToString(jsonData["data"], string.Empty));
             inputFieldContactWay.text = string.Empty;
             inputFieldFeedBack.text = string.Empty;
-            CommonTips.instance.ShowTips("提交成功", false);
+            MonoSingleton<CommonTips>.GetInst().ShowTips("提交成功", false);
         }
     }
 

@@ -1,5 +1,5 @@
 /*
- * Each time the panel is enabled, it requests the version notes through CHttpManager.GetVersionDec
+ * Each time the panel is enabled, it requests the version notes through PostMgr.GetVersionDec
  * and writes the returned title and content into the two texts. A non-zero code leaves the
  * previous text as it was.
  */
@@ -10,7 +10,7 @@ public class VersionContent : MonoBehaviour {
     public Text titleText;
     public Text contentText;
     void OnEnable () {
-        CHttpManager.instance.GetVersionDec(ResolverContent);
+        Singleton<PostMgr>.GetInst().GetVersionDec(ResolverContent);
 	}
     private void ResolverContent(JsonData json)
     {

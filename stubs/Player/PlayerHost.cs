@@ -48,6 +48,7 @@ public static class PlayerHost
         AndroidHost.PlatformType = options.PlatformType;
         AndroidHost.HttpBaseUrl = ServerUrl;
         AndroidHost.Calls.Clear();
+        PayHost.Install();
 
         BuildStartScene();
         EngineLoop.Step(FrameTime);
@@ -89,7 +90,8 @@ public static class PlayerHost
 
         Root("CABManager", roots).AddComponent<CABManager>();
         Root("CScenesManager", roots).AddComponent<CScenesManager>();
-        Root("LuaManager", roots).AddComponent<LuaManager>();
+        // LuaManager (the LuaAdapter host) joins the scene once LuaManager.cs and LuaAdapter.cs are in the build:
+        // Root("LuaManager", roots).AddComponent<LuaManager>();
         // Its Awake turns it off: it starts inactive.
         Root("OpenURL_H5", roots).AddComponent<OpenURL_H5>();
 

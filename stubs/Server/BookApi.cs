@@ -138,12 +138,13 @@ namespace ReaderServer
                     {
                         ["Id"] = p.Id,
                         ["Name"] = p.Name,
+                        ["Description"] = "",
                         ["IsLock"] = s.PointLocked(r.User, b, p),
                         ["IsRead"] = r.User != null && r.User.Read.Contains(p.Id),
                         ["BookNodeUrl"] = "",
                         ["PriceRanges"] = b.Price,
                         ["ComplexLevel"] = int.TryParse(p.ComplexLevel, out int level) ? level : 0,
-                        ["isFocus"] = false,
+                        ["isFocus"] = r.User != null && r.User.Favorites.Contains(p.Id),
                     }).ToList();
                     lessons.Add(new Dictionary<string, object>
                     {

@@ -47,6 +47,10 @@ public static class ServerHost
         UserApi.Register(routes, store);
         BookApi.Register(routes, store);
         ShopApi.Register(routes, store);
+        AccountApi.Register(routes, store);
+        PayApi.Register(routes, store);
+        SettingsApi.Register(routes, store);
+        HomeApi.Register(routes, store);
 
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();
@@ -60,7 +64,7 @@ public static class ServerHost
             await next();
         });
         app.MapGet("/img/{**path}", () => Results.Bytes(blankPng, "image/png"));
-        app.MapGet("/res/{**path}", (string path, HttpContext ctx) =>
+        app.MapMethods("/res/{**path}", new[] { "GET", "HEAD" }, (string path, HttpContext ctx) =>
         {
             byte[] bytes;
             lock (store)
@@ -68,7 +72,7 @@ public static class ServerHost
             return bytes == null ? Results.NotFound() : Results.Bytes(bytes, path.EndsWith(".json") ? "application/json" : "application/octet-stream");
         });
         app.MapPost("/{**path}", Dispatch);
-        app.StartAsync().GetAwaiter().GetResult();
+        Task.Run(() => app.StartAsync()).GetAwaiter().GetResult();
         string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
         return address.TrimEnd('/') + "/";
     }
@@ -77,7 +81,8 @@ public static class ServerHost
     {
         if (app == null)
             return;
-        app.StopAsync().GetAwaiter().GetResult();
+        WebApplication stopping = app;
+        Task.Run(() => stopping.StopAsync()).GetAwaiter().GetResult();
         ((IDisposable)app).Dispose();
         app = null;
     }

@@ -132,6 +132,7 @@ namespace ReaderServer
         public float FreeDays;
         public bool IsFree = true;
         public List<int> Owned = new List<int>();
+        public List<int> Favorites = new List<int>();
         public List<UserCard> Cards = new List<UserCard>();
         // Run-time state, not in the seed.
         public Dictionary<int, DateTime> Access = new Dictionary<int, DateTime>();

@@ -209,10 +209,8 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal float m_NormalizedTime;
-        internal float m_Length;
 
         public float normalizedTime { get { return m_NormalizedTime; } }
-        public float length { get { return m_Length; } }
     }
 
     /// <summary>
@@ -277,7 +275,6 @@ namespace UnityEngine
             Refresh();
             AnimatorStateInfo info = new AnimatorStateInfo();
             info.m_NormalizedTime = m_Normalized;
-            info.m_Length = StateLength;
             return info;
         }
     }

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine.Networking's download and upload handlers and the texture, bundle and audio requests (engine not available here).
-using System;
 using System.IO;
 using System.Text;
 
 namespace UnityEngine.Networking
 {
     /// <summary>Collects the body; the request thread appends, the loop thread reads once the request is done.</summary>
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         readonly MemoryStream m_Buffer = new MemoryStream();
 
@@ -30,8 +29,6 @@ namespace UnityEngine.Networking
                 return Encoding.UTF8.GetString(d, start, d.Length - start);
             }
         }
-
-        public void Dispose() { }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
@@ -136,7 +133,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class UploadHandler : IDisposable
+    public class UploadHandler
     {
         internal byte[] m_Data;
 
@@ -144,8 +141,6 @@ namespace UnityEngine.Networking
 
         /// <summary>Sent as the Content-Type unless the request sets its own.</summary>
         public string contentType { get; set; }
-
-        public void Dispose() { }
     }
 
     public sealed class UploadHandlerRaw : UploadHandler

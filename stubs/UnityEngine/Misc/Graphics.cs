@@ -15,12 +15,7 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-            this.format = format;
         }
-
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
 
         /// <summary>Frees the GPU memory: nothing to free here.</summary>
         public void Release() { }

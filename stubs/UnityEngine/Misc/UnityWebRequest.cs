@@ -37,8 +37,6 @@ namespace UnityEngine.Networking
         string m_Error;
         bool m_NetworkError;
 
-        public UnityWebRequest() : this(null, kHttpVerbGET) { }
-
         public UnityWebRequest(string url) : this(url, kHttpVerbGET) { }
 
         public UnityWebRequest(string url, string method)
@@ -256,11 +254,10 @@ namespace UnityEngine.Networking
             m_Cancel.Cancel();
         }
 
+        /// <summary>Aborts the request if it is still running.</summary>
         public void Dispose()
         {
             Abort();
-            if (downloadHandler != null) downloadHandler.Dispose();
-            if (uploadHandler != null) uploadHandler.Dispose();
         }
     }
 

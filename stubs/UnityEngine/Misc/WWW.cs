@@ -96,7 +96,7 @@ namespace UnityEngine
     }
 
     /// <summary>A GET of url through UnityWebRequest, to be yielded on (waits until done).</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         readonly UnityWebRequest m_Request;
         Texture2D m_Texture;
@@ -108,8 +108,6 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting { get { return !m_Request.isDone; } }
-
-        public bool isDone { get { return m_Request.isDone; } }
 
         /// <summary>Null when the request succeeded.</summary>
         public string error
@@ -143,7 +141,5 @@ namespace UnityEngine
         {
             return HttpUtility.UrlEncode(s, e);
         }
-
-        public void Dispose() { m_Request.Dispose(); }
     }
 }

@@ -1,0 +1,15 @@
+/*
+ * One entry of a picker list (ReuseScroller cell data): the shown name and the code saved for it.
+ */
+[System.Serializable]
+public struct IDItem
+{
+    public string name;
+    public string code;
+
+    public IDItem(string _name, string _code)
+    {
+        name = _name;
+        code = _code;
+    }
+}

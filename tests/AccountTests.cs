@@ -1,0 +1,219 @@
+// Account jobs from the start (PlayerHost against the server stand-in on loopback): registration, sign-out, password
+// recovery and change, profile, user centre; then the checks they rest on.
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AccountTests : EngineTest
+{
+    const string Reg1 = "RegisterPanel/m_RegisterFirst/";
+    const string Reg2 = "RegisterPanel/m_RegisterNext/";
+    readonly StringWriter console = new StringWriter();
+    readonly TextWriter oldOut = Console.Out;
+
+    public AccountTests()
+    {
+        Console.SetOut(TextWriter.Synchronized(console));
+        PlayerHost.Start(new PlayerHost.Options { DataFolder = DataRoot });
+        Do("wait 1");
+    }
+
+    public override void Dispose()
+    {
+        Console.SetOut(oldOut);
+        // The server stops on this thread, away from the engine's frame context.
+        System.Threading.SynchronizationContext.SetSynchronizationContext(null);
+        ServerHost.Stop();
+        base.Dispose();
+    }
+
+    static string Do(string command) { return PlayerHost.Execute(command); }
+
+    /// <summary>The last verification code the server stand-in printed for a phone.</summary>
+    string SmsCode(string phone)
+    {
+        MatchCollection m = Regex.Matches(console.ToString(), "SMS to " + phone + ": verification code (\\d+)");
+        return m[m.Count - 1].Groups[1].Value;
+    }
+
+    /// <summary>Waits frames until the server answers the posted request.</summary>
+    static JsonData Call(Action<Action<JsonData>> post)
+    {
+        JsonData reply = null;
+        post(j => reply = j);
+        for (int i = 0; i < 50 && reply == null; i++)
+            Do("wait 0.1");
+        return reply;
+    }
+
+    static int Code(JsonData reply) { return int.Parse(reply["code"].ToString()); }
+
+    void RegisterStepOne(string phone, string password)
+    {
+        Singleton<EventMgr>.GetInst().EventTrigger<int>(EventDefine.Event_APPGotoLogin, 1);
+        Do("wait 0.5");
+        Do("type " + Reg1 + "phoneIF " + phone);
+        Do("tap " + Reg1 + "btnGetAuthCode");
+        Do("wait 1");
+        Do("type " + Reg1 + "authcodeIF " + SmsCode(phone));
+        Do("type " + Reg1 + "passwordIF " + password);
+        Do("type " + Reg1 + "confirmPassIF " + password);
+        Do("tap " + Reg1 + "agreeToggle");
+        Do("tap " + Reg1 + "m_JobDropdown/m_btnOpenJobList");
+        Do("wait 1");
+        Do("tap " + Reg1 + "m_JobDropdown/m_Dropdown/m_DropdownItemGrid/DropdownItem/m_Toggle");
+        Do("tap " + Reg1 + "btnRigister");
+        Do("wait 1");
+    }
+
+    [Fact]
+    public void RegisterWithProfileThenTheNewTokenStartsTheProgram()
+    {
+        RegisterStepOne("13811112222", "abc12345");
+        string token = CUserInfoManager.instance.m_UserInfo.m_Token;
+        Assert.NotEqual("demo-token", token);
+        Assert.True(CUserInfoManager.instance.m_LoginStatus);
+
+        Do("tap RegisterPanel/SucessTip/m_btnGouserInfo");
+        Do("type " + Reg2 + "userAccountIF student01");
+        Do("type " + Reg2 + "userNameIF 小明");
+        Do("type " + Reg2 + "classIF 3班");
+        foreach (string picker in new[] { "m_ProvinceDropdown/m_btnOpenSchoolList", "m_CityDropdown/m_btnOpenSchoolList", "m_JobDropdown/m_btnOpenJobList", "m_GradeDropdown/m_btnOpenSchoolList" })
+        {
+            Do("tap " + Reg2 + picker);
+            Do("wait 1");
+            Do("tap " + Reg2 + picker.Split('/')[0] + "/m_Dropdown/m_DropdownItemGrid/DropdownItem/m_Toggle");
+        }
+        Do("type " + Reg2 + "m_SearchSchool/searchIF 杭州");
+        Do("wait 1");
+        Do("tap " + Reg2 + "m_SearchSchool/m_Dropdown/m_DropdownItemGrid/DropdownItem/m_Toggle");
+        Do("tap " + Reg2 + "btnSaveInfo");
+        Do("wait 1");
+        Assert.Contains("CompleteTip", Do("screen"));
+        Do("wait 3.5");
+
+        string screen = Do("screen");
+        Assert.DoesNotContain("RegisterPanel", screen);
+        Assert.Contains("HomePagePanel", screen);
+        JsonData info = Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"];
+        Assert.Equal("13811112222", info["Phone"].ToString());
+        Assert.Equal("student01", info["UserAccount"].ToString());
+        Assert.Equal("小明", info["Name"].ToString());
+        Assert.Equal("浙江省", info["PName"].ToString());
+        Assert.Equal("杭州市", info["CityName"].ToString());
+        Assert.Equal("杭州第二中学", info["SchoolName"].ToString());
+    }
+
+    static int Login(string phone, string password)
+    {
+        return Code(Call(cb => Singleton<PostMgr>.GetInst().GetUserLogin(phone, password, cb)));
+    }
+
+    [Fact]
+    public void RecoveredPasswordLogsInAndTheOldOneDoesNot()
+    {
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("RecoverPanel", UILAYER.MID);
+        Do("wait 0.5");
+        Do("type RecoverPanel/firstGO/inputfieldphone 13800000000");
+        Do("tap RecoverPanel/firstGO/btnGetAuth");
+        Do("wait 1");
+        Do("type RecoverPanel/firstGO/inputfieldauthCode " + SmsCode("13800000000"));
+        Do("tap RecoverPanel/firstGO/btnFnext");
+        Do("type RecoverPanel/secondGO/inputfieldpassword new12345");
+        Do("type RecoverPanel/secondGO/inputfieldpasswordAgain new12345");
+        Do("tap RecoverPanel/secondGO/btnSNext");
+        Do("wait 1");
+
+        Assert.Contains("sucessGO", Do("screen"));
+        Assert.Equal(0, Login("13800000000", "new12345"));
+        Assert.NotEqual(0, Login("13800000000", "123456"));
+    }
+
+    [Fact]
+    public void PasswordChangedFromTheProfileLogsIn()
+    {
+        // The seeded password fails the app's rule (letters and digits), so it is changed first.
+        Assert.Equal(0, Code(Call(cb => Singleton<PostMgr>.GetInst().UserChangePassword("123456", "abc12345", cb))));
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("CResetPasswordWindow", UILAYER.TOP);
+        Do("wait 0.5");
+        Do("type CResetPasswordWindow/m_InputFieldPrePassword abc12345");
+        Do("wait 1");
+        Do("type CResetPasswordWindow/m_InputFieldNewPassword abc67890");
+        Do("type CResetPasswordWindow/m_InputFieldComfirmPassword abc67890");
+        Do("tap CResetPasswordWindow/m_btnSave");
+        Do("wait 1");
+
+        Assert.Equal(0, Login("13800000000", "abc67890"));
+        Assert.NotEqual(0, Login("13800000000", "abc12345"));
+    }
+
+    [Fact]
+    public void UserCentreChangesTypeRefusesDeletionWithoutCodeAndExits()
+    {
+        MonoSingleton<UIMgr>.GetInst().PushPanel("UserPanel");
+        Do("wait 0.5");
+        Dropdown type = GameObject.Find("UserPanel/Drop_ChangeUserType").GetComponent<Dropdown>();
+        type.AddOptions(new System.Collections.Generic.List<string> { "学生", "教师" });
+        Do("pick UserPanel/Drop_ChangeUserType 1");
+        Do("wait 1");
+        Assert.Equal("1", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["UserType"].ToString());
+
+        Do("tap UserPanel/Btn_AccountSecurity");
+        Do("tap UserPanel_AccountSecurityPlanel/Btn_Logout");
+        Do("tap UserPanel_AccountSecurityPlanel_Logout/Btn_SendInfo");
+        Do("wait 1");
+        Assert.Contains("Confirm_fail", Do("screen"));
+        Assert.Equal(0, Login("13800000000", "123456"));
+
+        Do("tap UserPanel_AccountSecurityPlanel_Logout/Btn_retrunArrow");
+        Do("tap UserPanel_AccountSecurityPlanel/Btn_retrunArrow");
+        Do("tap UserPanel/Show_Exit");
+        Do("tap UserPanel/Btn_Exit");
+        Do("wait 0.5");
+        Assert.Equal("", CUserInfoManager.instance.m_UserInfo.m_Token);
+        Assert.False(CUserInfoManager.instance.m_LoginStatus);
+        Assert.DoesNotContain("UserPanel", Do("screen"));
+    }
+
+    [Fact]
+    public void PhoneNameCodeAndPasswordChecks()
+    {
+        Assert.Equal("请输入完整的手机号码！", Utils.ChecckPhone("1380000"));
+        Assert.False(Utils.IsTruePassword("abcdef"));
+        Assert.True(Utils.IsTruePassword("abc123"));
+        PostMgr post = Singleton<PostMgr>.GetInst();
+        Assert.NotEqual(0, Code(Call(cb => post.GetCheckPhone("13800000000", cb))));
+        Assert.Equal(0, Code(Call(cb => post.GetCheckPhone("13811113333", cb))));
+
+        string sent = Call(cb => post.GetValidatePhoneAsync("13811113333", "0", cb))["data"].ToString();
+        Assert.Equal(SmsCode("13811113333"), sent);
+        string wrong = sent == "111111" ? "222222" : "111111";
+        Assert.NotEqual(0, Code(Call(cb => post.CheckSmsCode("13811113333", wrong, "0", cb))));
+        Assert.NotEqual(0, Code(Call(cb => post.GetRegister("newname", "", "13811113333", "abc12345", "abc12345", wrong, "1", "", "", "", "", "", cb))));
+        Assert.Equal(0, Code(Call(cb => post.CheckSmsCode("13811113333", sent, "0", cb))));
+        Assert.Equal(0, Code(Call(cb => post.GetRegister("newname", "", "13811113333", "abc12345", "abc12345", sent, "1", "", "", "", "", "", cb))));
+
+        Assert.NotEqual(0, Code(Call(cb => post.CheckUserName("NewName", cb))));
+        Assert.Equal(0, Code(Call(cb => post.CheckUserName("othername", cb))));
+    }
+
+    [Fact]
+    public void ProfileNameSavedFromTheUserCentreComesBackInUserInfo()
+    {
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<CHomePageWindow.HomePageWidget>(
+            (int)CHomePageWindow.UpdatePage.SwitchPage, CHomePageWindow.HomePageWidget.CUserInfoCenterWidget);
+        Do("wait 0.5");
+        Do("tap CUserInfoCenterWidget/m_HeadIcon/btnModifyName");
+        Do("wait 0.5");
+        Do("type ModifyUserName/userNameIF 小红");
+        Do("tap ModifyUserName/btnSave");
+        Do("wait 1");
+
+        Assert.Equal("小红", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["Name"].ToString());
+        Assert.Contains("nameText: Text \"小红\"", Do("screen"));
+    }
+}
