@@ -84,6 +84,9 @@ public class StartTests : EngineTest
         // Geography has two books: an even count, no placeholder cell.
         Assert.True(Until(() => Texts(Panels + "CorsePanel/scrollViewContent/itemBooksContainer").Contains("地理 八年级上册")));
         Assert.False(GameObject.Find(Panels + "CorsePanel/scrollViewContent/itemBooksContainer/itemPlaceholder"));
+        // A subject with no books empties the grid.
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1001, 99);
+        Assert.True(Until(() => !Texts(Panels + "CorsePanel/scrollViewContent/itemBooksContainer").Contains("地理 八年级上册")));
     }
 
     [Fact]
@@ -129,6 +132,33 @@ public class StartTests : EngineTest
         int end = Array.FindIndex(log, l => l.Contains("User/EndOnline"));
         int start = Array.FindIndex(log, l => l.Contains("User/StartOnline"));
         Assert.True(end >= 0 && start > end, string.Join("\n", log));
+    }
+
+    [Fact]
+    public void HostAndPageMessagesSetTheTokenOpenPointsAndCleanTheCache()
+    {
+        StartAtHome();
+        var opened = new System.Collections.Generic.List<int>();
+        Singleton<EventMgr>.GetInst().AddEventListener<int>(EventDefine.Event_OpenKnowledgePointWindow, kid => opened.Add(kid));
+        GameObject.Find("Main_H5").SendMessage("SetToken", "h5-token");
+        Assert.Equal("h5-token", CUserInfoManager.instance.m_UserInfo.m_Token);
+        GameObject.Find("Main_H5").SendMessage("OpenKPoint", "10021");
+        GameObject.Find("StartLoading").SendMessage("GetCurrBookID", "1002");
+        Assert.True(Until(() => opened.Contains(10021)));
+        Assert.Equal(1002, CUserInfoManager.instance.m_CurrBID);
+
+        // The iOS page (UniWebView) sends its messages as uniwebview:// URLs.
+        var page = EngineLoop.Roots.First(r => r.name == "OpenURL_H5").GetComponent<OpenURL_H5>();
+        page.OpenUrl();
+        var view = page.GetComponent<UniWebView>();
+        view.MessageReceived("uniwebview://enterknowledgepoint?token=demo-token&client=c1&kid=10001&bookid=1001");
+        Assert.True(Until(() => opened.Contains(10001)));
+        Assert.Equal("demo-token", CUserInfoManager.instance.m_UserInfo.m_Token);
+        Assert.Equal(1001, CUserInfoManager.instance.m_CurrBID);
+        string bundle = Path.Combine(Application.persistentDataPath, "kp.unity3d");
+        File.WriteAllBytes(bundle, new byte[10]);
+        view.MessageReceived("uniwebview://cleancache");
+        Assert.False(File.Exists(bundle));
     }
 
     [Fact]
