@@ -236,4 +236,28 @@ public class PayTests : EngineTest
         Assert.False((bool)row["PayState"]);
         Assert.Equal(0, Code(Call(cb => Post.PluginsPayment(id, "", cb))));
     }
+
+    [Fact]
+    public void BuyBookPanelSlidesInOnEnterAndOutOnExit()
+    {
+        var go = new GameObject("BuyBookPanel", typeof(RectTransform));
+        go.SetActive(false);
+        var bind = go.AddComponent<ComponentAutoBindTool>();
+        foreach (Type type in new[] { typeof(Button), typeof(Text), typeof(Button), typeof(Text), typeof(Text), typeof(Text) })
+        {
+            var child = new GameObject("bound", typeof(RectTransform));
+            child.transform.SetParent(go.transform, false);
+            bind.m_BindComs.Add(child.AddComponent(type));
+        }
+        var panel = go.AddComponent<BuyBookPanel>();
+        go.transform.localPosition = new Vector3(300, 0, 0);
+        go.SetActive(true);
+        panel.OnEnter();
+        EngineLoop.RunFor(0.5f);
+        Assert.Equal(Vector3.zero, go.transform.localPosition);
+        panel.OnExit();
+        EngineLoop.RunFor(0.5f);
+        Assert.Equal(new Vector3(300, 0, 0), go.transform.localPosition);
+        Assert.Equal(0f, go.GetComponent<CanvasGroup>().alpha);
+    }
 }

@@ -29,6 +29,21 @@ namespace DG.Tweening
             s_Tweens.Add(tween);
         }
 
+        /// <summary>Plays the tweens of this target forward (true) or backward; returns how many.</summary>
+        internal static int Play(object target, bool forward)
+        {
+            int count = 0;
+            foreach (Tween tween in s_Tweens)
+            {
+                if (tween.target != target)
+                    continue;
+                tween.backwards = !forward;
+                tween.playing = true;
+                count++;
+            }
+            return count;
+        }
+
         internal static void Update(float deltaTime)
         {
             Tween[] running = s_Tweens.ToArray();

@@ -9,11 +9,20 @@ namespace DG.Tweening
         public object id;
         public TweenCallback onUpdate;
         public TweenCallback onComplete;
+        public TweenCallback onRewind;
+
+        internal object target;
+        internal bool autoKill = true;
+        internal bool playing = true;
+        internal bool backwards;
+        bool started;
 
         internal float duration;
         internal float elapsed;
         internal Ease easeType = Ease.OutQuad;
         internal bool isComplete;
+        internal int loops = 1;
+        internal LoopType loopType;
 
         /// <summary>Starts the tween from its start value (called on its first update).</summary>
         internal abstract void Startup();
@@ -24,20 +33,33 @@ namespace DG.Tweening
         /// <summary>Advances by deltaTime; true when the tween has finished.</summary>
         internal bool Advance(float deltaTime)
         {
-            if (elapsed <= 0f)
+            if (!playing)
+                return false;
+            if (!started)
+            {
+                started = true;
                 Startup();
-            elapsed += deltaTime;
-            float position = duration <= 0f ? 1f : Math.Min(elapsed / duration, 1f);
+            }
+            elapsed = Math.Max(0f, Math.Min(elapsed + (backwards ? -deltaTime : deltaTime), duration));
+            float position = duration <= 0f ? (backwards ? 0f : 1f) : elapsed / duration;
             Apply(EaseManager.Evaluate(easeType, position));
             if (onUpdate != null)
                 onUpdate();
-            if (position >= 1f)
+            if (backwards && position <= 0f)
+            {
+                playing = false;
+                if (onRewind != null)
+                    onRewind();
+            }
+            else if (!backwards && position >= 1f)
             {
                 isComplete = true;
+                playing = false;
                 if (onComplete != null)
                     onComplete();
+                return autoKill;
             }
-            return isComplete;
+            return false;
         }
     }
 }

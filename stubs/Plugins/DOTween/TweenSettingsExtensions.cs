@@ -15,6 +15,37 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
+        {
+            t.autoKill = autoKillOnCompletion;
+            return t;
+        }
+
+        public static T Pause<T>(this T t) where T : Tween
+        {
+            t.playing = false;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onComplete = action;
+            return t;
+        }
+
+        // The code sets one loop only, which is a single play: the count and type are kept.
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        {
+            t.loops = loops;
+            t.loopType = loopType;
+            return t;
+        }
+
+        public static bool IsPlaying(this Tween t)
+        {
+            return t.playing && !t.isComplete;
+        }
+
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onUpdate = action;
