@@ -260,4 +260,16 @@ public class PayTests : EngineTest
         Assert.Equal(new Vector3(300, 0, 0), go.transform.localPosition);
         Assert.Equal(0f, go.GetComponent<CanvasGroup>().alpha);
     }
+
+    [Fact]
+    public void ShoppingTipsWindowClosesOnItsButton()
+    {
+        var window = new GameObject("ShoppingTipsWindow").AddComponent<ShoppingTipsWindow>();
+        window.m_btnClose = new GameObject("m_btnClose", typeof(RectTransform)).AddComponent<Button>();
+        window.m_btnClose.transform.SetParent(window.transform, false);
+        EngineLoop.Step(0.02f);
+        UnityEngine.EventSystems.PointerInput.Tap(window.m_btnClose.gameObject);
+        EngineLoop.Step(0.02f);
+        Assert.True(window == null);
+    }
 }
