@@ -214,7 +214,11 @@ public enum eModelDragMoveType
     kModelDragMoveTypeFollowFenLi,
     kModelDragMoveTypeFollowXZ,
     kModelDragMoveTypeFollowY,
-    kModelDragMoveTypeMAX
+    kModelDragMoveTypeMAX,
+    // The axes CKModelDragContainer drags a model along on its plane.
+    eXY,
+    eX,
+    eY
 }
 public class CKModelDragContainerSubInfo
 {

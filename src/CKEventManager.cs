@@ -19,6 +19,12 @@ public class CKEventManager
         }
     }
 
+    // The older bus under the knowledge point's name: the same ListenEventManager as EventManager's.
+    public ListenEventManager getSyncListenEventManager
+    {
+        get { return EventManager.instance.getSyncListenEventManager; }
+    }
+
     private Action<int> m_KEvents;
 
     public void AddKEvent(Action<int> kEvent)

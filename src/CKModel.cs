@@ -8,6 +8,7 @@ public class CKModel : MonoBehaviour
 {
     public GameObject ModelGameObject;
     public Animation m_Animation;
+    public CKModelInfo ModelInfo;
 
     /// <summary>
     /// 打开/关闭模型

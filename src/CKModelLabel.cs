@@ -14,31 +14,3 @@ public class CKModelLabelInfo : CK3DBASE
     {
     }
 }
-
-/// <summary>
-/// Per-event placement of a label: sizes, rotations, the camera, and the target path it attaches
-/// to.
-/// </summary>
-public class ModelLabelInfo
-{
-    public int m_EventID = -1;
-    public Vector2 m_LabelSize = Vector2.one;
-    public Vector3 m_HeightRot = Vector3.zero;
-    public Vector3 m_LengthRot = Vector3.zero;
-    public Vector3 m_LabelRot = Vector3.zero;
-    /// <summary>
-    /// 长度
-    /// </summary>
-    public float m_fLength = 0.0f;
-    /// <summary>
-    /// 高度
-    /// </summary>
-    public float m_fHeigh = 0.0f;
-    /// <summary>
-    /// 摄像机ID
-    /// </summary>
-    public int m_nCameraID = 0;
-    public int m_TargetID=0;
-    public string m_TargetPath = string.Empty;
-    public string m_strLabel = string.Empty;
-}

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Highlights a model part when told to via OcResponse.
 /// </summary>
-public class CKModelMeshLight : MonoBehaviour, IOcInterface
+public partial class CKModelMeshLight : MonoBehaviour, IOcInterface
 {
     public HighlightingSystem.Highlighter m_Highlighter;
     // Start is called before the first frame update

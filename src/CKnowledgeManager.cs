@@ -24,6 +24,7 @@ public class CKnowledgeManager : MonoBehaviour
     public CKCameraManager m_CKCameraManager;
     public CKAudioManager m_CKAudioManager;
     public CKnowledgeModelManager m_KnowledgeModelManager;
+    public UnityEngine.UI.CanvasScaler m_CKUICanvasScaler;
 
     //知识点物体(按ID)
     private Dictionary<int, GameObject> m_KnowledgeTargets = new Dictionary<int, GameObject>();
@@ -46,6 +47,8 @@ public class CKnowledgeManager : MonoBehaviour
         m_CKCameraManager = GetPart(m_CKCameraManager);
         m_CKAudioManager = GetPart(m_CKAudioManager);
         m_KnowledgeModelManager = GetPart(m_KnowledgeModelManager);
+        if (m_CKUICanvasScaler == null)
+            m_CKUICanvasScaler = m_KUIManager.GetComponentInChildren<UnityEngine.UI.CanvasScaler>(true);
     }
 
     private T GetPart<T>(T part) where T : Component

@@ -5,10 +5,14 @@
  * counts it as loaded (EventDefine.Event_Knowledge_ChangeSingleProgress).
  */
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class CKnowledgeModelManager : MonoBehaviour
 {
+    //已创建的模型(拖拽容器在其中找自己的模型)
+    public List<GameObject> m_ModelTarget = new List<GameObject>();
+
     public void CreateModelForPhysics(CKModelInfo info, Action<GameObject> callback)
     {
         CKnowledgeABManager.instance.GetAssetBundle(info.m_ModelUrl, info.m_strVersion, (AssetBundle ab) =>
@@ -23,6 +27,8 @@ public class CKnowledgeModelManager : MonoBehaviour
             CKModel model = go.AddComponent<CKModel>();
             model.ModelGameObject = go;
             model.m_Animation = go.GetComponentInChildren<Animation>();
+            model.ModelInfo = info;
+            m_ModelTarget.Add(go);
             Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_Knowledge_ChangeSingleProgress);
             callback(go);
         });

@@ -48,7 +48,7 @@ public class CameraControl : MonoBehaviour
 	/// </summary>
 	/// <param name="go">需要跟随的目标</param>
 	/// <param name="targetBia">目标与相机的偏移量</param>
-	    public void SetWatchTagetObject(GameObject go,Vector3 targetBia)
+	    public void SetWatchTagetObject(GameObject go,Vector3 targetBia = default(Vector3))
     {
         // With no modules cached yet, the components are queried directly.
         if (ccModelList.Count == 0)

@@ -33,6 +33,8 @@ public class EventDefine
     public const int GotoHomePanel = 3011;
     //知识点资源加载超时
     public const int Event_Knowledge_GotoTimeout = 3012;
+    //模型拖到目标上(CKModelDrag 发出, 参数为模型id; CKModelTartgetSquare 监听)
+    public const int CKDragSuccess = 3020;
     //支付宝/微信支付结果<string 结果码,"9000"成功>(旧总线)
     public const int AliPayASOnResponse = 7201;
     //订单详情返回(旧总线,同eEventsInMyInfoCenter.EVENT_CLICK_ORDER);订单详情中购买(同eEventsInServer.EVENT_CLICK_WINDOW_ORDER)

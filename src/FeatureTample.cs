@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Util;
 
 public class FeatureTample : MonoBehaviour
 {

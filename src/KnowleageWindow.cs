@@ -64,38 +64,38 @@ public class KnowleageWindow : BasePanel
     {
         // Every listener added here must be removed in RemovePNBtnsListener with the same event,
         // type argument and handler, or the event manager keeps calling into a destroyed window.
-        Singleton<EventMgr>.GetInst().AddEventListener<bool>((uint)CustEvent.ShowPrevPanelBtn, ShowPrevPanelBtn); 
-        Singleton<EventMgr>.GetInst().AddEventListener<bool>((uint)CustEvent.SetPrevPanelBtnState, SetPrevPanelBtnState);
-        Singleton<EventMgr>.GetInst().AddEventListener<string>((uint)CustEvent.SetPrevPanelBtnName, SetPrevPanelBtnName);
+        Singleton<EventMgr>.GetInst().AddEventListener<bool>((int)CustEvent.ShowPrevPanelBtn, ShowPrevPanelBtn); 
+        Singleton<EventMgr>.GetInst().AddEventListener<bool>((int)CustEvent.SetPrevPanelBtnState, SetPrevPanelBtnState);
+        Singleton<EventMgr>.GetInst().AddEventListener<string>((int)CustEvent.SetPrevPanelBtnName, SetPrevPanelBtnName);
 
-        Singleton<EventMgr>.GetInst().AddEventListener<bool>((uint)CustEvent.ShowNextPanelBtn, ShowNextPanelBtn);
-        Singleton<EventMgr>.GetInst().AddEventListener<bool>((uint)CustEvent.SetNextPanelBtnState, SetNextPanelBtnState);
-        Singleton<EventMgr>.GetInst().AddEventListener<string>((uint)CustEvent.SetNextPanelBtnName, SetNextPanelBtnName);
+        Singleton<EventMgr>.GetInst().AddEventListener<bool>((int)CustEvent.ShowNextPanelBtn, ShowNextPanelBtn);
+        Singleton<EventMgr>.GetInst().AddEventListener<bool>((int)CustEvent.SetNextPanelBtnState, SetNextPanelBtnState);
+        Singleton<EventMgr>.GetInst().AddEventListener<string>((int)CustEvent.SetNextPanelBtnName, SetNextPanelBtnName);
 
-        Singleton<EventMgr>.GetInst().AddEventListener<bool>((uint)CustEvent.ShowQABdg, ShowQABg);
+        Singleton<EventMgr>.GetInst().AddEventListener<bool>((int)CustEvent.ShowQABdg, ShowQABg);
         // These buttons only raise PrevPanel and NextPanel; whoever listens decides what a step
         // means.
         this.btnPrevPanel.onClick.AddListener(() =>
         {
-            Singleton<EventMgr>.GetInst().EventTrigger((uint)CustEvent.PrevPanel);
+            Singleton<EventMgr>.GetInst().EventTrigger((int)CustEvent.PrevPanel);
         });
         this.btnNextPanel.onClick.AddListener(() =>
         {
-            Singleton<EventMgr>.GetInst().EventTrigger((uint)CustEvent.NextPanel);
+            Singleton<EventMgr>.GetInst().EventTrigger((int)CustEvent.NextPanel);
         });
     }
 
     private void RemovePNBtnsListener()
     {
-        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((uint)CustEvent.ShowPrevPanelBtn, ShowPrevPanelBtn);
-        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((uint)CustEvent.SetPrevPanelBtnState, SetPrevPanelBtnState);
-        Singleton<EventMgr>.GetInst().RemoveEventListener<string>((uint)CustEvent.SetPrevPanelBtnName, SetPrevPanelBtnName);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((int)CustEvent.ShowPrevPanelBtn, ShowPrevPanelBtn);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((int)CustEvent.SetPrevPanelBtnState, SetPrevPanelBtnState);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<string>((int)CustEvent.SetPrevPanelBtnName, SetPrevPanelBtnName);
 
-        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((uint)CustEvent.ShowNextPanelBtn, ShowNextPanelBtn);
-        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((uint)CustEvent.SetNextPanelBtnState, SetNextPanelBtnState);
-        Singleton<EventMgr>.GetInst().RemoveEventListener<string>((uint)CustEvent.SetNextPanelBtnName, SetNextPanelBtnName);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((int)CustEvent.ShowNextPanelBtn, ShowNextPanelBtn);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((int)CustEvent.SetNextPanelBtnState, SetNextPanelBtnState);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<string>((int)CustEvent.SetNextPanelBtnName, SetNextPanelBtnName);
 
-        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((uint)CustEvent.ShowQABdg, ShowQABg);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<bool>((int)CustEvent.ShowQABdg, ShowQABg);
     }
 
     /// <summary>
@@ -164,7 +164,7 @@ public class KnowleageWindow : BasePanel
             this.image.sprite = value ? _sprite1 : _sprite2;
             CUserInfoManager.instance.IsOpenVoice = value;
             // StartAutoPlay is raised on every change, whether voice was turned on or off.
-            Singleton<EventMgr>.GetInst().EventTrigger((uint)CustEvent.StartAutoPlay);
+            Singleton<EventMgr>.GetInst().EventTrigger((int)CustEvent.StartAutoPlay);
         });
 
         // The listener is already attached, so if the stored setting differs from the toggle's

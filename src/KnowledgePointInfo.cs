@@ -1,6 +1,8 @@
 // A knowledge-point node of a book directory (CStringExt.GetKnowledgePointInfo).
-public class KnowledgePointInfo
+public class KnowledgePointInfo : IDataInterface
 {
+    public int ID { get { return Id; } }
+    public string NAME { get { return Name; } }
     public int Id;
     public string Name = string.Empty;
     public int BookId;

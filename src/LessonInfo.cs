@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using LitJson;
 
 // A lesson node of a book directory with its knowledge points (CStringExt.GetLessonInfo).
-public class LessonInfo
+public class LessonInfo : IDataInterface
 {
+    public int ID { get { return Id; } }
+    public string NAME { get { return Name; } }
     public int Id;
     public string Name = string.Empty;
     public int BookId;

@@ -28,15 +28,15 @@ public class LoadingWindow : MonoBehaviour
     {
         // Listeners are removed in OnDestroy, so each add here needs a matching remove there.
         EventManager.instance.getSyncListenEventManager.AddListener((int)Events.Close_Loding, CloseWindow);
-        EventManager.instance.getSyncListenEventManager.AddListener<float>((int)Events.UpdateProgress, UpdateProgress);
-        EventManager.instance.getSyncListenEventManager.AddListener<string>((int)Events.UpdateProgressText, UpdateProgressText);
+        Singleton<EventMgr>.GetInst().AddEventListener<float, bool>((int)Events.UpdateProgress, UpdateProgress);
+        Singleton<EventMgr>.GetInst().AddEventListener<string>((int)Events.UpdateProgressText, UpdateProgressText);
     }
 
     private void OnDestroy()
     {
         EventManager.instance.getSyncListenEventManager.RemoveListener((int)Events.Close_Loding, CloseWindow);
-        EventManager.instance.getSyncListenEventManager.RemoveListener<float>((int)Events.UpdateProgress, UpdateProgress);
-        EventManager.instance.getSyncListenEventManager.RemoveListener<string>((int)Events.UpdateProgressText, UpdateProgressText);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<float, bool>((int)Events.UpdateProgress, UpdateProgress);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<string>((int)Events.UpdateProgressText, UpdateProgressText);
     }
 
     /// <summary>
@@ -47,6 +47,7 @@ public class LoadingWindow : MonoBehaviour
         Destroy(gameObject);
     }
 
+    void UpdateProgress(float currentValue, bool isMobile) { UpdateProgress(currentValue); }
     void UpdateProgress(float currentValue)
     {
         // Progress only moves forward; a lower or equal report is ignored.

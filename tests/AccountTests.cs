@@ -216,4 +216,21 @@ public class AccountTests : EngineTest
         Assert.Equal("小红", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["Name"].ToString());
         Assert.Contains("nameText: Text \"小红\"", Do("screen"));
     }
+
+    [Fact]
+    public void LogoutClearsTheSessionAndLoginPromptOpensTheLoginPanel()
+    {
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LogoutTipsWidget", UILAYER.MID);
+        Do("wait 0.5");
+        Assert.Contains("tapped", Do("tap Main_H5/UIRoot/MidLayer/LogoutTipsWidget/m_btnLogin"));
+        Assert.Null(GameObject.Find("Main_H5/UIRoot/MidLayer/LogoutTipsWidget"));
+        Assert.NotNull(GameObject.Find("Main_H5/UIRoot/MidLayer/loginpanel"));
+
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LogoutWidget", UILAYER.MID);
+        Do("wait 0.5");
+        CUserInfoManager.instance.m_UserInfo.StrUserName = "演示学生";
+        Assert.Contains("tapped", Do("tap Main_H5/UIRoot/MidLayer/LogoutWidget/m_btnClose"));
+        Assert.True(string.IsNullOrEmpty(CUserInfoManager.instance.m_UserInfo.StrUserName));
+        Assert.True(EngineLoop.QuitRequested);
+    }
 }

@@ -44,7 +44,7 @@ namespace obterix
         public UnityEngine.Object value;
     }
     [LuaCallCSharp]
-    public class VLuaBehaviour : MonoBehaviour
+    public partial class VLuaBehaviour : MonoBehaviour
     {
         public string luaScript;
 

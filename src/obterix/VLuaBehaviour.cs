@@ -1,14 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
-using vgui;
 using XLua;
 
 namespace obterix
 {
     /// <summary>
-    /// Adds no members; every member that Lua reaches through its wrapper comes from LuaComponent.
+    /// Adds no members; every member that Lua reaches comes from the rest of the class
+    /// (VLuaBehaviour.2.cs), which is the LuaComponent this part named as its base.
     /// </summary>
-    public class VLuaBehaviour : LuaComponent
+    public partial class VLuaBehaviour
     {
     }
 }

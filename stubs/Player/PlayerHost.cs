@@ -90,8 +90,8 @@ public static class PlayerHost
 
         Root("CABManager", roots).AddComponent<CABManager>();
         Root("CScenesManager", roots).AddComponent<CScenesManager>();
-        // LuaManager (the LuaAdapter host) joins the scene once LuaManager.cs and LuaAdapter.cs are in the build:
-        // Root("LuaManager", roots).AddComponent<LuaManager>();
+        // LuaManager (the LuaAdapter host) joins the scene:
+        Root("LuaManager", roots).AddComponent<LuaManager>();
         // Its Awake turns it off: it starts inactive.
         Root("OpenURL_H5", roots).AddComponent<OpenURL_H5>();
 

@@ -1,0 +1,8 @@
+/*
+ * Which way KnowleageWindow steps through the knowledge points.
+ */
+public enum KnowIndex
+{
+    Pre,
+    Next,
+}
