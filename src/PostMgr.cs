@@ -799,29 +799,18 @@ public class PostMgr : Singleton<PostMgr>
     //科目列表(全部年级)
     public void GetCategoryData(Action<JsonData> callback)
     {
-        keyfroms.Clear();
-        keyfroms.Add("GradeId", "0");
-        Post("http://openapi.readerapp.example/Book/GetCategoryList", keyfroms, callback);
+        GetCategoryList("0", callback);
     }
     //下载图片并生成Sprite,下载失败时不回调
     public void LoadImage(string url, Action<Sprite> callback)
     {
-        obterix.VCoroutineMgr.Instance.StartCoroutine(DownloadImage(url, callback));
-    }
-    IEnumerator DownloadImage(string url, Action<Sprite> callback)
-    {
-        UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(url);
-        yield return uwr.SendWebRequest();
-        if (uwr.isHttpError || uwr.isNetworkError)
+        Singleton<NetworkMgr>.GetInst().GetSprite(url, (isSuccess, result, sprite) =>
         {
-            Debug.LogError(string.Format("图片下载失败:<color=cyan>{0}</color>", url));
-            uwr.Dispose();
-            yield break;
-        }
-        Texture2D texture = ((DownloadHandlerTexture)uwr.downloadHandler).texture;
-        uwr.Dispose();
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-        callback?.Invoke(sprite);
+            if (isSuccess)
+                callback?.Invoke(sprite);
+            else
+                Debug.LogError(string.Format("图片下载失败:<color=cyan>{0}</color>", url));
+        });
     }
     //注册(手机号、验证码、密码,再加资料);与GetRegisterRequest同一接口
     public void GetRegister(string userName, string name, string phone, string password, string confirmPassword, string code, string jobId, string schoolId, string schoolName, string cardUrl, string inviteCode, string email, Action<JsonData> callback)

@@ -53,7 +53,7 @@ namespace UnityEngine
             return best;
         }
 
-        static Type[] SafeTypes(Assembly a)
+        internal static Type[] SafeTypes(Assembly a)
         {
             try
             {

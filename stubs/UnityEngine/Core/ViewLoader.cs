@@ -360,7 +360,7 @@ namespace UnityEngine
                 Type c;
                 if (s_Concrete.TryGetValue(t, out c)) return c;
                 List<Type> candidates = new List<Type>();
-                foreach (Type x in SafeTypes(t.Assembly))
+                foreach (Type x in TypeFinder.SafeTypes(t.Assembly))
                 {
                     if (!x.IsAbstract && !x.IsInterface && !x.ContainsGenericParameters && t.IsAssignableFrom(x) && typeof(Component).IsAssignableFrom(x)) candidates.Add(x);
                 }
@@ -369,7 +369,7 @@ namespace UnityEngine
                     foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                     {
                         if (a.IsDynamic) continue;
-                        foreach (Type x in SafeTypes(a))
+                        foreach (Type x in TypeFinder.SafeTypes(a))
                         {
                             if (!x.IsAbstract && !x.IsInterface && !x.ContainsGenericParameters && t.IsAssignableFrom(x) && typeof(Component).IsAssignableFrom(x)) candidates.Add(x);
                         }
@@ -379,20 +379,6 @@ namespace UnityEngine
                 c = candidates.Count > 0 ? candidates[0] : null;
                 s_Concrete[t] = c;
                 return c;
-            }
-        }
-
-        static Type[] SafeTypes(Assembly a)
-        {
-            try
-            {
-                return a.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                List<Type> list = new List<Type>();
-                foreach (Type t in e.Types) if (t != null) list.Add(t);
-                return list.ToArray();
             }
         }
 
