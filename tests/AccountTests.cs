@@ -25,13 +25,8 @@ public class AccountTests : EngineTest
     public override void Dispose()
     {
         Console.SetOut(oldOut);
-        // The server stops on this thread, away from the engine's frame context.
-        System.Threading.SynchronizationContext.SetSynchronizationContext(null);
-        ServerHost.Stop();
         base.Dispose();
     }
-
-    static string Do(string command) { return PlayerHost.Execute(command); }
 
     /// <summary>The last verification code the server stand-in printed for a phone.</summary>
     string SmsCode(string phone)
@@ -39,18 +34,6 @@ public class AccountTests : EngineTest
         MatchCollection m = Regex.Matches(console.ToString(), "SMS to " + phone + ": verification code (\\d+)");
         return m[m.Count - 1].Groups[1].Value;
     }
-
-    /// <summary>Waits frames until the server answers the posted request.</summary>
-    static JsonData Call(Action<Action<JsonData>> post)
-    {
-        JsonData reply = null;
-        post(j => reply = j);
-        for (int i = 0; i < 50 && reply == null; i++)
-            Do("wait 0.1");
-        return reply;
-    }
-
-    static int Code(JsonData reply) { return int.Parse(reply["code"].ToString()); }
 
     void RegisterStepOne(string phone, string password)
     {

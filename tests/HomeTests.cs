@@ -26,25 +26,10 @@ public class HomeTests : EngineTest
     {
         Singleton<EventMgr>.GetInst().RemoveEventListener<int>(3001, OnOpen);
         Console.SetOut(oldOut);
-        ServerHost.Stop();
         base.Dispose();
     }
 
     void OnOpen(int kid) { opened = kid; }
-
-    static string Do(string command) { return PlayerHost.Execute(command); }
-
-    static JsonData Call(Action<Action<JsonData>> post)
-    {
-        JsonData reply = null;
-        post(j => reply = j);
-        for (int i = 0; i < 500 && reply == null; i++)
-        {
-            EngineLoop.Step(PlayerHost.FrameTime);
-            System.Threading.Thread.Sleep(10);
-        }
-        return reply;
-    }
 
     static PostMgr Post { get { return Singleton<PostMgr>.GetInst(); } }
 

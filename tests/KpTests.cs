@@ -39,7 +39,6 @@ public class KpTests : EngineTest
     public override void Dispose()
     {
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
-        ServerHost.Stop();
         base.Dispose();
     }
 

@@ -22,7 +22,6 @@ public class LuaTests : EngineTest
     public override void Dispose()
     {
         Console.SetOut(oldOut);
-        ServerHost.Stop();
         base.Dispose();
     }
 

@@ -23,25 +23,8 @@ public class PayTests : EngineTest
     public override void Dispose()
     {
         Console.SetOut(oldOut);
-        ServerHost.Stop();
         base.Dispose();
     }
-
-    static string Do(string command) { return PlayerHost.Execute(command); }
-
-    static JsonData Call(Action<Action<JsonData>> post)
-    {
-        JsonData reply = null;
-        post(j => reply = j);
-        for (int i = 0; i < 500 && reply == null; i++)
-        {
-            EngineLoop.Step(PlayerHost.FrameTime);
-            System.Threading.Thread.Sleep(10);
-        }
-        return reply;
-    }
-
-    static int Code(JsonData reply) { return int.Parse(reply["code"].ToString()); }
 
     static PostMgr Post { get { return Singleton<PostMgr>.GetInst(); } }
 

@@ -25,19 +25,7 @@ public class SettingsTests : EngineTest
     public override void Dispose()
     {
         Console.SetOut(oldOut);
-        ServerHost.Stop();
         base.Dispose();
-    }
-
-    static string Do(string command) { return PlayerHost.Execute(command); }
-
-    static JsonData Call(Action<Action<JsonData>> post)
-    {
-        JsonData reply = null;
-        post(j => reply = j);
-        for (int i = 0; i < 50 && reply == null; i++)
-            Do("wait 0.1");
-        return reply;
     }
 
     [Fact]

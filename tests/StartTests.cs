@@ -43,12 +43,6 @@ public class StartTests : EngineTest
         return log.ToString().Split('\n');
     }
 
-    public override void Dispose()
-    {
-        base.Dispose();
-        ServerHost.Stop();
-    }
-
     [Fact]
     public void ValidTokenOpensHomeWithFeaturedBooks()
     {

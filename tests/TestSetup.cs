@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using LitJson;
 using UnityEngine;
 using Xunit;
 
@@ -37,8 +38,26 @@ public abstract class EngineTest : IDisposable
         }
     }
 
+    protected static string Do(string command) { return PlayerHost.Execute(command); }
+
+    /// <summary>Posts through the app and steps frames at real-time pace until the server answers.</summary>
+    protected static JsonData Call(Action<Action<JsonData>> post)
+    {
+        JsonData reply = null;
+        post(j => reply = j);
+        for (int i = 0; i < 500 && reply == null; i++)
+        {
+            EngineLoop.Step(PlayerHost.FrameTime);
+            System.Threading.Thread.Sleep(10);
+        }
+        return reply;
+    }
+
+    protected static int Code(JsonData reply) { return int.Parse(reply["code"].ToString()); }
+
     public virtual void Dispose()
     {
+        ServerHost.Stop();
         EngineLoop.Reset();
         try { Directory.Delete(DataRoot, true); } catch (IOException) { }
     }
