@@ -16,7 +16,7 @@ public class ABTest : MonoBehaviour
 
     IEnumerator LoadAB()
     {
-        string uri = "https://bundles.example/ABTest/droptest.unity3d";
+        string uri = HttpCode.HttpBaseUrl + "res/ABTest/droptest.unity3d";
         UnityWebRequest request = UnityWebRequestAssetBundle.GetAssetBundle(uri);
         yield return request.SendWebRequest();
 
@@ -44,16 +44,16 @@ public class ABTest : MonoBehaviour
         LitJson.JsonMapper.ToObject(jsonStr);
 
         List<string> list = new List<string>();
-        list.Add("http://resources.example/windows/assetbundles/font.unity3d");
-        list.Add("https://bundles.example/ABTest/droptest.unity3d");
-        ResDownLoad.instance.Prepare<string>("http://resources.example/windows/lua/nn_xie_01.lua", null);
+        list.Add(HttpCode.HttpBaseUrl + "res/windows/assetbundles/font.unity3d");
+        list.Add(HttpCode.HttpBaseUrl + "res/ABTest/droptest.unity3d");
+        ResDownLoad.instance.Prepare<string>(HttpCode.HttpBaseUrl + "res/windows/lua/nn_xie_01.lua", null);
         for (int i = 0; i < list.Count; i++)
         {
             ResDownLoad.instance.Prepare<AssetBundle>(list[i], "0");
         }
 
-        luaManagerTest.LoadLuaUri("droptest", "http://resources.example/windows/lua/nn_xie_01.lua", rootGo
-            ,"http://resources.example/windows/", list);
+        luaManagerTest.LoadLuaUri("droptest", HttpCode.HttpBaseUrl + "res/windows/lua/nn_xie_01.lua", rootGo
+            ,HttpCode.HttpBaseUrl + "res/windows/", list);
     }
 
     void Start()

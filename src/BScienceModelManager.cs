@@ -15,6 +15,21 @@ public class BScienceModelManager : MonoBehaviour
     /// <summary> 生成对象放置位置 </summary>
     public eScienceObjSlotTyoe m_eScienceObjSlotTyoe = eScienceObjSlotTyoe.eBlackBoard;
 
+    /// <summary> 各阶段的放置方式(按顺序)，及各阶段要拖的物体和插槽提示 </summary>
+    public eScienceObjSlotTyoe[] m_SlotTypes;
+    public GameObject[] m_IndexGameObjects;
+    public GameObject[] m_SlotGameObjects;
+    private int m_nIndex;
+
+    /// <summary> 音效：0 放置成功，2 砖块阶段的讲解 </summary>
+    public AudioSource[] m_audioSource;
+
+    /// <summary> 点击提示 </summary>
+    public CanvasGroup chickUIMsg_CanvasGroup;
+
+    /// <summary> 提示图片(完成后不再挡住点击) </summary>
+    public UnityEngine.UI.Image m_ImageRay;
+
     void Start()
     {
         //获取挂载点物体个数，方便后面 “判断滑动边界”的功能
@@ -107,5 +122,125 @@ public class BScienceModelManager : MonoBehaviour
             return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// 放置成功的音效
+    /// </summary>
+    public void AudioDragSuccess()
+    {
+        m_audioSource[0].Play();
+    }
+
+    /// <summary>
+    /// 已生成的对象个数(挂载点下多出初始物体的部分)
+    /// </summary>
+    public int GetModelNumber()
+    {
+        return gameParent.transform.childCount - initGameNum;
+    }
+
+    /// <summary>
+    /// 下一个生成对象的位置：黑板上横放的接在后面，竖放的往上叠
+    /// </summary>
+    public Vector3 GetPos(string objName)
+    {
+        if (m_eScienceObjSlotTyoe == eScienceObjSlotTyoe.eBlackBoard)
+        {
+            return GetSlotVector(objName, GetModelNumber());
+        }
+        float lenth = GetLengthOfTheObjectByName(objName);
+        for (int i = 0; i < initGameNum; i++)
+        {
+            if (objName == gameParent.transform.GetChild(i).name)
+            {
+                Vector3 vector3 = gameParent.transform.GetChild(i).localPosition;
+                return new Vector3(vector3.x, vector3.y + GetModelNumber() * lenth, vector3.z);
+            }
+        }
+        return Vector3.zero;
+    }
+
+    /// <summary>
+    /// 复制挂载点下同名的初始物体，放在指定位置
+    /// </summary>
+    public void CreateCopyModel(string objName, Vector3 pos, Quaternion quaternion)
+    {
+        for (int i = 0; i < initGameNum; i++)
+        {
+            GameObject source = gameParent.transform.GetChild(i).gameObject;
+            if (source.name == objName)
+            {
+                GameObject copy = Instantiate(source, gameParent.transform);
+                copy.name = objName;
+                copy.SetActive(true);
+                copy.transform.localPosition = pos;
+                copy.transform.localRotation = quaternion;
+                return;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 删除最后生成的对象(超出数量)
+    /// </summary>
+    public void DestroyEndChild()
+    {
+        Transform end = gameParent.transform.GetChild(gameParent.transform.childCount - 1);
+        end.SetParent(null);
+        Destroy(end.gameObject);
+    }
+
+    /// <summary>
+    /// 当前阶段的物体开始放置：收起它的插槽提示
+    /// </summary>
+    public void Init(GameObject dragObject)
+    {
+        SetSlot(false);
+    }
+
+    public void ShowSlot()
+    {
+        SetSlot(true);
+    }
+
+    private void SetSlot(bool isShow)
+    {
+        if (m_SlotGameObjects != null && m_nIndex < m_SlotGameObjects.Length)
+        {
+            m_SlotGameObjects[m_nIndex].SetActive(isShow);
+        }
+    }
+
+    public void ShowIndexGameObject()
+    {
+        if (m_IndexGameObjects != null && m_nIndex < m_IndexGameObjects.Length)
+        {
+            m_IndexGameObjects[m_nIndex].SetActive(true);
+        }
+    }
+
+    public void CloseImageRay()
+    {
+        if (m_ImageRay != null)
+        {
+            m_ImageRay.raycastTarget = false;
+        }
+    }
+
+    /// <summary>
+    /// 完成一个阶段后进入下一阶段(换放置方式并显示该阶段的物体)，没有下一阶段时执行 callback
+    /// </summary>
+    public void Next(eScienceObjSlotTyoe current, System.Action callback)
+    {
+        int next = m_SlotTypes == null ? -1 : System.Array.IndexOf(m_SlotTypes, current) + 1;
+        if (next <= 0 || next >= m_SlotTypes.Length)
+        {
+            callback?.Invoke();
+            return;
+        }
+        m_nIndex = next;
+        m_eScienceObjSlotTyoe = m_SlotTypes[next];
+        ShowIndexGameObject();
     }
 }

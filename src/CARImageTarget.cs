@@ -33,11 +33,11 @@ public class CARImageTarget : MonoBehaviour
 		{
 			if (!CUserInfoManager.instance.m_LoginStatus)
 			{
-				CUIManager.instance.OpenUIWindow("loginpanel", CUIManager.WindowLayer.MidWindow);
+				MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("loginpanel", UILAYER.MID);
 				return;
 			}
 
-			CHttpManager.instance.GetKnowledgeByImgName(m_ARInfo.m_strName, ResolverJsonData);
+			Singleton<PostMgr>.GetInst().GetKnowledgeByImgName(m_ARInfo.m_strName, ResolverJsonData);
 		});
 	}
 
@@ -64,7 +64,7 @@ public class CARImageTarget : MonoBehaviour
 		CUserInfoManager.instance.m_CurrBookName = bookName;
 
 
-		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(3001, m_ARInfo.m_nARImageID);
+		Singleton<EventMgr>.GetInst().EventTrigger(3001, m_ARInfo.m_nARImageID);
 		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(2002);
 
 		// A later reactivation runs CARTargetEvent's OnEnable again, so the request is sent on

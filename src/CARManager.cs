@@ -51,7 +51,7 @@ public class CARManager : MonoBehaviour
 
     public void GetKnowledgeByImgName()
     {
-        CHttpManager.instance.GetKnowledgeAllARInfo(ResolverJsonData);
+        Singleton<PostMgr>.GetInst().GetKnowledgeAllARInfo(ResolverJsonData);
     }
 
     private void ResolverJsonData(JsonData json)

@@ -626,6 +626,7 @@ public class CGameManager : MonoBehaviour
             m_KnowledgeWidget.gameObject.SetActive(true);
             CKnowledgeQAMgr.instance.OnEnterKnoledge();
             CKnowledgeABManager.instance.OnEnterComplete();
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)Events.Close_Loding);
             isSuccessEnterKnowleage = true;
             PostMgr.GetInst().StartReadBook(CUserInfoManager.instance.m_CurrKID, null);
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Sends clicks on a model mesh to the lesson's event system; the object needs a collider to
 /// receive OnMouseDown.
 /// </summary>
-public class CKModelMeshLight:MonoBehaviour
+public partial class CKModelMeshLight:MonoBehaviour
 {
     void OnMouseDown()
     {

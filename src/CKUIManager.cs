@@ -10,6 +10,8 @@ using UnityEngine.UI;
 public class CKUIManager : MonoBehaviour
 {
     public Transform m_UIParent;
+    //知识点的UI物体(化学/地理的进度条、事件列表、按钮列表、实验面板)
+    public System.Collections.Generic.List<GameObject> m_UITargets = new System.Collections.Generic.List<GameObject>();
     private Transform m_PhysicsButtonsParent;
 
     void Awake()
@@ -70,7 +72,7 @@ public class CKUIManager : MonoBehaviour
     public GameObject CreateButtonForPhysics(int index, string path, CKButtonInfo info)
     {
         GameObject go = CreateUI(path, "Button" + info.m_id, m_PhysicsButtonsParent, info);
-        GetOrAdd<Button>(go);
+        GetOrAdd<Button>(go).onClick.AddListener(() => CKEventManager.instance.NotifyKListener(info.m_nEventID));
         Text label = go.GetComponentInChildren<Text>();
         if (label != null)
         {
@@ -89,6 +91,36 @@ public class CKUIManager : MonoBehaviour
     public GameObject CreateImageForPhysics(int key, string path, CKImageInfo info)
     {
         GameObject go = CreateUI(path, "Image" + info.m_id, m_UIParent, info.m_DicUIBaseMap[key]);
+        Image image = GetOrAdd<Image>(go);
+        info.GetSprite(key, (Sprite sprite) =>
+        {
+            if (image != null)
+            {
+                image.sprite = sprite;
+            }
+        });
+        return go;
+    }
+
+    /// <summary>
+    /// 科学知识点图片:视图带CKnowledgeUIDrop的是拖拽图片栏(以图片为底图),带UISlotAndScience的是
+    /// 图片的插槽(放在其空间位置上),其余为普通图片
+    /// </summary>
+    public GameObject CreateScienceImage(int key, string path, CKImageInfo info)
+    {
+        //保留视图的名字(拖拽图片按名字找到图片栏"ScienceDrop")
+        GameObject go = CreateUI(path, path.Substring(path.LastIndexOf('/') + 1), m_UIParent, info.m_DicUIBaseMap[key]);
+        CKnowledgeUIDrop drop = go.GetComponent<CKnowledgeUIDrop>();
+        if (drop != null)
+        {
+            drop.InitUIDropForScience(key, info);
+            return go;
+        }
+        UISlotAndScience slot = go.GetComponent<UISlotAndScience>();
+        if (slot != null)
+        {
+            slot.GetAboutId(info.m_id, info.m_UISpacePos, info.m_Camrea);
+        }
         Image image = GetOrAdd<Image>(go);
         info.GetSprite(key, (Sprite sprite) =>
         {

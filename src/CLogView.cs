@@ -55,7 +55,7 @@ public class CLogView : MonoBehaviour {
         {
 			isOpened = true;
 			Show("开启日志(Start)");
-			Show("dataPath-->" + HTTPCode.dataPath);
+			Show("dataPath-->" + HttpCode.dataPath);
 			Show("streamingAssetsPath-->" + Application.streamingAssetsPath);
 			Show("persistentDataPath-->" + Application.persistentDataPath);
 			
@@ -100,7 +100,7 @@ public class CLogView : MonoBehaviour {
         {
 			isOpened = true;
 			Show("开启日志(OnEnable)");
-			Show("dataPath-->" + HTTPCode.dataPath);
+			Show("dataPath-->" + HttpCode.dataPath);
 			Show("streamingAssetsPath-->" + Application.streamingAssetsPath);
 			Show("persistentDataPath-->" + Application.persistentDataPath);
 

@@ -12,7 +12,7 @@ public class CObjectTest : MonoBehaviour
 
     public Transform m_Tran;
 
-    private _ObjectPoolSystem.CObjectPoolManager<Transform> m_Transform;
+    private ObjectPoolSystem.CObjectPoolManager<Transform> m_Transform;
 
     public List<Transform> _CreatList = new List<Transform>();
 
@@ -31,7 +31,7 @@ public class CObjectTest : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        m_Transform = new _ObjectPoolSystem.CObjectPoolManager<Transform>();
+        m_Transform = new ObjectPoolSystem.CObjectPoolManager<Transform>();
         m_Transform.InitPool(m_Tran, 16, 64, m_ContainerParent.transform, "_PoolParent");
 
         Create();

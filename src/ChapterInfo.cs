@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using LitJson;
 
-// A chapter node of a book directory with its lessons (CStringExt.GetChapterInfo).
+// A chapter node of a book directory with its lessons (CStringExt.GetChapterInfo), read from ChildNode on first use.
 public class ChapterInfo
 {
     public int Id;
@@ -18,5 +18,21 @@ public class ChapterInfo
     public JsonData ChildNode;
     public int Sort;
     public bool IsValid;
-    public List<LessonInfo> Linfos = new List<LessonInfo>();
+    private List<LessonInfo> m_Linfos;
+    public List<LessonInfo> Linfos
+    {
+        get
+        {
+            if (m_Linfos == null)
+            {
+                m_Linfos = new List<LessonInfo>();
+                if (ChildNode != null && ChildNode.IsArray)
+                {
+                    for (int i = 0; i < ChildNode.Count; i++)
+                        m_Linfos.Add(ChildNode[i].GetLessonInfo());
+                }
+            }
+            return m_Linfos;
+        }
+    }
 }

@@ -9,7 +9,7 @@ public class DropModel : CommonModelDrag
 
 	private int Count;
 
-	public ScienceModelManager scienceModelManager;
+	public BScienceModelManager scienceModelManager;
 
 	public GameObject img_Table;
 

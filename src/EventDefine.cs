@@ -35,6 +35,10 @@ public class EventDefine
     public const int Event_Knowledge_GotoTimeout = 3012;
     //模型拖到目标上(CKModelDrag 发出, 参数为模型id; CKModelTartgetSquare 监听)
     public const int CKDragSuccess = 3020;
+    //杠杆两边钩码改变(PhyUIDrag、LeverValueManager 以6005发出; TDRotation 监听,按力矩转动杠杆)
+    public const int Equilibrium = 6005;
+    //杠杆转动(TDRotation 发出; PhyUISlot 以6006监听,挂点随杠杆转动)
+    public const int ObserverTableFinish = 6006;
     //支付宝/微信支付结果<string 结果码,"9000"成功>(旧总线)
     public const int AliPayASOnResponse = 7201;
     //订单详情返回(旧总线,同eEventsInMyInfoCenter.EVENT_CLICK_ORDER);订单详情中购买(同eEventsInServer.EVENT_CLICK_WINDOW_ORDER)

@@ -53,6 +53,8 @@ public class HomePagePanel : MonoBehaviour
         });
         btnScan.onClick.AddListener(() =>
         {
+            m_EventManager.NotifyListenerHasChange(UpdateEvent.PREPARE_OPENUIWINDOW, WindowsPath.WINDOW_CARWINDOW);
+            m_EventManager.NotifyListenerHasChange(UpdateEvent.ARBUTTON_CLICK);
         });
         btnGeography.onClick.AddListener(() =>
         {

@@ -1,9 +1,10 @@
 /*
- * The asset bundle loader of hot-update knowledge points: the bundle comes through ResDownLoad
- * (which LuaManager prepared), then assets load from it with progress callbacks.
+ * The asset bundle loader of hot-update knowledge points: the bundle comes through
+ * CKnowledgeABManager (its version from the server's Hotfix json, else the one LuaManager prepared
+ * in ResDownLoad; downloaded, cached and reused with that version by CABManager), then assets load
+ * from it with progress callbacks.
  */
 using System.Collections;
-using System.Threading.Tasks;
 using UnityEngine;
 
 public class HotAbLoader : IAbLoader
@@ -13,22 +14,26 @@ public class HotAbLoader : IAbLoader
     public IEnumerator LoadFromUri(string uri, System.Action<AbLoaderProgress<AssetBundle>> callback)
     {
         AbLoaderProgress<AssetBundle> result = new AbLoaderProgress<AssetBundle>(this);
-        ResDownLoad.DownLoader downloader = ResDownLoad.instance.Prepare<AssetBundle>(uri, "0");
-        Task task = downloader.DownLoad();
-        while (!task.IsCompleted)
+        string version = ResDownLoad.instance.Prepare<AssetBundle>(uri, "0").version;
+        bool done = false;
+        CKnowledgeABManager.instance.GetAssetBundle(uri, version, (AssetBundle ab) =>
+        {
+            m_Bundle = ab;
+            done = true;
+        });
+        while (!done)
         {
             result.progress = 0;
             callback(result);
             yield return null;
         }
-        if (task.IsFaulted)
+        if (m_Bundle == null)
         {
-            Debug.LogError("HotAbLoader: " + uri + " " + task.Exception.InnerException.Message);
+            Debug.LogError("HotAbLoader: " + uri + " not loaded");
             result.progress = -1;
             callback(result);
             yield break;
         }
-        m_Bundle = downloader.GetObject<AssetBundle>();
         result.progress = 1;
         result.obj = m_Bundle;
         callback(result);

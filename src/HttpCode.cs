@@ -13,4 +13,9 @@ public class HttpCode
     {
         get { return Application.persistentDataPath; }
     }
+
+    public static string dataPath
+    {
+        get { return Application.dataPath; }
+    }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using LitJson;
 
-// A lesson node of a book directory with its knowledge points (CStringExt.GetLessonInfo).
+// A lesson node of a book directory with its knowledge points (CStringExt.GetLessonInfo), read from ChildNode on first use.
 public class LessonInfo : IDataInterface
 {
     public int ID { get { return Id; } }
@@ -19,5 +19,21 @@ public class LessonInfo : IDataInterface
     public JsonData ChildNode;
     public int Sort;
     public bool IsValid;
-    public List<KnowledgePointInfo> KInfos = new List<KnowledgePointInfo>();
+    private List<KnowledgePointInfo> m_KInfos;
+    public List<KnowledgePointInfo> KInfos
+    {
+        get
+        {
+            if (m_KInfos == null)
+            {
+                m_KInfos = new List<KnowledgePointInfo>();
+                if (ChildNode != null && ChildNode.IsArray)
+                {
+                    for (int i = 0; i < ChildNode.Count; i++)
+                        m_KInfos.Add(ChildNode[i].GetKnowledgePointInfo());
+                }
+            }
+            return m_KInfos;
+        }
+    }
 }

@@ -67,14 +67,17 @@ public class NavWidgetPhysics : MonoBehaviour
 
     public void HandleTop(int type, Vector3 pos, Vector2 mousePos)
     {
+        HandleTop_(type);
     }
 
     public void HandleLeft(int type, Vector3 pos, Vector2 mousePos)
     {
+        HandleLeft_(type);
     }
 
     public void HandleRight(int type, Vector3 pos, Vector2 mousePos)
     {
+        HandleRight_(type);
     }
 
 

@@ -1,7 +1,7 @@
 /*
  * Downloads by URL with UnityWebRequest, run as a coroutine on the shared coroutine host
- * (obterix.VCoroutineMgr). Get answers (true, text) or (false, error); GetSprite answers
- * (true, url, sprite) or (false, error, null).
+ * (obterix.VCoroutineMgr). Get answers (true, text) or (false, error); GetSprite and GetAudioClip
+ * answer (true, url, sprite or clip) or (false, error, null).
  */
 using System;
 using System.Collections;
@@ -49,5 +49,26 @@ public class NetworkMgr : Singleton<NetworkMgr>
         uwr.Dispose();
         Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         callback(true, url, sprite);
+    }
+
+    public void GetAudioClip(string url, Action<bool, string, AudioClip> callback, AudioType audioType)
+    {
+        VCoroutineMgr.Instance.StartCoroutine(rGetAudioClip(url, callback, audioType));
+    }
+
+    IEnumerator rGetAudioClip(string url, Action<bool, string, AudioClip> callback, AudioType audioType)
+    {
+        UnityWebRequest uwr = UnityWebRequestMultimedia.GetAudioClip(url, audioType);
+        yield return uwr.SendWebRequest();
+        if (uwr.isHttpError || uwr.isNetworkError)
+        {
+            string error = uwr.error;
+            uwr.Dispose();
+            callback(false, error, null);
+            yield break;
+        }
+        AudioClip clip = DownloadHandlerAudioClip.GetContent(uwr);
+        uwr.Dispose();
+        callback(true, url, clip);
     }
 }

@@ -59,7 +59,7 @@ public class TestInput:  MonoBehaviour
 
         testButton.onClick.AddListener(() =>
         {
-            Singleton<NetworkMgr>.GetInst().GetAudioClip("http://resources.example/HX/C3A2311Y011.ogg",(bool isSuccess, string msg, AudioClip audioClip) =>
+            Singleton<NetworkMgr>.GetInst().GetAudioClip(HttpCode.HttpBaseUrl + "res/HX/C3A2311Y011.ogg",(bool isSuccess, string msg, AudioClip audioClip) =>
             {
                 if (audioClip != null )
                 {
@@ -78,7 +78,7 @@ public class TestInput:  MonoBehaviour
     }
     IEnumerator StartTime()
     {
-        WWW www = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+        WWW www = new WWW(HttpCode.HttpBaseUrl + "cgi-bin/gts/time5a.pr?a=1");
 
         yield return www;
 

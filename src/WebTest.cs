@@ -12,7 +12,7 @@ public class WebTest : MonoBehaviour
     StringBuilder stringBuilder = new StringBuilder();
     private void Start()
     {
-        StartCoroutine(rDownload("http://static.example/73classroom2_PC/Hotfix/win/vhotfix_pc00_00.json"));
+        StartCoroutine(rDownload(HttpCode.HttpBaseUrl + "res/73classroom2_PC/Hotfix/win/vhotfix_pc00_00.json"));
 
 
         stringBuilder.Append(str);
@@ -33,7 +33,7 @@ public class WebTest : MonoBehaviour
 
     public IEnumerator GetRequest()
     {
-        string url = "http://openapi.example/Version/GetVersion";
+        string url = HttpCode.HttpBaseUrl + "Version/GetVersion";
         using (UnityWebRequest webRequest = UnityWebRequest.Post(url,""))
         {
             webRequest.SetRequestHeader("Token", "YOUR_API_TOKEN");

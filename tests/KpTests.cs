@@ -1,5 +1,5 @@
-// The knowledge-point viewer: opening a point from the start, its window, and (on a small
-// hierarchy standing in for a bundle's content) the response chains and the zoom-out exit.
+// Knowledge-point viewer: a common (Lua) point from the start, its window and exit; then small hierarchies
+// standing in for a bundle's content.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +12,7 @@ public class KpTests : EngineTest
 {
     const string Window = "Main_H5/UIRoot/PanelLayer/KnowleageWindow/";
     const string Cam = Window + "camToggles/";
+    const string Root = "GameManager/CKnowledgeManager/kp10001";
 
     class Probe : IResponse
     {
@@ -19,21 +20,35 @@ public class KpTests : EngineTest
         protected override void ActionImplement(GameObject acceptor) { count++; }
     }
 
-    void OpenPoint()
+    void Start()
     {
         Console.SetOut(new StringWriter());
         PlayerHost.Start(new PlayerHost.Options { Token = "demo-token", DataFolder = DataRoot });
-        PlayerHost.Execute("wait 1");
-        PlayerHost.Execute("send StartLoading OpenKPoint 10001");
-        // Frames at real-time pace: the point's 10 s load timeout runs in game time.
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (GameObject.Find(Cam + "togMove") == null && clock.Elapsed.TotalSeconds < 15)
+        Do("wait 1");
+        Do("send StartLoading GetCurrBookID 1001");
+    }
+
+    // Frames at real-time pace until the condition holds.
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++)
         {
             EngineLoop.Step(0.02f);
-            System.Threading.Thread.Sleep(20);
+            System.Threading.Thread.Sleep(10);
         }
-        Assert.NotNull(GameObject.Find(Cam + "togMove"));
-        EngineLoop.RunFor(0.5f);
+        Assert.True(done());
+    }
+
+    static void Mouse(float x, float y, bool down)
+    {
+        Input.SetMouse(new Vector3(x, y, 0), down);
+        EngineLoop.Step(0.02f);
+    }
+
+    static void Drag(int dx)
+    {
+        for (int i = 0; i <= 5; i++) Mouse(960 + dx * i, 540, true);
+        Mouse(960 + dx * 5, 540, false);
     }
 
     public override void Dispose()
@@ -43,29 +58,69 @@ public class KpTests : EngineTest
     }
 
     [Fact]
-    public void OpeningAPointShowsTheLoadingProgressAndTheWindow()
+    public void CommonPointLoadsItsBundleWithProgressAndExitClearsIt()
     {
-        OpenPoint();
-        Slider slider = GameObject.Find("DontDestroyLayer/LoadingPanel").GetComponent<LoadingWindow>().m_Slider;
-        CKnowledgeABManager.instance.SetABTotalCount(2);
-        CKnowledgeABManager.instance.UpdateABOnLoaded();
-        EngineLoop.RunFor(1f);
-        Assert.True(slider.value >= 0.5f);
+        Start();
+        float progress = 0;
+        Singleton<EventMgr>.GetInst().AddEventListener<float, bool>(6001, (p, m) => progress = p);
+        Do("send StartLoading OpenKPoint 10001");
+        Until(() => CGameManager.instance.isSuccessEnterKnowleage);
+        Assert.Equal(1f, progress);
+        EngineLoop.Step(0.02f);
+        Assert.Null(GameObject.Find("DontDestroyLayer/LoadingPanel"));
+        Assert.NotNull(GameObject.Find(Root));
+        Assert.Equal("地球的形状", GameObject.Find(Window + "txKnowlegaeName").GetComponent<Text>().text);
+        string url = PlayerHost.ServerUrl.TrimEnd('/') + "/res/AssetBundles/Android/kp10001/earth.unity3d";
+        CABInfo cached = CABManager.instance.GetLocalAbInfo(url);
+        Assert.Equal(8, cached.m_ABVersion.Length);   // from the server's Hotfix/kp10001earth.json
+        string file = cached.m_ABPath;
+
+        Do("tap " + Window + "btnQuit");
+        EngineLoop.Step(0.02f);
+        Assert.Null(GameObject.Find(Root));
+        Assert.Equal(0, LuaManager.instance.transform.childCount);
+        Do("send StartLoading OpenKPoint 10001");   // again: the cached file of the same version
+        Until(() => CGameManager.instance.isSuccessEnterKnowleage);
+        Assert.NotNull(GameObject.Find(Root));
+        Assert.Equal(file, CABManager.instance.GetLocalAbInfo(url).m_ABPath);
     }
 
     [Fact]
-    public void WindowSwitchesCameraModeAndRunsThePanelButtons()
+    public void BundleWithoutHotfixVersionKeepsThePreparedOneAndNoLoadingTimesOut()
     {
-        OpenPoint();
-        PointerInput.Tap(GameObject.Find(Cam + "togMove"));
+        Start();
+        string url = PlayerHost.ServerUrl.TrimEnd('/') + "/res/AssetBundles/geo_8_1_1/Android/china_map.unity3d";
+        AssetBundle got = null;
+        CKnowledgeABManager.instance.GetAssetBundle(url, "0", ab => got = ab);
+        Until(() => got != null);
+        Assert.Equal("0", CABManager.instance.GetLocalAbInfo(url).m_ABVersion);
+
+        CKnowledgeABManager.instance.OnEnterStart();
+        EngineLoop.RunFor(10.5f);
+        Assert.Contains(AndroidHost.Calls, c => c.Contains("BackActivity"));
+        Assert.Contains("知识点加载失败", Do("screen"));
+    }
+
+    [Fact]
+    public void WindowSwitchesCameraModeStepsAndRunsThePanelButtons()
+    {
+        Start();
+        Do("send StartLoading OpenKPoint 10001");
+        Until(() => GameObject.Find(Window + "txKnowlegaeName")?.GetComponent<Text>().text == "地球的形状");
+        Do("tap " + Cam + "togMove");
         Assert.Equal(2, CKnowledgeManager.instance.ckCameraActionType);
-        PointerInput.Tap(GameObject.Find(Cam + "togRotat"));
+        Do("tap " + Cam + "togRotat");
         Assert.Equal(1, CKnowledgeManager.instance.ckCameraActionType);
+        Do("tap " + Window + "btnPre");
+        Assert.Contains("当前知识点为第一个知识点！", Do("screen"));
+        Do("tap " + Window + "togVoice");
+        Assert.False(CUserInfoManager.instance.IsOpenVoice);
 
         int prev = 0;
-        Singleton<EventMgr>.GetInst().AddEventListener((int)CustEvent.PrevPanel, () => prev++);
-        Singleton<EventMgr>.GetInst().EventTrigger<bool>((int)CustEvent.ShowPrevPanelBtn, true);
-        Singleton<EventMgr>.GetInst().EventTrigger<string>((int)CustEvent.SetPrevPanelBtnName, "返回");
+        EventMgr bus = Singleton<EventMgr>.GetInst();
+        bus.AddEventListener((int)CustEvent.PrevPanel, () => prev++);
+        bus.EventTrigger<bool>((int)CustEvent.ShowPrevPanelBtn, true);
+        bus.EventTrigger<string>((int)CustEvent.SetPrevPanelBtnName, "返回");
         GameObject btn = GameObject.Find(Window + "btnPrevPanel");
         Assert.Equal("返回", btn.GetComponentInChildren<Text>().text);
         PointerInput.Tap(btn);
@@ -93,27 +148,49 @@ public class KpTests : EngineTest
         button.AddComponent<Action_ToAction>().acceptorList.Add(other);
         button.AddComponent<Response_Click>();
 
-        // Action_Click on a second object clicks the button as a tap would.
-        var trigger = new GameObject("trigger");
-        trigger.AddComponent<Action_Click>().acceptorList.Add(button);
-        trigger.GetComponent<Action_Click>().OnResponse();
+        var click = new GameObject("trigger").AddComponent<Action_Click>();
+        click.acceptorList.Add(button);
+        click.OnResponse();   // clicks the button as a tap would
 
         Assert.True(label.activeSelf);
         Assert.Equal(1, probe.count);
     }
 
     [Fact]
-    public void ScrollingOutPastTheWidestViewSendsTheExitNotice()
+    public void CameraOrbitsPansAndScrollingOutSendsTheExitNotice()
     {
+        CKnowledgeManager km = new GameObject("CKnowledgeManager").AddComponent<CKnowledgeManager>();
+        var target = new GameObject("target");
         var cam = new GameObject("KCamera");
+        cam.SetActive(false);
+        cam.transform.position = new Vector3(0, 0, -10);
         Camera camera = cam.AddComponent<Camera>();
         FovControl fov = cam.AddComponent<FovControl>();
-        cam.AddComponent<CameraControl>();
+        cam.AddComponent<WatchTagetMove>();
+        cam.AddComponent<TranslationDrag>();
+        CameraControl control = cam.AddComponent<CameraControl>();
         Probe exit = cam.AddComponent<Probe>();
         exit.acceptorList.Add(cam);
         cam.AddComponent<Response_ScrollWheelOut>();
-        camera.fieldOfView = 50;
+        cam.SetActive(true);
+        control.SetWatchTagetObject(target);
+        control.ResetControl();
+        EngineLoop.RunFor(1.1f);
 
+        km.ckCameraActionType = 1;   // orbit: a drag to the right turns the camera around the target
+        Drag(20);
+        EngineLoop.RunFor(1f);
+        float yaw = cam.transform.eulerAngles.y;
+        Assert.InRange(yaw, 10f, 180f);
+        Assert.Equal(10f, Vector3.Distance(cam.transform.position, target.transform.position), 1);
+
+        km.ckCameraActionType = 2;   // pan: the camera moves, its turn stays
+        Vector3 before = cam.transform.position;
+        Drag(-20);
+        Assert.True(Vector3.Distance(before, cam.transform.position) > 0.1f);
+        Assert.Equal(yaw, cam.transform.eulerAngles.y, 1);
+
+        camera.fieldOfView = 50;
         for (int i = 0; i < 4; i++)
         {
             Input.SetAxis("Mouse ScrollWheel", -0.4f);
@@ -122,13 +199,103 @@ public class KpTests : EngineTest
         Assert.Equal(fov.rangeFovMax, camera.fieldOfView);
         Assert.Equal(1, exit.count);
 
-        // UI presses pause ray detection until they end.
-        var hover = cam.AddComponent<RayDetectionHover>();
-        IRayBreak brk = hover;
-        brk.iSwitch.TryOff();
+        IRayBreak hover = cam.AddComponent<RayDetectionHover>();   // UI presses pause ray detection
+        hover.iSwitch.TryOff();
         Assert.Equal(1, hover.iSwitch.count);
-        brk.iSwitch.TryOn();
+        hover.iSwitch.TryOn();
         Assert.Equal(0, hover.iSwitch.count);
-        Input.SetAxis("Mouse ScrollWheel", 0);
+    }
+
+    [Fact]
+    public void ModelDroppedOnItsTargetHidesTheTargetElseSnapsBack()
+    {
+        var model = new GameObject("model");
+        var mesh = new GameObject("mesh");
+        mesh.transform.SetParent(model.transform);
+        model.AddComponent<CKModel>().ModelGameObject = model;
+        var info = new CKModelInfo { m_id = 7, m_MeshName = "mesh", m_EventId = 40, m_DefaultPosition = new Vector3(1, 0, 0) };
+        CKModelDrag drag = model.AddComponent<CKModelDrag>();
+        drag.Init(info, eModelDragMoveType.eXY);
+        drag.SetDefualt();
+        var square = new GameObject("square", typeof(RectTransform));
+        square.AddComponent<Image>();
+        square.AddComponent<CKModelTartgetSquare>().Init(new CKUIBase { m_id = 7, m_UIsizeDelta = new Vector2(100, 100) });
+        int evt = 0;
+        CKEventManager.instance.AddKEvent(id => evt = id);
+        EngineLoop.Step(0.02f);
+
+        model.transform.localPosition = new Vector3(5, 5, 0);
+        mesh.SendMessage("OnTriggerExit", square.GetComponent<Collider>());
+        drag.EndMove();
+        Assert.Equal(new Vector3(1, 0, 0), model.transform.localPosition);
+
+        mesh.SendMessage("OnTriggerEnter", square.GetComponent<Collider>());
+        drag.EndMove();
+        Assert.False(square.activeSelf);
+        Assert.Equal(40, evt);
+    }
+
+    [Fact]
+    public void AudioPlaysOneClipPerLayerAndLoadsFromTheServer()
+    {
+        Func<string, GameObject> source = n =>
+        {
+            var go = new GameObject(n);
+            go.AddComponent<AudioSource>().clip = AudioClip.Create(n, 44100, 1, 44100, false);
+            go.AddComponent<MusicControlor>();
+            return go;
+        };
+        GameObject a = source("a"), b = source("b");
+        var play = new GameObject("play").AddComponent<Action_AudioPlay>();
+        play.acceptorList.Add(a);
+        play.OnResponse();
+        Assert.True(a.GetComponent<AudioSource>().isPlaying);
+        play.OnResponse(b);
+        Assert.False(a.GetComponent<AudioSource>().isPlaying);
+        Assert.True(b.GetComponent<AudioSource>().isPlaying);
+
+        string url = ServerHost.Start("http://127.0.0.1:0").TrimEnd('/') + "/res/LuaScripts/kp10001/";
+        var got = new List<bool>();
+        AudioClip clip = null;
+        NetworkMgr net = Singleton<NetworkMgr>.GetInst();
+        net.GetAudioClip(url + "main.lua", (ok, msg, c) => { got.Add(ok); clip = c; }, AudioType.OGGVORBIS);
+        net.GetAudioClip(url + "none.ogg", (ok, msg, c) => got.Add(ok || c != null), AudioType.OGGVORBIS);
+        Until(() => got.Count == 2);
+        Assert.Contains(true, got);
+        Assert.Contains(false, got);
+        Assert.NotNull(clip);
+    }
+
+    [Fact]
+    public void PenDrawsStrokesUndoesAndClosesAndTheMagnifierFollowsThePointer()
+    {
+        Start();
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("PaintWindow", UILAYER.TOP);
+        Paint paint = GameObject.Find("TopLayer/PaintWindow").GetComponent<Paint>();
+        EngineLoop.Step(0.02f);
+        PointerInput.Tap(paint.m_btnOpenPaint.gameObject);
+        Assert.True(paint.m_Penwidget.activeSelf);
+        PointerInput.Tap(paint.m_SizeToggle[1].gameObject);
+        Assert.Equal(0.3f, paint.paintSize);
+        Mouse(100, 100, true);
+        Mouse(200, 150, true);
+        Mouse(200, 150, false);
+        Mouse(300, 300, true);   // a click is not a stroke
+        Mouse(300, 300, false);
+        EngineLoop.Step(0.02f);
+        Assert.Single(paint.LineGameObject);
+        Assert.Equal(2, paint.LineGameObject[0].GetComponent<LineRenderer>().positionCount);
+        PointerInput.Tap(paint.m_btnReturn.gameObject);
+        Assert.Empty(paint.LineGameObject);
+        PointerInput.Tap(paint.m_btnClose.gameObject);
+        EngineLoop.Step(0.02f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(paint == null);
+
+        var lens = new GameObject("lens").AddComponent<MagnifierScript>();
+        Mouse(500, 300, false);
+        Assert.Equal(17f, lens.transform.position.z);
+        Mouse(150, 300, false);
+        Assert.Equal(Vector3.zero, lens.transform.position);
     }
 }

@@ -72,6 +72,18 @@ public class LuaTests : EngineTest
     }
 
     [Fact]
+    public void SpecialSciencePointFetchesTheHotfixNamedByItsInitAssets()
+    {
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        Singleton<EventMgr>.GetInst().EventTrigger<int>(3001, 10053);
+        Frames(() => log.ToString().Contains("vhotfix_sci_8_1_1.json"));
+        Assert.Contains("GET /res/Hotfix/Android/vhotfix_all.json", log.ToString());
+        Assert.Contains("GET /res/Hotfix/Android/vhotfix_sci_8_1_1.json", log.ToString());
+        Assert.Equal("8", CUserInfoManager.instance.m_nCurrKnowledgeType);
+    }
+
+    [Fact]
     public void LuaReachesCSharpThroughAdapterAndCS()
     {
         LuaAdapter adapter = new GameObject("adapter").AddComponent<LuaAdapter>();

@@ -2,7 +2,7 @@
  * Pool of copies of one component prefab: InitUIPool makes the copies directly under a UI
  * container (named as given), InitPool under a new holder object of the given name. Allocate
  * hands out an inactive copy (making a new one when none is left), Free deactivates it and takes
- * it back.
+ * it back under the pool's parent.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -64,6 +64,7 @@ namespace ObjectPoolSystem
             if (item == null || m_Free.Contains(item))
                 return;
             item.gameObject.SetActive(false);
+            item.transform.SetParent(m_Parent, false);
             if (m_Free.Count < m_MaxCount)
                 m_Free.Push(item);
             else

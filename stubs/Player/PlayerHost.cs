@@ -28,7 +28,7 @@ public static class PlayerHost
     const float SettleTime = 0.2f;
 
     public const string CommandList =
-        "screen | tap PATH | type PATH TEXT | pick PATH INDEX | send OBJECT METHOD [ARG] | wait SECONDS | pause | resume | offline | online | quit";
+        "screen | tap PATH | type PATH TEXT | pick PATH INDEX | send OBJECT METHOD [ARG] | scan PICTURE | wait SECONDS | pause | resume | offline | online | quit";
 
     /// <summary>The backend address the host hands to the app.</summary>
     public static string ServerUrl { get; private set; }
@@ -51,7 +51,17 @@ public static class PlayerHost
         PayHost.Install();
 
         BuildStartScene();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += BuildScene;
         EngineLoop.Step(FrameTime);
+    }
+
+    // A scene the app loads by name (CScenesManager: the knowledge point's SubjectName) is built from
+    // the view Scenes/<name> when there is one, as its scene file would hold it.
+    static void BuildScene(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+    {
+        GameObject view = Resources.Load<GameObject>("Scenes/" + scene.name);
+        if (view != null)
+            UnityEngine.Object.Instantiate(view).name = view.name;
     }
 
     // The start scene as a scene file would hold it. Roots are built inactive and woken in order
@@ -65,6 +75,8 @@ public static class PlayerHost
         Child("Main", gameManager, false);
         GameObject knowledge = Child("CKnowledgeManager", gameManager, false);
         GameObject knowledgeUI = Child("CKUIManager", knowledge, true);
+        // the knowledge point's UI camera (UISlotAndScience finds it by name)
+        Child("CKUICamera", knowledge, false).AddComponent<Camera>();
         knowledgeUI.AddComponent<Canvas>();
         knowledgeUI.AddComponent<GraphicRaycaster>();
         game.buglyInfo_ = new CGameManager.BuglyInfo();
@@ -171,6 +183,13 @@ public static class PlayerHost
                     receiver.SendMessage(words[2], Rest(line, 3));
                     result = "sent";
                 }
+                break;
+            case "scan":
+                // The device camera pointed at a textbook picture (EasyAR stand-in).
+                if (words.Count < 2)
+                    return "usage: scan PICTURE";
+                int targets = EasyAR.CameraDeviceBehaviour.See(Rest(line, 1));
+                result = targets > 0 ? "found " + targets + " target(s)" : "no target";
                 break;
             case "wait":
                 float seconds;

@@ -51,6 +51,7 @@ public static class ServerHost
         PayApi.Register(routes, store);
         SettingsApi.Register(routes, store);
         HomeApi.Register(routes, store);
+        ArApi.Register(routes, store);
 
         var builder = WebApplication.CreateSlimBuilder();
         builder.Logging.ClearProviders();

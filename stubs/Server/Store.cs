@@ -20,6 +20,8 @@ namespace ReaderServer
         public string Name;
         public string ComplexLevel = "0";
         public bool Free;
+        // The textbook picture the AR camera recognises for this point ("" when it has none).
+        public string ArImage = "";
     }
 
     internal class Lesson

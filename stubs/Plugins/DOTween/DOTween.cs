@@ -44,6 +44,12 @@ namespace DG.Tweening
             return count;
         }
 
+        /// <summary>Drops the tween where it is, without completing it.</summary>
+        internal static void Kill(Tween tween)
+        {
+            s_Tweens.Remove(tween);
+        }
+
         internal static void Update(float deltaTime)
         {
             Tween[] running = s_Tweens.ToArray();

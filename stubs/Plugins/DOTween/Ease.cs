@@ -11,5 +11,6 @@ namespace DG.Tweening
         OutExpo,
         OutBack,
         OutBounce,
+        Flash,
     }
 }

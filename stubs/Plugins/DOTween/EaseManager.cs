@@ -12,6 +12,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear:
+                case Ease.Flash:
                     return t;
                 case Ease.InOutSine:
                     return -0.5f * ((float)Math.Cos(Math.PI * t) - 1f);

@@ -23,6 +23,8 @@ namespace DG.Tweening
         internal bool isComplete;
         internal int loops = 1;
         internal LoopType loopType;
+        // From(): the tween runs from its end value back to where the target was.
+        internal bool isFrom;
 
         /// <summary>Starts the tween from its start value (called on its first update).</summary>
         internal abstract void Startup();
@@ -42,7 +44,7 @@ namespace DG.Tweening
             }
             elapsed = Math.Max(0f, Math.Min(elapsed + (backwards ? -deltaTime : deltaTime), duration));
             float position = duration <= 0f ? (backwards ? 0f : 1f) : elapsed / duration;
-            Apply(EaseManager.Evaluate(easeType, position));
+            Apply(isFrom ? 1f - EaseManager.Evaluate(easeType, position) : EaseManager.Evaluate(easeType, position));
             if (onUpdate != null)
                 onUpdate();
             if (backwards && position <= 0f)

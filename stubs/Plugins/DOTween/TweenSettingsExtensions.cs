@@ -51,5 +51,12 @@ namespace DG.Tweening
             t.onUpdate = action;
             return t;
         }
+
+        // The tween starts at its end value and goes back to the target's value (the shortcuts go start..end over 0..1).
+        public static T From<T>(this T t) where T : Tweener
+        {
+            t.isFrom = true;
+            return t;
+        }
     }
 }

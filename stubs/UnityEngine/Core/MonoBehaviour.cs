@@ -13,6 +13,7 @@ namespace UnityEngine
         internal Action m_Update;
         internal Action m_LateUpdate;
         internal Action m_FixedUpdate;
+        internal Action m_OnGUI;
         internal bool m_DelegatesMade;
 
         public MonoBehaviour() { }

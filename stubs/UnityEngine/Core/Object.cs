@@ -166,9 +166,13 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        // Like Unity's, the array is of the asked type, so `as Light[]` works on it.
         public static Object[] FindObjectsOfType(Type type)
         {
-            return new List<Object>(EngineLoop.EnumerateSceneObjects(type, false)).ToArray();
+            List<Object> list = new List<Object>(EngineLoop.EnumerateSceneObjects(type, false));
+            Array typed = Array.CreateInstance(type, list.Count);
+            for (int i = 0; i < list.Count; i++) typed.SetValue(list[i], i);
+            return (Object[])typed;
         }
     }
 

@@ -10,14 +10,15 @@
 //                                         set to a string, number, bool (enums by name or number, Color as
 //                                         "#RRGGBB[AA]"); a GameObject/Component member takes the path of a
 //                                         descendant (relative to this object, else to the root, else any object
-//                                         of the view with that name; made if missing), an array/List member of
-//                                         them a JSON array of such paths
+//                                         of the view with that name; made if missing; "/..." from the root, "/" the
+//                                         root itself), an array/List member of
+//                                         them a JSON array of such paths; an array/List of values a JSON array of values
 //    "counts":{"m_Items":3},              element count for array/List members filled below ("member" or "Component.member")
 //    "children":[{"name":"btnScan","components":["Button","Image"],"children":[...]}]}
 //
 // Filling: every serialized field (public, or [SerializeField]; not static, readonly or [NonSerialized]) of the
 // view's components, declared by a class outside this engine stand-in, whose type is GameObject or a Component and
-// which the view leaves unset gets the descendant named after the field (exact name first, then ignoring case), or
+// which the view leaves unset (a member set to null in "fields" stays null) gets the descendant named after the field (exact name first, then ignoring case), or
 // else a new child of that name carrying that component (an abstract type gets its first concrete subclass by name);
 // an array or List<T> of them gets "counts" elements (default 0): descendants or new children named field_0, field_1...
 // New children are filled the same way, to a depth of 3. The view is a template: not in the scene, no life cycle;
@@ -258,6 +259,19 @@ namespace UnityEngine
                     value = MakeCollection(t, et, items);
                     return true;
                 }
+                if (et != null && v.ValueKind == JsonValueKind.Array)
+                {
+                    // An array/List of values (strings, numbers, enums...): each element converted alike.
+                    List<object> items = new List<object>();
+                    foreach (JsonElement item in v.EnumerateArray())
+                    {
+                        object one;
+                        if (!Convert(item, et, n, root, out one)) return false;
+                        items.Add(one);
+                    }
+                    value = MakeCollection(t, et, items);
+                    return true;
+                }
                 if (t == typeof(string))
                 {
                     value = v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
@@ -298,7 +312,8 @@ namespace UnityEngine
         /// <summary>A descendant of the node by path, else of the root, else any object of the view by name; made under the node if missing.</summary>
         static object Resolve(string path, Type t, Node n, GameObject root)
         {
-            Transform found = n.Go.m_Transform.Find(path);
+            // a path starting with "/" is from the view's root ("/" alone: the root itself)
+            Transform found = path.StartsWith("/") ? root.m_Transform.Find(path) : n.Go.m_Transform.Find(path);
             if ((object)found == null) found = root.m_Transform.Find(path);
             if ((object)found == null)
             {
@@ -400,6 +415,7 @@ namespace UnityEngine
                     {
                         object current = f.GetValue(c);
                         if (current is Object o && o) continue;
+                        if (SetToNull(json, c.GetType(), f.Name)) continue;
                         FillSingle(c, f, ft, go, rect, depth);
                         continue;
                     }
@@ -416,6 +432,14 @@ namespace UnityEngine
                     f.SetValue(c, MakeCollection(ft, et, items));
                 }
             }
+        }
+
+        /// <summary>The view's "fields" sets this member to null: it stays unset (not filled).</summary>
+        static bool SetToNull(JsonElement json, Type compType, string field)
+        {
+            JsonElement fields, v;
+            if (json.ValueKind != JsonValueKind.Object || !json.TryGetProperty("fields", out fields) || fields.ValueKind != JsonValueKind.Object) return false;
+            return (fields.TryGetProperty(compType.Name + "." + field, out v) || fields.TryGetProperty(field, out v)) && v.ValueKind == JsonValueKind.Null;
         }
 
         static void FillSingle(Component c, FieldInfo f, Type ft, GameObject go, bool rect, int depth)

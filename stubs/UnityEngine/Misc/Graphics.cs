@@ -57,9 +57,16 @@ namespace UnityEngine
         public GUIStyleState normal { get; set; } = new GUIStyleState();
     }
 
-    /// <summary>Immediate-mode GUI: nothing is drawn.</summary>
+    /// <summary>Immediate-mode GUI: nothing is drawn; the labels of the frame's OnGUI pass are kept as text.</summary>
     public static class GUI
     {
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        static readonly System.Collections.Generic.List<string> s_Labels = new System.Collections.Generic.List<string>();
+
+        /// <summary>Stand-in only: the texts drawn by GUI.Label in the last OnGUI pass.</summary>
+        public static string[] labels { get { return s_Labels.ToArray(); } }
+
+        internal static void BeginPass() { s_Labels.Clear(); }
+
+        public static void Label(Rect position, string text, GUIStyle style) { s_Labels.Add(text); }
     }
 }

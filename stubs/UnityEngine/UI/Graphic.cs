@@ -23,9 +23,17 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
+        static Material s_DefaultMaterial;
+
+        // The UI's shared material, used while none is set.
+        public virtual Material defaultMaterial
+        {
+            get { return s_DefaultMaterial ?? (s_DefaultMaterial = new Material(Shader.Find("UI/Default"))); }
+        }
+
         public virtual Material material
         {
-            get { return m_Material; }
+            get { return m_Material != null ? m_Material : defaultMaterial; }
             set { m_Material = value; }
         }
 
