@@ -597,6 +597,7 @@ public class CGameManager : MonoBehaviour
         UIMgr.GetInst().CloseTopOrMidUI("CKnowledgePointWindowSports", UILAYER.MID);
         UIMgr.GetInst().CloseTopOrMidUI("CKnowledgePointWindowPhysics", UILAYER.MID);
         UIMgr.GetInst().CloseTopOrMidUI("CKnowledgePointWindowScience", UILAYER.MID);
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)Events.Close_Loding);
         UIMgr.GetInst().SetBgActive(true);
     }
 

@@ -207,7 +207,7 @@ public class CKnowledgeManager : MonoBehaviour
         physics.ResolverVideoForPhysics(json["video"], objectcallback);
         physics.ResolverImageForPhysics(json["image"], objectcallback);
         physics.ResolverButtonForPhysics(json["button"], objectcallback);
-        //模型加载完后解析生命周期:每步关闭其他步骤的物体,显示事件0
+        //模型加载完后解析生命周期:每步关闭其他步骤的物体,打开第一步
         int modelCount = json["model"].Count;
         Action openState = delegate ()
         {
@@ -225,7 +225,7 @@ public class CKnowledgeManager : MonoBehaviour
                 }
                 CloseTargets[eventId] = closeIds;
             }
-            physics.ChangeEventForPhysics(0);
+            physics.PlayNextBtnClick();
         };
         physics.ResolverModelForPhysics(json["model"], delegate (int id, GameObject target)
         {

@@ -220,12 +220,12 @@ public class Physics_Assemble : MonoBehaviour {
                         tip.gameObject.SetActive(false);
                         Debug.LogError("全部已完成");
                         PlaneMirrorImaging();
-                        DetectionFire();
                         if (!condition)
                         {
                             FireUp();
                             condition = true;
                         }
+                        DetectionFire();
                     }
                 }
             }

@@ -1,7 +1,7 @@
 /*
  * Turns pointer hover over named UI objects into panel requests on navWidgetSports. Entering
- * TopHide, LeftHide or RightHide sends type 0 with endPos. Leaving TopBg, LeftBg or RightBg sends
- * type 1 with initPos. Both pass the pointer's screen position.
+ * TopHide, LeftHide or RightHide shows that panel (type 0); leaving TopBg, LeftBg or RightBg puts it
+ * back at its starting spot (type 1).
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,15 +24,15 @@ public class UIButtonHoverEvent : MonoBehaviour, IPointerEnterHandler, IPointerE
         // unassigned, a matching name throws.
         if (eventData.pointerEnter.name == "TopHide")
         {
-            navWidgetSports.HandleTop(0, endPos, eventData.position);
+            navWidgetSports.HandleTop_(0);
         }
         else if (eventData.pointerEnter.name == "LeftHide")
         {
-            navWidgetSports.HandleLeft(0, endPos, eventData.position);
+            navWidgetSports.HandleLeft_(0);
         }
         else if (eventData.pointerEnter.name == "RightHide")
         {
-            navWidgetSports.HandleRight(0, endPos, eventData.position);
+            navWidgetSports.HandleRight_(0);
         }
     }
 
@@ -45,15 +45,15 @@ public class UIButtonHoverEvent : MonoBehaviour, IPointerEnterHandler, IPointerE
         // be on that object.
         if (eventData.pointerEnter.name == "TopBg")
         {
-            navWidgetSports.HandleTop(1, initPos, eventData.position);
+            navWidgetSports.HandleTop_(1);
         }
         else if (eventData.pointerEnter.name == "LeftBg")
         {
-            navWidgetSports.HandleLeft(1, initPos, eventData.position);
+            navWidgetSports.HandleLeft_(1);
         }
         else if (eventData.pointerEnter.name == "RightBg")
         {
-            navWidgetSports.HandleRight(1, initPos, eventData.position);
+            navWidgetSports.HandleRight_(1);
         }
     }
 

@@ -27,10 +27,12 @@ public class ChemistryLabTests : EngineTest
  {'name':'ReagentModel'},{'name':'Beaker','components':['CKChemistryBaseItem','BoxCollider'],'fields':{'ItemType':'Beaker',ITEM}},
  {'name':'MatchBox','components':['CkChemistryMatchBoxItem','BoxCollider'],'fields':{'ItemType':'MatchBox','InteractType':'eClick',ITEM,'m_StartClickAnimName':'Light','m_TriigerCollider':['MatchBox']}},
  {'name':'Cap','components':['CKChemistryClickMoveTargetBaseItem','BoxCollider'],'fields':{'ItemType':'HclHat','InteractType':'eClick',ITEM,'m_ItemModel':'CapModel','m_TriigerCollider':['Cap']}},
- {'name':'CapModel'},{'name':'Wait','components':['CKChemistryActiveNextStateEmptyItem','BoxCollider'],'fields':{'ItemType':'Flask',ITEM,'m_FeatureCameraID':1,'delayNextStateTime':0.5}}]}]},
+ {'name':'CapModel'},{'name':'Spare','children':[{'name':'Burner','components':['AlcoholBurner'],'fields':{'m_strID':'neck'}},
+  {'name':'Piece','components':['CKChemistryConbiteOneItem','BoxCollider'],'fields':{'ItemType':'ConbiteOne','InteractType':'eDrag','TriggerItemList':['Rubber','Glass'],'TargetItem':'Mark'}},
+  {'name':'Part','components':['CKChemistryRubberItem','BoxCollider'],'fields':{'ItemType':'Rubber',ITEM}},{'name':'Mark','components':['CKChemistryEmptyItem','BoxCollider'],'fields':{'ItemType':'Glass'}}]},{'name':'Wait','components':['CKChemistryActiveNextStateEmptyItem','BoxCollider'],'fields':{'ItemType':'Flask',ITEM,'m_FeatureCameraID':1,'delayNextStateTime':0.5}}]}]},
 {'name':'UI','children':[{'name':'Canvas','children':[{'name':'Window','children':[
  {'name':'back','components':['Button'],'children':[{'name':'knowledgeText','components':['Text']}]},{'name':'Btn_pre','components':['Button']},
- {'name':'Btn_next','components':['Button'],'children':[{'name':'Text','components':['Text']}]},{'name':'Nav'},
+ {'name':'Btn_next','components':['Button'],'children':[{'name':'Text','components':['Text']}]},{'name':'Nav'},{'name':'Kit','components':['ChemistryEquipmentList'],'fields':{'Targets':['Burner']},'children':[{'name':'m_EquipmentItemTarget','active':false,'components':['EquipmentItem'],'children':[{'name':'Label','components':['Text']}]}]},
  {'name':'Image','children':[{'name':'toggle_scale','components':['Toggle']},{'name':'toggle_move','components':['Toggle']},
   {'name':'toggle_voice','components':['Toggle'],'children':[{'name':'Image_play','components':['Image']},{'name':'Image_stop','components':['Image']}]}]}]}]},
  {'name':'Interact','components':['CKSpecialChemistryInteractiveRootPanel'],'fields':{'SpecialChemistryStep':'e交互'},'children':[
@@ -50,13 +52,14 @@ public class ChemistryLabTests : EngineTest
         Resources.SetRoot(DataRoot);
         GameObject tpl = Resources.Load<GameObject>("Lab");
         Resources.SetRoot(root);
-        string[] names = { "Reagent", "Beaker", "MatchBox", "Cap", "Wait" };
-        for (int i = 0; i < names.Length; i++)
+        // An item with a model takes the model's place when it wakes.
+        string[] places = { "ReagentModel", "Beaker", "MatchBox", "CapModel", "Wait" };
+        tpl.transform.Find("Models/Lab0/Spare").position = new Vector3(0, 10, 0);
+        for (int i = 0; i < places.Length; i++) tpl.transform.Find("Models/Lab0/" + places[i]).position = new Vector3(i * 2 - 4, 0, 0);
+        foreach (var item in tpl.GetComponentsInChildren<CKChemistryBaseItem>(true))
         {
-            var item = tpl.transform.Find("Models/Lab0/" + names[i]).GetComponent<CKChemistryBaseItem>();
-            item.transform.position = new Vector3(i * 2 - 4, 0, 0);
             item.m_StartLabelInfo = new SpecialChemistryItemLableInfo();
-            item.m_FinishLabelInfo = new SpecialChemistryItemLableInfo { m_IsShow = i == 0, m_Label = "溶液变红" };
+            item.m_FinishLabelInfo = new SpecialChemistryItemLableInfo { m_IsShow = item.name == "Reagent", m_Label = "溶液变红" };
         }
         tpl.transform.Find("Models/Lab0/Cap").GetComponent<CKChemistryClickMoveTargetBaseItem>().m_MoveToPos = new Vector3(0, 2, 0);
         var stepList = tpl.GetComponentInChildren<CKSpecialChemistryInteractiveStepList>(true);
@@ -72,7 +75,7 @@ public class ChemistryLabTests : EngineTest
     GameObject Find(string path) { return m_Lab.transform.Find(path).gameObject; }
     string TextOf(string path) { return Find(path).GetComponentInChildren<Text>(true).text; }
 
-    // Presses on an item as seen through the model camera, moves the pointer to a point, releases.
+    // Puts the pointer, pressed or not, on an item or a point as the model camera sees it, for one frame.
     void Press(string item, bool down) { Pointer(Find("Models/Lab0/" + item).transform.position, down); }
     void Pointer(Vector3 world, bool down)
     {
@@ -104,7 +107,7 @@ public class ChemistryLabTests : EngineTest
         // A drop on the beaker plays the pour; its end opens the next step (the match box).
         Press("Reagent", true);
         Pointer(Find("Models/Lab0/Beaker").transform.position, true);
-        reagent.GetComponent<CKChemistryBaseItem>().OnTriggerEnter(Find("Models/Lab0/Beaker").GetComponent<Collider>());
+        reagent.SendMessage("OnTriggerEnter", Find("Models/Lab0/Beaker").GetComponent<Collider>());
         Pointer(Find("Models/Lab0/Beaker").transform.position, false);
         Assert.False(reagent.gameObject.activeSelf);
         Assert.Equal("溶液变红", TextOf("UI/Interact/Panel0/m_ItemFinishLabelRoot"));
@@ -130,5 +133,45 @@ public class ChemistryLabTests : EngineTest
         Assert.Equal(new Vector3(0, 0, -10), m_Cam.transform.position);
         Assert.True(Find("UI/Interact/Panel0/m_ExperimentFinishTip").activeSelf);
         Assert.Equal("再看一次", start.GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
+    public void BurnerIsListedAndItsCapPutBackWhileLitPutsTheFlameOut()
+    {
+        BuildLab();
+        m_Cam.gameObject.AddComponent<CKRayMoveTarget>();
+        Transform burner = Find("Models/Lab0/Spare/Burner").transform, cap = burner.Find("m_AlcoholBurnerCap");
+        Collider neck = burner.Find("neck").GetComponent<Collider>();
+        GameObject fire = burner.Find("AlcoholBurnerFire").gameObject;
+        Assert.Equal("Burner", Find("UI/Canvas/Window/Kit/ItemsContents").GetComponentInChildren<Text>().text);
+        Assert.True(fire.activeSelf);
+
+        // Lifted clear of the neck, the cap stays off; set back on it, it closes and the flame goes out.
+        Pointer(cap.position, true);
+        cap.SendMessage("OnTriggerExit", neck);
+        Pointer(cap.position, false);
+        Assert.NotEqual(burner, cap.parent);
+        Assert.True(fire.activeSelf);
+        Pointer(cap.position, true);
+        cap.SendMessage("OnTriggerEnter", neck);
+        Pointer(cap.position, false);
+        Assert.Equal(burner, cap.parent);
+        Assert.False(fire.activeSelf);
+    }
+
+    [Fact]
+    public void CombinePieceFinishesOnlyOnItsMarkAfterMeetingItsPart()
+    {
+        BuildLab();
+        var piece = Find("Models/Lab0/Spare/Piece").GetComponent<CKChemistryBaseItem>();
+        Collider part = Find("Models/Lab0/Spare/Part").GetComponent<Collider>(), mark = Find("Models/Lab0/Spare/Mark").GetComponent<Collider>();
+        piece.OnActive();
+        piece.SendMessage("OnTriggerEnter", mark);
+        Assert.False(piece.HasFinish);
+        piece.SendMessage("OnTriggerEnter", part);
+        piece.SendMessage("OnTriggerEnter", mark);
+        Assert.True(piece.HasFinish);
+        piece.SendMessage("OnTriggerExit", mark);
+        Assert.False(piece.HasFinish);
     }
 }

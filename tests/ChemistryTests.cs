@@ -1,8 +1,8 @@
-// Chemistry: the chemistry knowledge point (10044) and the special lesson (10045, book code 978709403013)
-// opened from the start; the quiz, the discussion's timing and the camera's pan and pinch on the lesson's
-// scene; the progress bar's stages and the fill-in answers.
+// Chemistry: the knowledge point (10044) and the special lesson (10045, book code 978709403013) from the start.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -52,7 +52,7 @@ public class ChemistryTests : EngineTest
         Open(10044);
         Until(() => CGameManager.instance.isSuccessEnterKnowleage);
         var targets = CKnowledgeManager.instance.GetKnowledgeTargetDic();
-        Assert.Equal(new[] { 1, 701, 702, 703, 704, 705, 706 }, new System.Collections.Generic.SortedSet<int>(targets.Keys));
+        Assert.Equal(new[] { 1, 701, 702, 703, 704, 705, 706 }, new SortedSet<int>(targets.Keys));
         Assert.NotNull(targets[706].GetComponent<CKModelMeshLight>());
         Assert.Equal(201, CKnowledgeManager.instance.m_KnowledgeModelClick["Bottle"]);
         Assert.False(targets[705].activeSelf);
@@ -62,6 +62,29 @@ public class ChemistryTests : EngineTest
         Assert.Equal("排水法收集气体", targets[705].GetComponent<ExperimentPanel>().m_TitleText.text);
         PointerInput.Tap(targets[705].GetComponent<ExperimentPanel>().m_CloseBtn.gameObject);
         Assert.False(targets[705].activeSelf);
+
+        ChemistryKnowledgeManager chem = CKnowledgeManager.instance.m_ChemistryKnowledgeManager;
+        var made = new Dictionary<int, GameObject>();
+        chem.ResolverToggleList(JsonMapper.ToObject("[{'id':'710','toggles':[{'id':'711','enventid':'301','content':'向上排空气法'}]}]"), (id, go) => made[id] = go);
+        chem.ResolverExpItemList(JsonMapper.ToObject("[{'id':'720','name':'仪器','enventid':'302','imageinfos':[{'id':'721','url':'','name':'集气瓶'}]}]"), (id, go) => made[id] = go);
+        Assert.Equal("向上排空气法", made[711].GetComponent<CKListToggle>().m_Text.text);
+        Assert.Equal("集气瓶", made[721].GetComponentInChildren<Text>().text);
+        CKEventManager.instance.NotifyKListener(302);
+        Assert.Equal(Vector3.one, made[720].transform.localScale);
+
+        // The label bundle's blank prefab gets the CKModelLabel the app's carries.
+        string bundle = PlayerHost.ServerUrl + "res/AssetBundles/Android/chemistry/label.unity3d";
+        CABManager.instance.LoadAssetBundle(bundle, CUserInfoManager.instance.m_CurrKnowledgeVersion, (u, ab) =>
+        {
+            GameObject prefab = ab.LoadAsset<GameObject>("ModelLabel");
+            Text text = new GameObject("Text", typeof(RectTransform)).AddComponent<Text>();
+            text.transform.SetParent(prefab.transform);
+            prefab.AddComponent<CKModelLabel>().m_Text = text;
+        });
+        chem.ResolverModellabel(JsonMapper.ToObject("[{'name':'ModelLabel','android_path':'" + bundle + "','label':[{'id':'730','info':[{'enventid':'303','size':'200,60','heightrot':'0,1,0','lengthrot':'1,0,0','labelrot':'0,0,0','length':'1','height':'1','cameraid':'1','targetid':'1','targetparth':'','labelname':'集气瓶'}]}]}]"), (id, go) => made[id] = go);
+        Until(() => made.ContainsKey(730));
+        CKEventManager.instance.NotifyKListener(303);
+        Assert.Equal("集气瓶", made[730].GetComponentInChildren<Text>().text);
     }
 
     [Fact]
@@ -86,12 +109,18 @@ public class ChemistryTests : EngineTest
         for (int i = 0; i < 4; i++)
             Do("tap " + Lesson + "Window/Btn_next");
         Assert.Equal("重新开始", Text(Lesson + "Window/Btn_next/Text"));
-        Assert.NotNull(GameObject.Find(Lesson + "Summary/m_Summary_1"));
+        Transform summary = GameObject.Find(Lesson + "Summary").transform;
+        Assert.NotNull(summary.Find("m_Summary_2/m_Content/m_FullScreenImage").GetComponent<Image>().sprite);
+        Do("tap " + Lesson + "Summary/m_Summary_1/m_ShowBtn");
+        Assert.True(summary.Find("m_Summary_2").gameObject.activeSelf);
         Do("tap " + Lesson + "Window/Btn_next");
         Assert.NotNull(GameObject.Find(Lesson + "Cartoon"));
-
+        // Back on the first step its narration plays; the voice toggle pauses it.
+        AudioSource voice = GameObject.Find("SpecialChemistry").GetComponent<AudioSource>();
+        Until(() => voice.isPlaying);
         Do("tap " + Lesson + "Window/Image/toggle_voice");
         Assert.False(CUserInfoManager.instance.IsOpenVoice);
+        Assert.False(voice.isPlaying);
         Assert.False(GameObject.Find(Lesson + "Window/Image/toggle_voice/Image_play").GetComponent<Image>().enabled);
     }
 
@@ -163,9 +192,9 @@ public class ChemistryTests : EngineTest
     }
 
     [Fact]
-    public void ProgressBarRaisesEachStageOnceAndGapPanelMarksAnswers()
+    public void ProgressBarAndEventListRaiseTheirEventsAndGapPanelMarksAnswers()
     {
-        var events = new System.Collections.Generic.List<int>();
+        var events = new List<int>();
         CKEventManager.instance.AddKEvent(events.Add);
         var info = new CKPlayerProgressInfo();
         info.Test();
@@ -178,9 +207,22 @@ public class ChemistryTests : EngineTest
         bar.m_Slider.value = 1f;
         Assert.Equal(new[] { 101, 201, 301, 3001 }, events);
 
+        // An event list shows a button per event mapped to its trigger; a tap raises it.
+        var list = new GameObject("list").AddComponent<CUIEventList>();
+        list.m_btnTarget = new GameObject("btn").AddComponent<Button>();
+        list.m_btnTarget.transform.SetParent(list.transform);
+        var map = new CUIEventListInfo();
+        map.m_EventIDMap[7] = new List<int> { 8, 9 };
+        list.CreatEventMap(map);
+        CKEventManager.instance.NotifyKListener(7);
+        EngineLoop.Step(0.02f);
+        PointerInput.Tap(list.transform.Find("9").gameObject);
+        Assert.Equal(new[] { 7, 9 }, events.GetRange(4, 2));
+        Assert.Equal(3, list.transform.childCount);
+
         GameObject view = Resources.Load<GameObject>("K/Experiment/FillAnPanel");
         GameObject panel = UnityEngine.Object.Instantiate(view);
-        panel.GetComponent<CKnowledgeQAPanelGap>().SetPanelInfo(LitJson.JsonMapper.ToObject("{\"question\":\"q\",\"answer\":[\"大\",\"上\"]}"));
+        panel.GetComponent<CKnowledgeQAPanelGap>().SetPanelInfo(JsonMapper.ToObject("{'question':'q','answer':['大','上']}"));
         EngineLoop.Step(0.02f);
         PointerInput.Type(panel.transform.Find("Inputs/input0").GetComponent<InputField>(), "大");
         PointerInput.Type(panel.transform.Find("Inputs/input1").GetComponent<InputField>(), "下");

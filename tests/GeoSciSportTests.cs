@@ -40,6 +40,31 @@ public class GeoSciSportTests : EngineTest
         return raised;
     }
 
+    static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    // A serialized field as the inspector sets it.
+    static void Set(object o, string field, object value)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) { f.SetValue(o, value); return; }
+        }
+        throw new ArgumentException(field);
+    }
+
+    static Animation Anim(GameObject go, string clip, float length)
+    {
+        var a = go.AddComponent<Animation>();
+        a.AddClip(new AnimationClip { length = length }, clip);
+        return a;
+    }
+
     public override void Dispose()
     {
         Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
@@ -54,12 +79,363 @@ public class GeoSciSportTests : EngineTest
         GameObject picture = GameObject.Find(KM + "ScienceDrop/Scroll View/Viewport/Content/ImageUI(Clone)");
         GameObject slot = GameObject.Find(KM + "ScienceSlot");
         Assert.Equal(612, picture.GetComponent<UIDropAndScience>().imageId);
-        var sl = slot.GetComponent<UISlotAndScience>();
-        foreach (var f in typeof(UISlotAndScience).GetFields(System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Public)) Console.Error.WriteLine("DBG " + f.Name + "=" + (f.GetValue(sl) == null ? "null" : f.GetValue(sl).ToString()));
+        Assert.NotNull(GameObject.Find("Main_H5/UIRoot/MidLayer/CKnowledgePointWindowScience"));
+        // the leaf's label shows its text on its event
+        CKEventManager.instance.NotifyKListener(1);
+        Assert.Equal("叶片", GameObject.Find(KM + "601/m_Text").GetComponent<Text>().text);
+        raised.Clear();
+        // a sideways drag takes the picture out of the list; dropped off its slot it goes back
         Input.SetTouches(new Touch { deltaPosition = new Vector2(5, 0) });
+        Transform list = picture.transform.parent;
+        Assert.True(PointerInput.Drag(picture, new Vector2(10, 10), new Vector2(200, 10), 3, null));
+        Assert.Same(list, picture.transform.parent);
+        Assert.True(picture.activeSelf);
+        Assert.Empty(raised);
         Assert.True(PointerInput.Drag(picture, new Vector2(10, 10), new Vector2(200, 10), 3, slot));
         EngineLoop.Step(0.02f);
         Assert.Equal(new List<int> { 2 }, raised);
         Assert.False(picture.activeSelf);
+        // the guide window: its text, and its narration when shown with the voice on
+        var guide = Add<ScienceGudieWindow>("Guide", GameObject.Find(KM).transform);
+        guide.m_text = Add<Text>("Text", guide.transform);
+        guide.m_audioSource = guide.gameObject.AddComponent<AudioSource>();
+        guide.animator = guide.gameObject.AddComponent<Animator>();
+        guide.Init("第一步\\n拖动图片", "");
+        Assert.Equal("<color=#00000000>颜色</color>第一步\n拖动图片", guide.m_text.text);
+        guide.m_audioSource.clip = AudioClip.Create("guide", 1000, 1, 1000, false);
+        EngineLoop.Step(0.02f);
+        Assert.Equal(1f, guide.animator.speed);
+        guide.OcResponse(true);
+        Assert.True(guide.m_audioSource.isPlaying);
+    }
+
+    [Fact]
+    public void GeographyBuildsItsLessonAndAModelPartClickRaisesItsEvent()
+    {
+        Open("buyer-token", 1002, 10011);
+        List<int> raised = ListenK();
+        Assert.NotNull(GameObject.Find(KM + "PlayerProgress201"));
+        Do("tap " + KM + "ButtonList/m_btnTarget(Clone)/m_Button");
+        Assert.Equal(new List<int> { 1 }, raised);
+        Assert.Equal(3, CKnowledgeManager.instance.m_KnowledgeModelClick["Beijing"]);
+        // the map's part as its bundle holds it; the engine sends OnMouseDown to the part clicked
+        GameObject map = CKnowledgeManager.instance.GetKnowledgeTargetDic()[1];
+        new GameObject("Beijing").transform.SetParent(map.transform, false);
+        CKnowledgeManager.instance.m_GeographyKnowledgeManager.ResolverModelMeshLight(CKnowledgeManager.instance.m_KnowledgeJson["modelmesh"], (id, go) => { });
+        GameObject part = GameObject.Find(KM + "ChinaMap/Beijing");
+        part.SendMessage("OnMouseDown");
+        Assert.Equal(new List<int> { 1, 3 }, raised);
+        KModelOperation.instance.closemodel = true;
+        part.SendMessage("OnMouseDown");
+        Assert.Equal(2, raised.Count);
+    }
+
+    [Fact]
+    public void SportsSliderHoldsSeeksAndResumesTheMovement()
+    {
+        Open("demo-token", 1004, 10031);
+        Assert.Contains("蹲踞式起跑完整动作", Do("screen"));
+        Animation anim = Anim(GameObject.Find(KM + "Runner"), "start_run", 2);
+        EngineLoop.RunFor(0.5f);
+        GameObject s = GameObject.Find("Main_H5/UIRoot/MidLayer/CKnowledgePointWindowSports/m_Slider");
+        Assert.Equal(anim["start_run"].normalizedTime % 1f, s.GetComponent<Slider>().value, 3);
+        var data = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(s, data, ExecuteEvents.pointerDownHandler);
+        Assert.Equal(0f, anim["start_run"].speed);
+        s.GetComponent<Slider>().value = 0.75f;
+        s.GetComponent<AnimSlider>().OnDrag(data);
+        Assert.Equal(0.75f, anim["start_run"].normalizedTime, 3);
+        ExecuteEvents.Execute(s, data, ExecuteEvents.pointerUpHandler);
+        Assert.Equal(1f, anim["start_run"].speed);
+        // hovering the top edge shows the top panel; leaving it puts the panel back
+        const string N = "Main_H5/UIRoot/MidLayer/CKnowledgePointWindowSports/NavWidget/";
+        Transform top = GameObject.Find(N + "topWidget").transform;
+        data.pointerEnter = GameObject.Find(N + "TopHide");
+        ExecuteEvents.Execute(data.pointerEnter, data, ExecuteEvents.pointerEnterHandler);
+        Assert.Equal(new Vector3(0, -40, 0), top.localPosition);
+        data.pointerEnter = GameObject.Find(N + "topWidget/TopBg");
+        ExecuteEvents.Execute(data.pointerEnter, data, ExecuteEvents.pointerExitHandler);
+        Assert.Equal(new Vector3(0, 60, 0), top.localPosition);
+    }
+
+    [Fact]
+    public void SportInjuryWalkthroughRunsItsFiveNarratedSteps()
+    {
+        Open("demo-token", 1004, 10034);
+        Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+        // the walkthrough as the point's bundle holds it, under the loaded model
+        var box = new GameObject("Walkthrough");
+        box.SetActive(false);
+        box.transform.SetParent(GameObject.Find(KM + "SportInjury").transform, false);
+        var play = Add<CKSportAudioPlay>("Audio", box.transform);
+        var sources = new AudioSource[5];
+        for (int i = 0; i < 5; i++)
+        {
+            sources[i] = play.gameObject.AddComponent<AudioSource>();
+            sources[i].clip = AudioClip.Create("v" + i, 500, 1, 1000, false);
+        }
+        Set(play, "_audioSources", sources);
+        var mgr = box.AddComponent<CKSportInjuryMgr>();
+        Set(mgr, "btnQuit", Add<Button>("Quit", box.transform));
+        var one = Add<CKStepOne>("One", box.transform);
+        var two = Add<CKStepTwo>("Two", box.transform);
+        var three = Add<CKStepThree>("Three", box.transform);
+        var four = Add<CKStepFour>("Four", box.transform);
+        var five = Add<CKStepFive>("Five", box.transform);
+        mgr.curState = one;
+        one.cameraGo = new GameObject("Cam1");
+        one.ckStepTwo = two;
+        Set(one, "btnPlayRun", Add<Button>("Run", one.transform));
+        two.camerGo = Add<Camera>("Cam2", two.transform).gameObject;
+        two.camerGo.AddComponent<CameraControl>();
+        two.runAnim = Anim(new GameObject("Runner"), "run", 1);
+        two.runAnim.clip = two.runAnim.GetClip("run");
+        two.playAnim = "run";
+        two.rootAnim = Anim(new GameObject("Root"), "root", 1);
+        two.rootAnim.gameObject.SetActive(false);
+        two.txtGo = new GameObject("Txt2");
+        two.ckStepThree = three;
+        Set(three, "btnHandle", Add<Button>("Handle", three.transform));
+        three.ckStepFour = four;
+        Set(three, "camGo", new GameObject("Cam3"));
+        four.txtGo = new GameObject("Txt4");
+        Set(four, "btnGuard", Add<Button>("Guard", four.transform));
+        four.ckStepFive = five;
+        Set(four, "anim", Anim(new GameObject("A4"), "guard", 1));
+        Set(four, "animName", "guard");
+        five.txtGo = new GameObject("Txt5");
+        Set(five, "anim", Anim(new GameObject("A5"), "done", 1));
+        Set(five, "animName", "done");
+        foreach (var step in new Component[] { two, three, four, five })
+            step.gameObject.SetActive(false);
+        box.SetActive(true);
+        EngineLoop.Step(0.02f);
+        Assert.True(sources[0].isPlaying);
+        Assert.True(PointerInput.Tap(one.transform.Find("Run").gameObject));
+        Assert.True(two.gameObject.activeSelf && !one.gameObject.activeSelf);
+        EngineLoop.RunFor(0.9f);
+        Assert.True(two.rootAnim.gameObject.activeSelf && sources[1].isPlaying);
+        EngineLoop.RunFor(1.5f);
+        Assert.True(three.gameObject.activeSelf && sources[2].isPlaying);
+        Assert.Same(three, mgr.curState);
+        Assert.True(PointerInput.Tap(three.transform.Find("Handle").gameObject));
+        EngineLoop.Step(0.02f);
+        Assert.True(sources[3].isPlaying && four.txtGo.activeSelf);
+        Assert.True(PointerInput.Tap(four.transform.Find("Guard").gameObject));
+        Assert.Same(five, mgr.curState);
+        Assert.True(sources[4].isPlaying && five.txtGo.activeSelf && !four.txtGo.activeSelf);
+    }
+
+    [Fact]
+    public void SpecialScienceCarIsBuiltInOrderAndTheTapeLaunchesIt()
+    {
+        Open("demo-token", 1006, 10053);
+        // the car game as the point's bundle holds it, on the loaded asset
+        Transform car = GameObject.Find(KM + "SpecialScienceCar").transform;
+        Add<GraphicRaycaster>("ScienceCanvas", car);
+        var mgr = Add<SpecialSienceCarManager>("Manager", car);
+        Transform parts = Add<RectTransform>("Car", car), tools = Add<RectTransform>("Tools", car), tip = Add<RectTransform>("Tip", car);
+        SpecialSienceUISolt Slot(string name, string part)
+        {
+            var slot = Add<SpecialSienceUISolt>(name, parts);
+            slot.gameObject.AddComponent<Image>();
+            slot.m_GameName = part;
+            return slot;
+        }
+        SpecialScienceDrap0307 Part(string name)
+        {
+            var part = Add<SpecialScienceDrap0307>(name, tools);
+            part.gameObject.AddComponent<Image>();
+            part.gameObject.AddComponent<CanvasGroup>();
+            part.m_PreviousParent = tools.gameObject;
+            part.m_cGameObject = new GameObject[0];
+            return part;
+        }
+        var axleSlot = Slot("Img_Axle1", "Img_axle");
+        var wheelSlot = Slot("Img_CarWheel1", "Img_carwheel");
+        var axle = Part("Img_axle1");
+        var wheel = Part("Img_carwheel1");
+        Add<Text>("0", tip);
+        Text toast = Add<Text>("1", tip);
+        var testCar = Add<RectTransform>("TestCar", car);
+        var tape = Add<SpecialScienceDragTape>("Tape", testCar);
+        Transform moving = Add<RectTransform>("MovingCar", testCar);
+        moving.localPosition = new Vector3(-357, 0, 0);
+        tape.gameObject.AddComponent<Image>();
+        tape.gameObject.AddComponent<CanvasGroup>();
+        tape.m_TestCarTrans = moving;
+        tape.m_specialScienceMoveCarImg = moving.gameObject.AddComponent<Image>();
+        tape.m_SpOnCarStraw = Add<RectTransform>("Straw", testCar);
+        tape.m_ThinStraw = Add<Toggle>("Thin", testCar);
+        tape.m_ThcikStraw = Add<Toggle>("Thick", testCar);
+        tape.m_TranTapeTips = Add<RectTransform>("TapeTips", testCar);
+        tape.m_TxtTapeValue = Add<Text>("TapeValue", testCar);
+        tape.m_TxtTips = Add<RectTransform>("Tips", testCar);
+        foreach (string f in new[] { "m_RestartButton", "m_AutoButton", "m_TestCarButton", "m_BackTestCarButton", "m_ExitButton" })
+            Set(mgr, f, Add<Button>(f, car));
+        mgr.m_TestCarButton.gameObject.AddComponent<Image>();
+        mgr.m_CarParent = parts;
+        mgr.m_ToolParent = tools;
+        mgr.m_Animator = car.gameObject.AddComponent<Animator>();
+        mgr.m_AutoGame = new GameObject("Auto");
+        mgr.m_CarGame = parts.gameObject;
+        mgr.m_TestCarGame = testCar.gameObject;
+        mgr.m_ButtonGame = new GameObject("Buttons");
+        mgr.m_Effect = Add<RectTransform>("Effect", car);
+        mgr.m_TextAxle = Add<Text>("AxleCount", car);
+        mgr.m_TextCarwheel = Add<Text>("WheelCount", car);
+        mgr.m_TextContext = tip.gameObject;
+        EngineLoop.Step(0.02f);
+
+        // a wheel before both axles stays out; an axle goes into its slot and is counted off
+        PointerInput.Drag(wheel.gameObject, Vector2.zero, new Vector2(50, 0), 2, wheelSlot.gameObject);
+        Assert.Same(tools, wheel.transform.parent);
+        PointerInput.Drag(axle.gameObject, Vector2.zero, new Vector2(50, 0), 2, axleSlot.gameObject);
+        Assert.Same(axleSlot.transform, axle.transform.parent);
+        Assert.Equal("1", mgr.m_TextAxle.text);
+        Assert.Equal("将连接轴放置在相应的位置上", toast.text);
+        Assert.True(PointerInput.Tap(mgr.m_RestartButton.gameObject));
+        Assert.Same(tools, axle.transform.parent);
+        Assert.Equal("2", mgr.m_TextAxle.text);
+
+        // the test track: the tape stretched to its full 100% sends the car off with the thin straw
+        Assert.True(PointerInput.Tap(mgr.m_TestCarButton.gameObject));
+        EngineLoop.RunFor(1.1f);
+        tape.m_ThinStraw.isOn = true;
+        Assert.True(PointerInput.Drag(tape.gameObject, Vector2.zero, new Vector2(300, 0), 3));
+        EngineLoop.RunFor(2.7f);
+        Assert.Equal(262f, moving.localPosition.x, 0);
+        Assert.True(mgr.m_Effect.localScale.x > 0.3f);
+
+        // back at the start, the rubber band wound six turns sends the car to the end of the track
+        Assert.True(PointerInput.Tap(mgr.m_BackTestCarButton.gameObject));
+        Assert.Equal(-357f, moving.localPosition.x);
+        testCar.gameObject.SetActive(true);
+        var rubber = Add<SpecialScienceDragRubber>("Rubber", testCar);
+        rubber.gameObject.AddComponent<Image>();
+        rubber.gameObject.AddComponent<CanvasGroup>();
+        rubber.m_TestCarTrans = moving;
+        rubber.m_specialScienceMoveCarImg = tape.m_specialScienceMoveCarImg;
+        rubber.m_TranTurnTips = Add<RectTransform>("TurnTips", testCar);
+        rubber.m_TxtTurnValue = Add<Text>("Turns", testCar);
+        rubber.m_TxtTips = tape.m_TxtTips;
+        rubber.m_RubberBelowTurn = Add<RectTransform>("Below", testCar);
+        rubber.m_RubberUpTurn = Add<RectTransform>("Up", testCar);
+        for (int i = 0; i < 6; i++)
+        {
+            Add<Image>("b" + i, rubber.m_RubberBelowTurn);
+            Add<Image>("u" + i, rubber.m_RubberUpTurn);
+        }
+        EngineLoop.Step(0.02f);
+        Assert.True(PointerInput.Drag(rubber.gameObject, new Vector2(200, 0), new Vector2(50, 0), 3));
+        EngineLoop.RunFor(1.6f);
+        Assert.Equal(382f, moving.localPosition.x, 0);
+    }
+
+    static void Click(Vector3 at)
+    {
+        Input.SetMouse(at, true);
+        EngineLoop.Step(0.02f);
+        Input.SetMouse(at, false);
+        EngineLoop.Step(0.02f);
+    }
+
+    [Fact]
+    public void GeographyClassifyHidesAPieceClickedOverItsOwnBoard()
+    {
+        Add<Camera>("ModelCamera").transform.position = new Vector3(0, 0, -10);
+        Add<Camera>("UICamera").transform.position = new Vector3(100, 0, -10);
+        var right = Add<BoxCollider>("Hangzhou");
+        var wrong = Add<BoxCollider>("Hefei");
+        wrong.transform.position = new Vector3(0, 50, 0);
+        Add<BoxCollider>("Zhejiang").transform.position = new Vector3(100, 0, 0);
+        var game = Add<GeoRayDicClassify>("Classify");
+        game.classify_Strings = new[] {
+            new Classify_string { name = "Zhejiang", value = right.gameObject },
+            new Classify_string { name = "Anhui", value = wrong.gameObject } };
+        Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        Click(centre);
+        Assert.False(right.gameObject.activeSelf);
+        wrong.transform.position = Vector3.zero;
+        Click(centre);
+        Assert.True(wrong.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ScienceBricksAreDroppedThenAutoFilledUntilTheRowIsFullAndTheBooksFollow()
+    {
+        var mgr = Add<BScienceModelManager>("Science");
+        mgr.gameParent = Add<Transform>("Bricks").gameObject;
+        foreach (string n in new[] { "Brick", "Base" })
+            Add<MeshFilter>(n, mgr.gameParent.transform).mesh.bounds = new Bounds(Vector3.zero, Vector3.one);
+        mgr.gameBlackBoard = Add<MeshFilter>("Board").gameObject;
+        mgr.gameBlackBoard.GetComponent<MeshFilter>().mesh.bounds = new Bounds(Vector3.zero, new Vector3(3, 1, 1));
+        mgr.m_eScienceObjSlotTyoe = eScienceObjSlotTyoe.eBrick;
+        mgr.m_SlotTypes = new[] { eScienceObjSlotTyoe.eBrick, eScienceObjSlotTyoe.eBook };
+        var brick = Add<DropModel>("Brick");
+        var book = new GameObject("Book");
+        book.SetActive(false);
+        mgr.m_IndexGameObjects = new[] { brick.gameObject, book };
+        mgr.m_SlotGameObjects = new[] { new GameObject("BrickSlot"), new GameObject("BookSlot") };
+        mgr.m_audioSource = new AudioSource[3];
+        for (int i = 0; i < 3; i++)
+            (mgr.m_audioSource[i] = mgr.gameObject.AddComponent<AudioSource>()).clip = AudioClip.Create("a" + i, 1000, 1, 1000, false);
+        mgr.chickUIMsg_CanvasGroup = Add<CanvasGroup>("Tip");
+        brick.scienceModelManager = mgr;
+        brick.img_Table = new GameObject("Table");
+        brick.AutoButton = Add<Button>("Auto");
+        brick.m_TransSlot = Add<Transform>("Slot");
+        Add<Camera>("Main Camera").tag = "MainCamera";
+        EngineLoop.Step(0.02f);
+        Assert.True(mgr.m_audioSource[2].isPlaying);
+        // dropped by hand on the slot: one copy
+        brick.gameObject.SendMessage("OnTriggerStay", brick.m_TransSlot.gameObject.AddComponent<BoxCollider>());
+        brick.gameObject.SendMessage("OnMouseDown");
+        Click(Vector3.zero);
+        Assert.Equal(1, mgr.GetModelNumber());
+        Assert.False(mgr.m_SlotGameObjects[0].activeSelf);
+        // the rest by the auto button, until the row reaches the board's length
+        Assert.True(PointerInput.Tap(brick.AutoButton.gameObject));
+        EngineLoop.RunFor(1f);
+        Assert.Equal(2, mgr.GetModelNumber());
+        Assert.False(brick.gameObject.activeSelf);
+        Assert.Equal(0f, mgr.chickUIMsg_CanvasGroup.alpha);
+        EngineLoop.RunFor(3f);
+        Assert.Equal(eScienceObjSlotTyoe.eBook, mgr.m_eScienceObjSlotTyoe);
+        Assert.True(book.activeSelf && mgr.m_SlotGameObjects[1].activeSelf);
+        Assert.Equal(1f, mgr.chickUIMsg_CanvasGroup.alpha);
+    }
+
+    [Fact]
+    public void SpecialScienceGuideNarratesPanelByPanelAndTheResultTextFitsItsWidth()
+    {
+        var guide = Add<SpecialScienceGuideManager>("Guide");
+        AudioSource voice = guide.gameObject.AddComponent<AudioSource>();
+        guide.audios = new[] { AudioClip.Create("g0", 1000, 1, 1000, false), AudioClip.Create("g1", 1000, 1, 1000, false) };
+        guide.canvasGroup = new[] { Add<CanvasGroup>("P0"), Add<CanvasGroup>("P1") };
+        guide.m_gameObjects = Add<RectTransform>("Game");
+        guide.m_gameObjects.localScale = Vector3.zero;
+        guide.m_TogAudio = Add<Toggle>("Mute");
+        EngineLoop.RunFor(1.5f);
+        Assert.Equal(1f, guide.canvasGroup[0].alpha);
+        Assert.True(voice.isPlaying && voice.clip == guide.audios[0]);
+        EngineLoop.RunFor(1.2f);
+        Assert.True(voice.clip == guide.audios[1]);
+        Assert.Equal(Vector3.one, guide.m_gameObjects.localScale);
+        guide.m_TogAudio.isOn = true;
+        Assert.True(voice.mute);
+
+        var result = Add<ExperResultInit>("Result");
+        result.Big = new GameObject("Big");
+        result.Small = new GameObject("Small");
+        result.Small.SetActive(false);
+        result.scrollRect = Add<ScrollRect>("Scroll");
+        result.scrollRect.content = Add<RectTransform>("Content", result.scrollRect.transform);
+        result.cKText = Add<CKText>("Text", result.scrollRect.content);
+        EngineLoop.Step(0.02f);
+        Assert.True(result.Small.activeSelf && !result.Big.activeSelf);
+        result.scrollRect.content.sizeDelta = new Vector2(400, 100);
+        result.cKText.text = "二氧化碳使澄清石灰水变浑浊";
+        Assert.Equal(400f, result.cKText.rectTransform.sizeDelta.x);
     }
 }

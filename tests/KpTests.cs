@@ -28,7 +28,6 @@ public class KpTests : EngineTest
         Do("send StartLoading GetCurrBookID 1001");
     }
 
-    // Frames at real-time pace until the condition holds.
     static void Until(Func<bool> done)
     {
         for (int i = 0; i < 1000 && !done(); i++)
@@ -95,10 +94,13 @@ public class KpTests : EngineTest
         Until(() => got != null);
         Assert.Equal("0", CABManager.instance.GetLocalAbInfo(url).m_ABVersion);
 
-        CKnowledgeABManager.instance.OnEnterStart();
+        Do("send StartLoading OpenKPoint 10022");   // a book not bought: nothing loads
+        Do("wait 1");
+        Assert.NotNull(GameObject.Find("DontDestroyLayer/LoadingPanel"));
         EngineLoop.RunFor(10.5f);
         Assert.Contains(AndroidHost.Calls, c => c.Contains("BackActivity"));
         Assert.Contains("知识点加载失败", Do("screen"));
+        Assert.Null(GameObject.Find("DontDestroyLayer/LoadingPanel"));
     }
 
     [Fact]
@@ -255,15 +257,12 @@ public class KpTests : EngineTest
         Assert.True(b.GetComponent<AudioSource>().isPlaying);
 
         string url = ServerHost.Start("http://127.0.0.1:0").TrimEnd('/') + "/res/LuaScripts/kp10001/";
-        var got = new List<bool>();
-        AudioClip clip = null;
-        NetworkMgr net = Singleton<NetworkMgr>.GetInst();
-        net.GetAudioClip(url + "main.lua", (ok, msg, c) => { got.Add(ok); clip = c; }, AudioType.OGGVORBIS);
-        net.GetAudioClip(url + "none.ogg", (ok, msg, c) => got.Add(ok || c != null), AudioType.OGGVORBIS);
+        var got = new Dictionary<string, AudioClip>();
+        foreach (string f in new[] { "main.lua", "none.ogg" })
+            Singleton<NetworkMgr>.GetInst().GetAudioClip(url + f, (ok, msg, c) => got[f] = ok ? c : null, AudioType.OGGVORBIS);
         Until(() => got.Count == 2);
-        Assert.Contains(true, got);
-        Assert.Contains(false, got);
-        Assert.NotNull(clip);
+        Assert.NotNull(got["main.lua"]);
+        Assert.Null(got["none.ogg"]);
     }
 
     [Fact]

@@ -294,7 +294,8 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !ActiveInTree) return null;
+            // Like Unity's: the object itself is always searched, inactive children only with includeInactive.
+            if (!includeInactive && !ActiveInTree) return FindComponent(type);
             return FindInChildren(this, type, includeInactive);
         }
 
