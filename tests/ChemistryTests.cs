@@ -51,13 +51,14 @@ public class ChemistryTests : EngineTest
     {
         Open(10044);
         Until(() => CGameManager.instance.isSuccessEnterKnowleage);
+        EngineLoop.Step(0.02f); // the shown widget's UI starts
         var targets = CKnowledgeManager.instance.GetKnowledgeTargetDic();
         Assert.Equal(new[] { 1, 701, 702, 703, 704, 705, 706 }, new SortedSet<int>(targets.Keys));
         Assert.NotNull(targets[706].GetComponent<CKModelMeshLight>());
         Assert.Equal(201, CKnowledgeManager.instance.m_KnowledgeModelClick["Bottle"]);
         Assert.False(targets[705].activeSelf);
 
-        Do("tap GameManager/CKnowledgeManager/ButtonList/m_btnTarget(Clone)/m_Button");
+        Do("tap GameManager/CKnowledgeManager/CKUIManager/ButtonList/m_btnTarget(Clone)/m_Button");
         Assert.True(targets[705].activeSelf);
         Assert.Equal("排水法收集气体", targets[705].GetComponent<ExperimentPanel>().m_TitleText.text);
         PointerInput.Tap(targets[705].GetComponent<ExperimentPanel>().m_CloseBtn.gameObject);

@@ -10,7 +10,7 @@ using Xunit;
 
 public class GeoSciSportTests : EngineTest
 {
-    const string KM = "GameManager/CKnowledgeManager/";
+    const string KM = "GameManager/CKnowledgeManager/", UI = KM + "CKUIManager/";
 
     static void Open(string token, int book, int kid)
     {
@@ -20,6 +20,7 @@ public class GeoSciSportTests : EngineTest
         Do("send StartLoading GetCurrBookID " + book);
         Do("send StartLoading OpenKPoint " + kid);
         Until(() => CGameManager.instance.isSuccessEnterKnowleage);
+        EngineLoop.Step(0.02f); // the shown widget's UI starts
     }
 
     static void Until(Func<bool> done)
@@ -76,13 +77,13 @@ public class GeoSciSportTests : EngineTest
     {
         Open("demo-token", 1006, 10051);
         List<int> raised = ListenK();
-        GameObject picture = GameObject.Find(KM + "ScienceDrop/Scroll View/Viewport/Content/ImageUI(Clone)");
-        GameObject slot = GameObject.Find(KM + "ScienceSlot");
+        GameObject picture = GameObject.Find(UI + "ScienceDrop/Scroll View/Viewport/Content/ImageUI(Clone)");
+        GameObject slot = GameObject.Find(UI + "ScienceSlot");
         Assert.Equal(612, picture.GetComponent<UIDropAndScience>().imageId);
         Assert.NotNull(GameObject.Find("Main_H5/UIRoot/MidLayer/CKnowledgePointWindowScience"));
         // the leaf's label shows its text on its event
         CKEventManager.instance.NotifyKListener(1);
-        Assert.Equal("叶片", GameObject.Find(KM + "601/m_Text").GetComponent<Text>().text);
+        Assert.Equal("叶片", GameObject.Find(UI + "601/m_Text").GetComponent<Text>().text);
         raised.Clear();
         // a sideways drag takes the picture out of the list; dropped off its slot it goes back
         Input.SetTouches(new Touch { deltaPosition = new Vector2(5, 0) });
@@ -114,8 +115,8 @@ public class GeoSciSportTests : EngineTest
     {
         Open("buyer-token", 1002, 10011);
         List<int> raised = ListenK();
-        Assert.NotNull(GameObject.Find(KM + "PlayerProgress201"));
-        Do("tap " + KM + "ButtonList/m_btnTarget(Clone)/m_Button");
+        Assert.NotNull(GameObject.Find(UI + "PlayerProgress201"));
+        Do("tap " + UI + "ButtonList/m_btnTarget(Clone)/m_Button");
         Assert.Equal(new List<int> { 1 }, raised);
         Assert.Equal(3, CKnowledgeManager.instance.m_KnowledgeModelClick["Beijing"]);
         // the map's part as its bundle holds it; the engine sends OnMouseDown to the part clicked
@@ -231,7 +232,7 @@ public class GeoSciSportTests : EngineTest
     {
         Open("demo-token", 1006, 10053);
         // the car game as the point's bundle holds it, on the loaded asset
-        Transform car = GameObject.Find(KM + "SpecialScienceCar").transform;
+        Transform car = GameObject.Find(UI + "SpecialScienceCar").transform;
         Add<GraphicRaycaster>("ScienceCanvas", car);
         var mgr = Add<SpecialSienceCarManager>("Manager", car);
         Transform parts = Add<RectTransform>("Car", car), tools = Add<RectTransform>("Tools", car), tip = Add<RectTransform>("Tip", car);

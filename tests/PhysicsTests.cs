@@ -9,7 +9,7 @@ using Xunit;
 
 public class PhysicsTests : EngineTest
 {
-    const string W = "Main_H5/UIRoot/MidLayer/CKnowledgePointWindowPhysics/", K = "GameManager/CKnowledgeManager/PhysicsButtons/";
+    const string W = "Main_H5/UIRoot/MidLayer/CKnowledgePointWindowPhysics/", K = "GameManager/CKnowledgeManager/CKUIManager/PhysicsButtons/";
 
     static GameObject Go(string name, Transform parent = null, params Type[] types)
     {
@@ -72,7 +72,7 @@ public class PhysicsTests : EngineTest
         Do("wait 1");
         Do("send StartLoading OpenKPoint 10041");
         var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (CKnowledgeManager.instance.CloseTargets.Count == 0 && clock.Elapsed.TotalSeconds < 15)
+        while ((CKnowledgeManager.instance.CloseTargets.Count == 0 || !CGameManager.instance.m_KnowledgeWidget.activeInHierarchy) && clock.Elapsed.TotalSeconds < 15)
         {
             EngineLoop.Step(0.02f);
             System.Threading.Thread.Sleep(20);

@@ -1,5 +1,5 @@
 // The authoring tools (GenKKPlugin_* / GenPhyKKPlugin_* on a small model hierarchy) and the
-// debug overlays (CLogView, FPSDisplay), driven as the engine would.
+// debug overlays (CLogView, FPSDisplay, DebugSetCamera), driven as the engine would or from the start.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,6 +16,12 @@ public class ToolsTests : EngineTest
     public ToolsTests()
     {
         Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+    }
+
+    public override void Dispose()
+    {
+        Console.SetOut(new System.IO.StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+        base.Dispose();
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -192,5 +198,28 @@ public class ToolsTests : EngineTest
         PointerInput.Tap(panel.transform.Find("m_SelectBtn").gameObject);
         Assert.Equal(new Vector3(1, 2, 3), cam.transform.position);
         Assert.Equal(20, cam.fieldOfView);
+    }
+
+    [Fact]
+    public void DebugSetCameraLoadsIntoTheSpecialChemistryLessonOnPlatformFour()
+    {
+        Console.SetOut(new System.IO.StringWriter());
+        PlayerHost.Start(new PlayerHost.Options { Token = "buyer-token", PlatformType = "4", DataFolder = DataRoot });
+        Do("wait 1");
+        Do("send StartLoading GetCurrBookID 1005");
+        Do("send StartLoading OpenKPoint 10045");
+        const string Tool = "GameManager/Main/DebugSetCamera(Clone)/";
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (GameObject.Find(Tool + "m_ShowUI") == null && clock.Elapsed.TotalSeconds < 15)
+        {
+            EngineLoop.Step(0.02f);
+            System.Threading.Thread.Sleep(10);
+        }
+        Do("wait 1");
+        Transform cam = CKSpecialChemistryManager.GetInst().ModelCamera.transform;
+        float x = cam.position.x;
+        Assert.Equal("tapped", Do("tap " + Tool + "m_ShowUI"));
+        Do("tap " + Tool + "Panel/PosX/Add");
+        Assert.Equal(x - 0.01f, cam.position.x, 4);
     }
 }

@@ -75,6 +75,7 @@ public static class PlayerHost
         Child("Main", gameManager, false);
         GameObject knowledge = Child("CKnowledgeManager", gameManager, false);
         GameObject knowledgeUI = Child("CKUIManager", knowledge, true);
+        knowledgeUI.AddComponent<CKUIManager>();
         // the knowledge point's UI camera (UISlotAndScience finds it by name)
         Child("CKUICamera", knowledge, false).AddComponent<Camera>();
         knowledgeUI.AddComponent<Canvas>();
@@ -82,7 +83,8 @@ public static class PlayerHost
         game.buglyInfo_ = new CGameManager.BuglyInfo();
         game.normalCameras_ = new List<Camera>();
         game.m_CKnowledgeManager = knowledge.AddComponent<CKnowledgeManager>();
-        game.m_KnowledgeWidget = knowledgeUI;
+        // the widget a load hides until the point is in (the canvas stays up: views made on it wake at once)
+        game.m_KnowledgeWidget = Child("KnowledgeWidget", knowledge, false);
 
         Root("CUserInfoManager", roots).AddComponent<CUserInfoManager>();
 
