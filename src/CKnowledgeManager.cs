@@ -160,25 +160,7 @@ public class CKnowledgeManager : MonoBehaviour
         //化学知识点:模型由模型管理器加载(每个计为一个资源),其余交给ChemistryKnowledgeManager
         m_ChemistryKnowledgeManager = GetPart(m_ChemistryKnowledgeManager);
         m_ChemistryKnowledgeManager.m_KnowledgeManager = this;
-        JsonData models = json["models"];
-        Singleton<EventMgr>.GetInst().EventTrigger<int>(EventDefine.Event_Knowledge_InitSingleProgress, models.Count);
-        for (int i = 0; i < models.Count; i++)
-        {
-            JsonData model = models[i];
-            CKModelInfo info = new CKModelInfo();
-            info.m_id = int.Parse(model["id"].ToString());
-            info.path = model["path"].ToString();
-            info.m_ABName = model["name"].ToString();
-            info.m_ModelUrl = Singleton<PostMgr>.GetInst().GetPlatformModelUrl(model, "url");
-            info.m_strVersion = CUserInfoManager.instance.m_CurrKnowledgeVersion;
-            info.m_DefaultPosition = model["pos"].JsonToVector3();
-            info.m_DefaultRotation = model["rot"].JsonToVector3();
-            info.m_DefaultScale = model["scale"].JsonToVector3();
-            m_KnowledgeModelManager.CreateModelForPhysics(info, delegate (GameObject go)
-            {
-                objectcallback(info.m_id, go);
-            });
-        }
+        LoadKnowledgeModels(json["models"], null);
         m_ChemistryKnowledgeManager.LoadChemistryKnowledgeJson(json, objectcallback);
     }
 

@@ -21,17 +21,6 @@ public class ChemistryTests : EngineTest
         Do("send StartLoading OpenKPoint " + point);
     }
 
-    static void Until(Func<bool> done)
-    {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 15)
-        {
-            EngineLoop.Step(0.02f);
-            System.Threading.Thread.Sleep(10);
-        }
-        Assert.True(done());
-    }
-
     static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
 
     void OpenLesson()

@@ -23,17 +23,6 @@ public class GeoSciSportTests : EngineTest
         EngineLoop.Step(0.02f); // the shown widget's UI starts
     }
 
-    static void Until(Func<bool> done)
-    {
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 15)
-        {
-            EngineLoop.Step(0.02f);
-            System.Threading.Thread.Sleep(5);
-        }
-        Assert.True(done());
-    }
-
     static List<int> ListenK()
     {
         var raised = new List<int>();

@@ -28,16 +28,6 @@ public class KpTests : EngineTest
         Do("send StartLoading GetCurrBookID 1001");
     }
 
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 1000 && !done(); i++)
-        {
-            EngineLoop.Step(0.02f);
-            System.Threading.Thread.Sleep(10);
-        }
-        Assert.True(done());
-    }
-
     static void Mouse(float x, float y, bool down)
     {
         Input.SetMouse(new Vector3(x, y, 0), down);

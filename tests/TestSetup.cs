@@ -40,6 +40,18 @@ public abstract class EngineTest : IDisposable
 
     protected static string Do(string command) { return PlayerHost.Execute(command); }
 
+    // Frames paced in real time (the server stand-in answers on other threads) until done, at most 15 s.
+    protected static void Until(Func<bool> done)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 15)
+        {
+            EngineLoop.Step(0.02f);
+            System.Threading.Thread.Sleep(10);
+        }
+        Assert.True(done());
+    }
+
     /// <summary>Posts through the app and steps frames at real-time pace until the server answers.</summary>
     protected static JsonData Call(Action<Action<JsonData>> post)
     {
