@@ -31,34 +31,22 @@ public class NetworkMgr : Singleton<NetworkMgr>
 
     public void GetSprite(string url, Action<bool, string, Sprite> callback)
     {
-        VCoroutineMgr.Instance.StartCoroutine(rGetSprite(url, callback));
-    }
-
-    IEnumerator rGetSprite(string url, Action<bool, string, Sprite> callback)
-    {
-        UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(url);
-        yield return uwr.SendWebRequest();
-        if (uwr.isHttpError || uwr.isNetworkError)
+        VCoroutineMgr.Instance.StartCoroutine(rGetAsset(UnityWebRequestTexture.GetTexture(url), uwr =>
         {
-            string error = uwr.error;
-            uwr.Dispose();
-            callback(false, error, null);
-            yield break;
-        }
-        Texture2D texture = ((DownloadHandlerTexture)uwr.downloadHandler).texture;
-        uwr.Dispose();
-        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-        callback(true, url, sprite);
+            Texture2D texture = ((DownloadHandlerTexture)uwr.downloadHandler).texture;
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        }, callback));
     }
 
     public void GetAudioClip(string url, Action<bool, string, AudioClip> callback, AudioType audioType)
     {
-        VCoroutineMgr.Instance.StartCoroutine(rGetAudioClip(url, callback, audioType));
+        VCoroutineMgr.Instance.StartCoroutine(rGetAsset(UnityWebRequestMultimedia.GetAudioClip(url, audioType), DownloadHandlerAudioClip.GetContent, callback));
     }
 
-    IEnumerator rGetAudioClip(string url, Action<bool, string, AudioClip> callback, AudioType audioType)
+    // Sends the request; answers (true, url, what read makes of the reply) or (false, error, null).
+    IEnumerator rGetAsset<T>(UnityWebRequest uwr, Func<UnityWebRequest, T> read, Action<bool, string, T> callback) where T : class
     {
-        UnityWebRequest uwr = UnityWebRequestMultimedia.GetAudioClip(url, audioType);
+        string url = uwr.url;
         yield return uwr.SendWebRequest();
         if (uwr.isHttpError || uwr.isNetworkError)
         {
@@ -67,8 +55,8 @@ public class NetworkMgr : Singleton<NetworkMgr>
             callback(false, error, null);
             yield break;
         }
-        AudioClip clip = DownloadHandlerAudioClip.GetContent(uwr);
+        T asset = read(uwr);
         uwr.Dispose();
-        callback(true, url, clip);
+        callback(true, url, asset);
     }
 }

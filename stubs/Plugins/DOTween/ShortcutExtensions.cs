@@ -6,54 +6,42 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        // A 0..1 tween on target: from() is read again when the tween starts (the value the tween
+        // moves from), and step(that value, x) sets the target's value at x.
+        static Tweener Lerp<T>(object target, System.Func<T> from, System.Action<T, float> step, float duration)
         {
-            Vector3 start = target.localScale;
-            // The getter runs once, when the tween starts: the scale is taken from there.
-            Tweener tweener = DOTween.To(() => { start = target.localScale; return 0f; },
-                x => target.localScale = Vector3.LerpUnclamped(start, endValue, x), 1f, duration);
+            T start = from();
+            Tweener tweener = DOTween.To(() => { start = from(); return 0f; }, x => step(start, x), 1f, duration);
             tweener.target = target;
             return tweener;
+        }
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            // The getter runs once, when the tween starts: the scale is taken from there.
+            return Lerp(target, () => target.localScale, (s, x) => target.localScale = Vector3.LerpUnclamped(s, endValue, x), duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 start = target.localPosition;
             // As DOScale: the position is taken when the tween starts.
-            Tweener tweener = DOTween.To(() => { start = target.localPosition; return 0f; },
-                x => target.localPosition = Vector3.LerpUnclamped(start, endValue, x), 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.localPosition, (s, x) => target.localPosition = Vector3.LerpUnclamped(s, endValue, x), duration);
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            Vector3 start = target.position;
-            Tweener tweener = DOTween.To(() => { start = target.position; return 0f; },
-                x => target.position = Vector3.LerpUnclamped(start, endValue, x), 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.position, (s, x) => target.position = Vector3.LerpUnclamped(s, endValue, x), duration);
         }
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
         {
-            Quaternion start = target.rotation;
-            Quaternion end = Quaternion.Euler(endValue);
-            Tweener tweener = DOTween.To(() => { start = target.rotation; return 0f; },
-                x => target.rotation = Quaternion.Slerp(start, end, x), 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return target.DORotateQuaternion(Quaternion.Euler(endValue), duration);
         }
 
         // snapping: the position is rounded to whole units on every step.
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping)
         {
             if (!snapping) return target.DOMove(endValue, duration);
-            Vector3 start = target.position;
-            Tweener tweener = DOTween.To(() => { start = target.position; return 0f; },
-                x => { Vector3 p = Vector3.LerpUnclamped(start, endValue, x); target.position = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z)); }, 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.position, (s, x) => { Vector3 p = Vector3.LerpUnclamped(s, endValue, x); target.position = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z)); }, duration);
         }
 
         // As DOLocalRotate: every mode turns the shortest way to the end angles.
@@ -64,22 +52,13 @@ namespace DG.Tweening
 
         public static Tweener DORotateQuaternion(this Transform target, Quaternion endValue, float duration)
         {
-            Quaternion start = target.rotation;
-            Tweener tweener = DOTween.To(() => { start = target.rotation; return 0f; },
-                x => target.rotation = Quaternion.Slerp(start, endValue, x), 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.rotation, (s, x) => target.rotation = Quaternion.Slerp(s, endValue, x), duration);
         }
 
         // Turns the transform until its forward axis points at towards (from where it is when the tween starts).
         public static Tweener DOLookAt(this Transform target, Vector3 towards, float duration)
         {
-            Quaternion start = target.rotation;
-            Quaternion end = start;
-            Tweener tweener = DOTween.To(() => { start = target.rotation; end = Quaternion.LookRotation(towards - target.position); return 0f; },
-                x => target.rotation = Quaternion.Slerp(start, end, x), 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return target.DOLookAt(towards, duration, AxisConstraint.None, null);
         }
 
         // As DOLookAt, turning about up (Vector3.up when null); AxisConstraint.None leaves every axis free.
@@ -100,47 +79,27 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            float start = target.localPosition.y;
-            Tweener tweener = DOTween.To(() => { start = target.localPosition.y; return 0f; },
-                x => { Vector3 p = target.localPosition; p.y = start + (endValue - start) * x; target.localPosition = p; }, 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.localPosition.y, (s, x) => { Vector3 p = target.localPosition; p.y = s + (endValue - s) * x; target.localPosition = p; }, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            float start = target.localPosition.x;
-            Tweener tweener = DOTween.To(() => { start = target.localPosition.x; return 0f; },
-                x => { Vector3 p = target.localPosition; p.x = start + (endValue - start) * x; target.localPosition = p; }, 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.localPosition.x, (s, x) => { Vector3 p = target.localPosition; p.x = s + (endValue - s) * x; target.localPosition = p; }, duration);
         }
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            float start = target.position.x;
-            Tweener tweener = DOTween.To(() => { start = target.position.x; return 0f; },
-                x => { Vector3 p = target.position; p.x = start + (endValue - start) * x; target.position = p; }, 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.position.x, (s, x) => { Vector3 p = target.position; p.x = s + (endValue - s) * x; target.position = p; }, duration);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            float start = target.alpha;
-            Tweener tweener = DOTween.To(() => { start = target.alpha; return 0f; },
-                x => target.alpha = start + (endValue - start) * x, 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.alpha, (s, x) => target.alpha = s + (endValue - s) * x, duration);
         }
 
         public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
-            Vector2 start = target.sizeDelta;
-            Tweener tweener = DOTween.To(() => { start = target.sizeDelta; return 0f; },
-                x => target.sizeDelta = Vector2.LerpUnclamped(start, endValue, x), 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.sizeDelta, (s, x) => target.sizeDelta = Vector2.LerpUnclamped(s, endValue, x), duration);
         }
 
         // RotateMode.Fast: the shortest way to the end angles.
@@ -151,11 +110,7 @@ namespace DG.Tweening
 
         public static Tweener DOLocalRotateQuaternion(this Transform target, Quaternion endValue, float duration)
         {
-            Quaternion start = target.localRotation;
-            Tweener tweener = DOTween.To(() => { start = target.localRotation; return 0f; },
-                x => target.localRotation = Quaternion.Slerp(start, endValue, x), 1f, duration);
-            tweener.target = target;
-            return tweener;
+            return Lerp(target, () => target.localRotation, (s, x) => target.localRotation = Quaternion.Slerp(s, endValue, x), duration);
         }
 
         public static int DOPlayForward(this Component target)
