@@ -5,7 +5,7 @@
  * UIMgr (the home page is the program's HomePagePanel; the user centre is shown on its profile tab); closing the left page (1101), where the
  * older window kept registration, closes the program's registration screen and starts the program
  * again as the start does (StartPrepareFinish with the sign-in state), so a new user's token takes
- * effect. 1003 (the page's scroll position) has no part here: nothing is scrolled. 1104 (help, with the
+ * effect. 1102 (open the stored book) pushes "BookPanel". 1003 (the page's scroll position) has no part here: nothing is scrolled. 1104 (help, with the
  * question) opens the help page "HelpWidget" on that question. PREPARE_OPENUIWINDOW (1107, with a window's
  * name, as the search bar's AR button raises it) pushes that window as a page.
  */
@@ -23,6 +23,7 @@ public class CHomePageWindow
     {
         HomeCorrectionPosition = 1003,
         CloseLeftPage = 1101,
+        OpenBookPanel = 1102,
         SwitchPage = 1103,
         OpenHelpWidget = 1104,
     }
@@ -53,6 +54,7 @@ public class CHomePageWindow
     {
         EventManager.instance.getSyncListenEventManager.AddListener<HomePageWidget>((int)UpdatePage.SwitchPage, SwitchPage);
         EventManager.instance.getSyncListenEventManager.AddListener((int)UpdatePage.CloseLeftPage, CloseLeftPage);
+        EventManager.instance.getSyncListenEventManager.AddListener((int)UpdatePage.OpenBookPanel, () => MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel"));
         EventManager.instance.getSyncListenEventManager.AddListener<HelpWidget.HelpWidgetQuestionInfo>((int)UpdatePage.OpenHelpWidget, OpenHelpWidget);
         EventManager.instance.getSyncListenEventManager.AddListener<string>(UpdateEvent.PREPARE_OPENUIWINDOW, window => MonoSingleton<UIMgr>.GetInst().PushPanel(window));
     }

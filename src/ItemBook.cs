@@ -50,8 +50,8 @@ public class ItemBook : MonoBehaviour
                     }
                     else
                     {
-                        // The book screen opens the unlocked book whose id was stored above.
-                        MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel");
+                        // Event 1102 opens the unlocked book whose id was stored above.
+                        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1102);
                     }
                 }
             }

@@ -24,7 +24,7 @@ public class LeftNavWidget : MonoBehaviour
         btnAllLessons.onClick.AddListener(() =>
         {
             Singleton<EventMgr>.GetInst().EventTrigger(3003);
-            MonoSingleton<UIMgr>.GetInst().PushPanel("BookPanel");
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1102);
             //左侧导航条出现，变为全书目录。
             if (CUserInfoManager.instance.m_UserInfo.m_FreeDay > 0)
             {

@@ -64,6 +64,9 @@ public class HomeTests : EngineTest
         Do("tap BookPanel/m_Content/contentGo/m_Grid/ScetionItem/m_Grid/m_LessonItem(Clone)/m_btnLesson");
         Do("tap BookPanel/m_Content/contentGo/m_Grid/ScetionItem/m_Grid/m_PointItem(Clone)/m_btnPoint");
         Assert.Equal(10001, opened);
+        // The point's window takes its name, and the server records the point as read.
+        Until(() => Do("screen").Contains("txKnowlegaeName: Text \"地球的形状\""));
+        Until(() => (bool)Call(cb => Post.GetBookDir(1001, cb))["data"][0]["Children"][0]["Children"][0]["IsRead"]);
     }
 
     [Fact]

@@ -81,6 +81,10 @@ public class StartTests : EngineTest
         // A subject with no books empties the grid.
         EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1001, 99);
         Assert.True(Until(() => !Texts(Panels + "CorsePanel/scrollViewContent/itemBooksContainer").Contains("地理 八年级上册")));
+        // A later visit through another shortcut selects that subject and lists its books.
+        PointerInput.Tap(GameObject.Find(Panels + "CorsePanel/btnBack"));
+        Assert.True(PointerInput.Tap(GameObject.Find(Panels + "HomePagePanel/btnScience")));
+        Assert.True(Until(() => Texts(Panels + "CorsePanel/scrollViewContent/itemBooksContainer").Contains("科学 八年级上册")));
     }
 
     [Fact]
