@@ -8,13 +8,12 @@ using UnityEngine.UI;
 
 public class CommonTips : MonoSingleton<CommonTips>
 {
-    public static CommonTips instance;
+    public static CommonTips instance { get { return GetInst(); } }
     public Text m_TipText;
     public float m_ShowTime = 2f;
 
     void Awake()
     {
-        instance = this;
         if (m_TipText == null)
         {
             GameObject textObj = new GameObject("TipText", typeof(RectTransform));

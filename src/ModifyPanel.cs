@@ -215,7 +215,7 @@ public class ModifyPanel : MonoBehaviour
             return;
         }
 
-        string validatePhoneCodeToSend = inputCode.text.Trim();
+        string validatePhoneCodeToSend = inputNewPhoneCode.text.Trim();
         if (string.IsNullOrEmpty(validatePhoneCodeToSend) || !this.validatePhoneCode.Equals(validatePhoneCodeToSend))
         {
             OpenTip("请输入正确的验证码");

@@ -53,14 +53,17 @@ public class NavWidgetSports : MonoBehaviour
     //顶部
     public void HandleTop(int type, Vector3 pos,Vector2 mousePos)
     {
+        HandleTop_(type);
     }
     //左侧
     public void HandleLeft(int type, Vector3 pos, Vector2 mousePos)
     {
+        HandleLeft_(type);
     }
     //右侧
     public void HandleRight(int type, Vector3 pos, Vector2 mousePos)
     {
+        HandleRight_(type);
     }
     //顶部显示隐藏
     public void HandleTop_(int type)

@@ -18,8 +18,7 @@ public class RandomModel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// indexModel is drawn from 0 to 4 only, so the parent needs at least 5 children, and children
-	/// after the fifth are never shown.
+	/// Shows one child of the parent, drawn at random each time this is enabled.
 	/// </summary>
 	private void OnEnable()
 	{
@@ -27,7 +26,7 @@ public class RandomModel : MonoBehaviour
 		{
 			m_model[i].SetActive(value: false);
 		}
-		indexModel = Random.Range(0, 5);
+		indexModel = Random.Range(0, m_model.Length);
 		m_model[indexModel].SetActive(value: true);
 	}
 }

@@ -1,7 +1,7 @@
 /*
  * Turns pointer hover over named UI objects into panel requests on navWidgetSports. Entering
- * TopHide, LeftHide or RightHide shows that panel (type 0); leaving TopBg, LeftBg or RightBg puts it
- * back at its starting spot (type 1).
+ * TopHide, LeftHide or RightHide sends type 0 with endPos. Leaving TopBg, LeftBg or RightBg sends
+ * type 1 with initPos. Both pass the pointer's screen position.
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,15 +24,15 @@ public class UIButtonHoverEvent : MonoBehaviour, IPointerEnterHandler, IPointerE
         // unassigned, a matching name throws.
         if (eventData.pointerEnter.name == "TopHide")
         {
-            navWidgetSports.HandleTop_(0);
+            navWidgetSports.HandleTop(0, endPos, eventData.position);
         }
         else if (eventData.pointerEnter.name == "LeftHide")
         {
-            navWidgetSports.HandleLeft_(0);
+            navWidgetSports.HandleLeft(0, endPos, eventData.position);
         }
         else if (eventData.pointerEnter.name == "RightHide")
         {
-            navWidgetSports.HandleRight_(0);
+            navWidgetSports.HandleRight(0, endPos, eventData.position);
         }
     }
 
@@ -45,15 +45,15 @@ public class UIButtonHoverEvent : MonoBehaviour, IPointerEnterHandler, IPointerE
         // be on that object.
         if (eventData.pointerEnter.name == "TopBg")
         {
-            navWidgetSports.HandleTop_(1);
+            navWidgetSports.HandleTop(1, initPos, eventData.position);
         }
         else if (eventData.pointerEnter.name == "LeftBg")
         {
-            navWidgetSports.HandleLeft_(1);
+            navWidgetSports.HandleLeft(1, initPos, eventData.position);
         }
         else if (eventData.pointerEnter.name == "RightBg")
         {
-            navWidgetSports.HandleRight_(1);
+            navWidgetSports.HandleRight(1, initPos, eventData.position);
         }
     }
 

@@ -216,4 +216,150 @@ public class AccountTests : EngineTest
         Assert.True(string.IsNullOrEmpty(CUserInfoManager.instance.m_UserInfo.StrUserName));
         Assert.True(EngineLoop.QuitRequested);
     }
+
+    /// <summary>A view (prefab) built from JSON, its parts made as the engine fills them, put in the scene as "View".</summary>
+    GameObject View(string json)
+    {
+        string root = Resources.Root;
+        Directory.CreateDirectory(DataRoot);
+        File.WriteAllText(Path.Combine(DataRoot, "View.json"), json.Replace('\'', '"'));
+        Resources.SetRoot(DataRoot);
+        GameObject view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("View"));
+        Resources.SetRoot(root);
+        view.name = "View";
+        Do("wait 0.1");
+        return view;
+    }
+
+    [Fact]
+    public void RegisterFirstChecksPhoneAndCodeThenRegisterNextRegistersWithSchoolAndJob()
+    {
+        GameObject view = View("{'children':[{'name':'First','components':['RegisterFirst']},{'name':'Next','active':false,'components':['RegisterNext'],'children':[" +
+            "{'name':'m_JobDropdown','components':['JobDropdown'],'children':[{'name':'m_Dropdown','active':false}]}," +
+            "{'name':'m_SchoolDropdown','components':['SchoolDropdown'],'children':[{'name':'m_Dropdown','active':false},{'name':'m_InputField','active':false,'components':['InputField']},{'name':'m_NavLettersItem','components':['NavToggle']}]}]}]}");
+        RegisterNext next = view.GetComponentInChildren<RegisterNext>(true);
+        bool? teacherCard = null;
+        // Step one hands on to step two, as InfoRegisterWidget joins RegisterOne and RegisterTwo.
+        view.GetComponentInChildren<RegisterFirst>().InitRegisterFirstWidget(() =>
+        {
+            next.gameObject.SetActive(true);
+            next.InitRegisterNextWidget(card => teacherCard = card);
+        });
+        Do("type View/First/phoneIF 13811114444");
+        Do("tap View/First/btnGetAuthCode");
+        Do("wait 0.5");
+        Do("type View/First/captchaIF " + SmsCode("13811114444"));
+        Do("tap View/First/btnGetNextStep");
+        Do("tap View/Next/m_JobDropdown/m_btnOpenJobList");
+        Do("tap View/Next/m_SchoolDropdown/m_btnOpenSchoolList");
+        Do("wait 0.3");
+        Do("tap View/Next/m_JobDropdown/m_DropdownItemGrid/DropdownItem/m_Toggle");
+        Do("tap View/Next/m_SchoolDropdown/m_DropdownItemGrid/DropdownItem/m_Toggle");
+        Do("type View/Next/m_SchoolDropdown/m_InputField 杭州第二中学");
+        Do("type View/Next/passwordIF abc12345");
+        Do("type View/Next/confirmPassIF abc12345");
+        Do("tap View/Next/agreeTog");
+        Do("tap View/Next/btnNextStep");
+        Until(() => teacherCard != null);
+
+        Assert.False(teacherCard.Value);
+        Assert.True(CUserInfoManager.instance.m_LoginStatus);
+        JsonData info = Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"];
+        Assert.Equal("13811114444", info["Phone"].ToString());
+        Assert.Equal("学生", info["Role"].ToString());
+        Assert.Equal("杭州第二中学", info["SchoolName"].ToString());
+        Assert.Equal(0, Login("13811114444", "abc12345"));
+    }
+
+    [Fact]
+    public void RecoverPassWidgetStepsThroughCodeAndNewPasswordToTheTip()
+    {
+        GameObject view = View("{'components':['RecoverPassWidget'],'children':[{'name':'recoverfirtStep','components':['RecoverFirst'],'children':[{'name':'btnGetAuthCode','components':['Button'],'children':[{'name':'Text','components':['Text']}]}]}]}");
+        Do("type View/recoverfirtStep/inputPhone 13800000000");
+        Do("tap View/recoverfirtStep/btnGetAuthCode");
+        Do("wait 0.5");
+        Do("type View/recoverfirtStep/inputAuthCode " + SmsCode("13800000000"));
+        Do("tap View/recoverfirtStep/btnGetNextStep");
+        Do("type View/recovernextStep/inputPassIF new12345");
+        Do("type View/recovernextStep/inputconfirmPassIF new12345");
+        Do("tap View/recovernextStep/btnNextStep");
+        Until(() => view.transform.Find("modifyTip").gameObject.activeSelf);
+
+        Assert.Equal(0, Login("13800000000", "new12345"));
+        Assert.NotEqual(0, Login("13800000000", "123456"));
+        Do("tap View/btnBackHome");
+        Assert.False(view.activeSelf);
+    }
+
+    [Fact]
+    public void InviteCodeIsCheckedThenSavedWithTheProfile()
+    {
+        // A user who has entered no code yet.
+        CUserInfoManager.instance.m_UserInfo.m_strInvitation = "";
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("ACodeWindow", UILAYER.MID);
+        Do("wait 0.1");
+        Do("type ACodeWindow/inputcode NOSUCH");
+        Do("tap ACodeWindow/btnSure");
+        Assert.Contains("tip: Text \"激活码不存在\"", Do("screen"));
+
+        Do("type ACodeWindow/inputcode TEACH2026");
+        Do("wait 0.3");
+        Do("tap ACodeWindow/btnSure");
+        Until(() => GameObject.Find("ACodeWindow") == null);
+        Assert.NotNull(GameObject.Find("MidLayer/ActivateTip"));
+        Assert.Equal("TEACH2026", CUserInfoManager.instance.m_UserInfo.m_teacherInviteCode);
+        Assert.Equal("TEACH2026", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["TeacherInviteCode"].ToString());
+    }
+
+    void OpenUserCentre()
+    {
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<CHomePageWindow.HomePageWidget>(
+            (int)CHomePageWindow.UpdatePage.SwitchPage, CHomePageWindow.HomePageWidget.CUserInfoCenterWidget);
+        Do("wait 0.3");
+    }
+
+    [Fact]
+    public void PhoneNumberChangedWithTheNewPhonesCodeLogsInAndShows()
+    {
+        OpenUserCentre();
+        Do("tap CUserInfoCenterWidget/m_UserInfoWidget/m_btnChangePhoneNum");
+        Do("type CChangePhoneNumberWindow/m_InputFieldPhoneNumber 13811115555");
+        Do("tap CChangePhoneNumberWindow/m_GetCode");
+        Do("wait 0.3");
+        Do("type CChangePhoneNumberWindow/m_InputFieldCode " + SmsCode("13811115555"));
+        Do("tap CChangePhoneNumberWindow/m_btnSave");
+        Until(() => GameObject.Find("CChangePhoneNumberWindow/m_SucceedWidget") != null);
+
+        Assert.Contains("m_lbPhoneNumber: Text \"138******55\"", Do("screen"));
+        Assert.Equal("13811115555", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["Phone"].ToString());
+        Assert.Equal(0, Login("13811115555", "123456"));
+    }
+
+    [Fact]
+    public void SavedProfileShowsTheSuccessTipThatClosesOnItsButton()
+    {
+        OpenUserCentre();
+        Do("tap CUserInfoCenterWidget/m_UserInfoWidget/m_btnResetInfo");
+        Do("tap CUserInfoCenterWidget/m_UserInfoWidget/m_btnSave");
+        Until(() => GameObject.Find("TopLayer/ChangeUserInfoTipsWidget") != null);
+        Assert.Contains("m_lbTips: Text \"修改成功！\"", Do("screen"));
+        Do("tap ChangeUserInfoTipsWidget/m_btnClose");
+        Assert.Null(GameObject.Find("ChangeUserInfoTipsWidget"));
+    }
+
+    [Fact]
+    public void LoginTipReturnsOrOpensTheLoginPanel()
+    {
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LoginTipsWidget", UILAYER.MID);
+        Do("wait 0.1");
+        Do("tap LoginTipsWidget/m_btnReturn");
+        Assert.Null(GameObject.Find("LoginTipsWidget"));
+        Assert.Null(GameObject.Find("MidLayer/loginpanel"));
+
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("LoginTipsWidget", UILAYER.MID);
+        Do("wait 0.1");
+        Do("tap LoginTipsWidget/m_btnLogin");
+        Assert.Null(GameObject.Find("LoginTipsWidget"));
+        Assert.NotNull(GameObject.Find("MidLayer/loginpanel"));
+    }
 }

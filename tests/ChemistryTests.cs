@@ -182,6 +182,38 @@ public class ChemistryTests : EngineTest
     }
 
     [Fact]
+    public void SpecialPanelShowsTheBlackboardOfTheTappedButton()
+    {
+        // The panel's prefab: a button and a blackboard per part of the lesson.
+        var panel = new GameObject("Panel").AddComponent<CKSpecialChemistryPanel>();
+        (panel.m_HighLightSprite, panel.m_NormalSprite) = (Resources.Load<Sprite>("on"), Resources.Load<Sprite>("off"));
+        (panel.m_Buttons, panel.m_blackboards) = (new Button[3], new CKSpecialChemistryBlackboard[3]);
+        var infos = new List<CKSpecialChemistryInfo>();
+        for (int i = 0; i < 3; i++)
+        {
+            panel.m_Buttons[i] = new GameObject("Btn" + i, typeof(Image)).AddComponent<Button>();
+            panel.m_Buttons[i].transform.SetParent(panel.transform);
+            new GameObject("Text").AddComponent<Text>().transform.SetParent(panel.m_Buttons[i].transform);
+            panel.m_blackboards[i] = new GameObject("Board" + i).AddComponent<CKSpecialChemistryBlackboard>();
+            panel.m_blackboards[i].transform.SetParent(panel.transform);
+            panel.m_blackboards[i].m_Text = panel.m_blackboards[i].gameObject.AddComponent<Text>();
+            infos.Add(new CKSpecialChemistryInfo { m_btnName = "part" + i, m_btnType = (eSpecialCheBtnType)i, m_content = "CaCO3|HCl" });
+        }
+        panel.Init(infos);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal("part2", panel.m_Buttons[2].GetComponentInChildren<Text>(true).text);
+        Assert.Equal("CaCO3\nHCl", panel.m_blackboards[1].m_Text.text);
+
+        panel.OnActive(true);
+        Func<bool[]> shown = () => Array.ConvertAll(panel.m_blackboards, b => b.gameObject.activeSelf);
+        Assert.Equal(new[] { true, false, false }, shown());
+        PointerInput.Tap(panel.m_Buttons[2].gameObject);
+        Assert.Equal(new[] { false, false, true }, shown());
+        Assert.Same(panel.m_HighLightSprite, panel.m_Buttons[2].GetComponent<Image>().sprite);
+        Assert.Same(panel.m_NormalSprite, panel.m_Buttons[0].GetComponent<Image>().sprite);
+    }
+
+    [Fact]
     public void ProgressBarAndEventListRaiseTheirEventsAndGapPanelMarksAnswers()
     {
         var events = new List<int>();

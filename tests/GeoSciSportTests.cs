@@ -138,14 +138,7 @@ public class GeoSciSportTests : EngineTest
         ExecuteEvents.Execute(s, data, ExecuteEvents.pointerUpHandler);
         Assert.Equal(1f, anim["start_run"].speed);
         // hovering the top edge shows the top panel; leaving it puts the panel back
-        const string N = "Main_H5/UIRoot/MidLayer/CKnowledgePointWindowSports/NavWidget/";
-        Transform top = GameObject.Find(N + "topWidget").transform;
-        data.pointerEnter = GameObject.Find(N + "TopHide");
-        ExecuteEvents.Execute(data.pointerEnter, data, ExecuteEvents.pointerEnterHandler);
-        Assert.Equal(new Vector3(0, -40, 0), top.localPosition);
-        data.pointerEnter = GameObject.Find(N + "topWidget/TopBg");
-        ExecuteEvents.Execute(data.pointerEnter, data, ExecuteEvents.pointerExitHandler);
-        Assert.Equal(new Vector3(0, 60, 0), top.localPosition);
+        HoverTopBar("Main_H5/UIRoot/MidLayer/CKnowledgePointWindowSports/NavWidget/", 60);
     }
 
     [Fact]
@@ -216,6 +209,30 @@ public class GeoSciSportTests : EngineTest
         Assert.True(sources[4].isPlaying && five.txtGo.activeSelf && !four.txtGo.activeSelf);
     }
 
+    // The car game's manager as its bundle holds it: the car's slots, the tools, the test track.
+    static SpecialSienceCarManager CarManager(Transform car, Transform parts, Transform tools, Transform testCar)
+    {
+        var mgr = Add<SpecialSienceCarManager>("Manager", car);
+        foreach (string f in new[] { "m_RestartButton", "m_AutoButton", "m_TestCarButton", "m_BackTestCarButton", "m_ExitButton" })
+            Set(mgr, f, Add<Button>(f, car));
+        mgr.m_TestCarButton.gameObject.AddComponent<Image>();
+        mgr.m_CarParent = parts;
+        mgr.m_ToolParent = tools;
+        mgr.m_Animator = car.gameObject.AddComponent<Animator>();
+        mgr.m_AutoGame = Add<RectTransform>("Auto").gameObject;
+        mgr.m_CarGame = parts.gameObject;
+        mgr.m_TestCarGame = testCar.gameObject;
+        mgr.m_ButtonGame = new GameObject("Buttons");
+        mgr.m_Effect = Add<RectTransform>("Effect", car);
+        mgr.m_TextAxle = Add<Text>("AxleCount", car);
+        mgr.m_TextCarwheel = Add<Text>("WheelCount", car);
+        Transform tip = Add<RectTransform>("Tip", car);
+        Add<Text>("0", tip);
+        Add<Text>("1", tip);
+        mgr.m_TextContext = tip.gameObject;
+        return mgr;
+    }
+
     [Fact]
     public void SpecialScienceCarIsBuiltInOrderAndTheTapeLaunchesIt()
     {
@@ -223,8 +240,7 @@ public class GeoSciSportTests : EngineTest
         // the car game as the point's bundle holds it, on the loaded asset
         Transform car = GameObject.Find(UI + "SpecialScienceCar").transform;
         Add<GraphicRaycaster>("ScienceCanvas", car);
-        var mgr = Add<SpecialSienceCarManager>("Manager", car);
-        Transform parts = Add<RectTransform>("Car", car), tools = Add<RectTransform>("Tools", car), tip = Add<RectTransform>("Tip", car);
+        Transform parts = Add<RectTransform>("Car", car), tools = Add<RectTransform>("Tools", car);
         SpecialSienceUISolt Slot(string name, string part)
         {
             var slot = Add<SpecialSienceUISolt>(name, parts);
@@ -245,8 +261,6 @@ public class GeoSciSportTests : EngineTest
         var wheelSlot = Slot("Img_CarWheel1", "Img_carwheel");
         var axle = Part("Img_axle1");
         var wheel = Part("Img_carwheel1");
-        Add<Text>("0", tip);
-        Text toast = Add<Text>("1", tip);
         var testCar = Add<RectTransform>("TestCar", car);
         var tape = Add<SpecialScienceDragTape>("Tape", testCar);
         Transform moving = Add<RectTransform>("MovingCar", testCar);
@@ -261,20 +275,8 @@ public class GeoSciSportTests : EngineTest
         tape.m_TranTapeTips = Add<RectTransform>("TapeTips", testCar);
         tape.m_TxtTapeValue = Add<Text>("TapeValue", testCar);
         tape.m_TxtTips = Add<RectTransform>("Tips", testCar);
-        foreach (string f in new[] { "m_RestartButton", "m_AutoButton", "m_TestCarButton", "m_BackTestCarButton", "m_ExitButton" })
-            Set(mgr, f, Add<Button>(f, car));
-        mgr.m_TestCarButton.gameObject.AddComponent<Image>();
-        mgr.m_CarParent = parts;
-        mgr.m_ToolParent = tools;
-        mgr.m_Animator = car.gameObject.AddComponent<Animator>();
-        mgr.m_AutoGame = new GameObject("Auto");
-        mgr.m_CarGame = parts.gameObject;
-        mgr.m_TestCarGame = testCar.gameObject;
-        mgr.m_ButtonGame = new GameObject("Buttons");
-        mgr.m_Effect = Add<RectTransform>("Effect", car);
-        mgr.m_TextAxle = Add<Text>("AxleCount", car);
-        mgr.m_TextCarwheel = Add<Text>("WheelCount", car);
-        mgr.m_TextContext = tip.gameObject;
+        SpecialSienceCarManager mgr = CarManager(car, parts, tools, testCar);
+        Text toast = mgr.m_TextContext.transform.GetChild(1).GetComponent<Text>();
         EngineLoop.Step(0.02f);
 
         // a wheel before both axles stays out; an axle goes into its slot and is counted off
@@ -349,6 +351,125 @@ public class GeoSciSportTests : EngineTest
         wrong.transform.position = Vector3.zero;
         Click(centre);
         Assert.True(wrong.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Car0308TakesAxlesThenWheelsThenTheTapeAndItsTestCarRollsBack()
+    {
+        // the 3.8 car game as its bundle holds it: seven slots on the car, a piece for each in the tools
+        Transform canvas = Add<GraphicRaycaster>("ScienceCanvas").transform;
+        Transform parts = Add<RectTransform>("Car", canvas), testCar = Add<RectTransform>("TestCar", canvas);
+        Transform tools = Add<Image>("Tool_Window", canvas).transform;
+        tools.position = new Vector3(500, 500, 0);
+        ((RectTransform)tools).sizeDelta = new Vector2(600, 200);
+        var slots = new List<SpecialSienceUISolt0308>();
+        var pieces = new List<SpecialScienceDrap0308>();
+        string[] kinds = { "Axle1", "Axle2", "CarWheel1", "CarWheel2", "CarWheel3", "CarWheel4", "Tape1" };
+        foreach (string kind in kinds)
+        {
+            var slot = Add<SpecialSienceUISolt0308>("Img_" + kind, parts);
+            slot.gameObject.AddComponent<Image>();
+            slot.m_GameName = "Img_" + kind.ToLower().TrimEnd('1', '2', '3', '4');
+            slots.Add(slot);
+        }
+        foreach (string kind in kinds)
+        {
+            var piece = Add<SpecialScienceDrap0308>("Img_" + kind.ToLower(), tools);
+            piece.gameObject.AddComponent<Image>();
+            piece.gameObject.AddComponent<CanvasGroup>();
+            piece.m_PreviousParent = tools.gameObject;
+            piece.m_Size = new Vector2(60, 60);
+            pieces.Add(piece);
+        }
+        foreach (var piece in pieces)
+            piece.m_cGameObject = slots.FindAll(s => piece.name.Contains(s.m_GameName)).ConvertAll(s => s.gameObject).ToArray();
+        SpecialSienceCarManager mgr = CarManager(canvas, parts, tools, testCar);
+        Image testButton = mgr.m_TestCarButton.GetComponent<Image>();
+        testButton.color = new Color(1, 1, 1, 0.5f);
+        var pull = Add<SpecialScienceMoveCar>("Pull", testCar);
+        pull.gameObject.AddComponent<Image>();
+        pull.m_Car = Add<RectTransform>("MovingCar", testCar);
+        pull.m_TranArrow = Add<RectTransform>("Arrow", testCar);
+        EngineLoop.Step(0.02f);
+        // dragged to a slot (the finger lifts over the car at 0,0) or let go over the tool window
+        void Move(SpecialScienceDrap0308 piece, GameObject slot, Vector3 lift)
+        {
+            Input.SetMouse(lift, false);
+            Assert.True(PointerInput.Drag(piece.gameObject, piece.transform.position, lift, 2, slot));
+        }
+
+        // a wheel before both axles stays out; let go over the tools it goes back and is counted in again
+        SpecialScienceDrap0308 wheel = pieces[2];
+        Move(wheel, slots[2].gameObject, Vector3.zero);
+        Assert.Same(tools, wheel.transform.parent);
+        Assert.Equal("3", mgr.m_TextCarwheel.text);
+        Assert.Equal(new Vector2(60, 60), wheel.GetComponent<RectTransform>().sizeDelta);
+        Move(wheel, null, tools.position + new Vector3(200, 0, 0));
+        Assert.Equal(Vector3.zero, wheel.transform.localPosition);
+        Assert.Equal(new Vector2(100, 100), wheel.GetComponent<RectTransform>().sizeDelta);
+        Assert.Equal("4", mgr.m_TextCarwheel.text);
+        Assert.False(slots[2].gameObject.activeSelf);
+        // an axle goes in and stays put; its slot takes no second one
+        Move(pieces[0], slots[0].gameObject, Vector3.zero);
+        Move(pieces[1], slots[0].gameObject, Vector3.zero);
+        Assert.Same(slots[0].transform, pieces[0].transform.parent);
+        Assert.Same(tools, pieces[1].transform.parent);
+        Assert.False(PointerInput.Drag(pieces[0].gameObject, Vector2.zero, Vector2.one, 1));
+        Move(pieces[1], slots[1].gameObject, Vector3.zero);
+        Assert.Equal("0", mgr.m_TextAxle.text);
+        // the tape only after a wheel; with all seven in, the test button lights up
+        Move(pieces[6], slots[6].gameObject, Vector3.zero);
+        Assert.Same(tools, pieces[6].transform.parent);
+        for (int i = 2; i < 7; i++)
+            Move(pieces[i], slots[i].gameObject, Vector3.zero);
+        Assert.True(slots.TrueForAll(s => s.transform.childCount == 1));
+        EngineLoop.RunFor(1.6f);
+        Assert.True(testButton.color.a == 1f && testButton.raycastTarget);
+        Assert.Equal(Vector3.zero, pieces[6].transform.localScale);
+
+        // on the test track the car, let go, rolls back to the start
+        Assert.True(PointerInput.Tap(mgr.m_TestCarButton.gameObject));
+        pull.m_Car.localPosition = new Vector3(100, 0, 0);
+        Assert.True(PointerInput.Tap(pull.gameObject));
+        EngineLoop.RunFor(1.1f);
+        Assert.Equal(-357f, pull.m_Car.localPosition.x, 0);
+
+        // restart: the pieces go back to the tools and the slots take them again
+        Assert.True(PointerInput.Tap(mgr.m_RestartButton.gameObject));
+        Assert.True(pieces.TrueForAll(p => p.transform.parent == tools));
+        Move(pieces[0], slots[0].gameObject, Vector3.zero);
+        Assert.Same(slots[0].transform, pieces[0].transform.parent);
+    }
+
+    [Fact]
+    public void GeographyRayClassifyHidesAPieceOverTheBoardOfItsTagAndShowsTheTipAWhile()
+    {
+        var km = new GameObject("CKnowledgeManager").AddComponent<CKnowledgeManager>();
+        Add<Camera>("ModelCamera").transform.position = new Vector3(0, 0, -10);
+        Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+        var game = Add<GeoRayClassify>("Classify");
+        game.m_canvas = Add<GraphicRaycaster>("GeoCanvas").gameObject;
+        Image board = Add<Image>("Zhejiang", game.m_canvas.transform);
+        board.transform.position = centre;
+        board.tag = "Zhejiang";
+        game.tips_Txt = Add<Text>("Tips");
+        game.tips_Txt.gameObject.SetActive(false);
+        var right = Add<BoxCollider>("Hangzhou");
+        right.tag = "Zhejiang";
+        right.transform.position = new Vector3(0, 50, 0);
+        Add<BoxCollider>("Hefei").tag = "Anhui";
+        Click(centre);
+        Assert.False(game.tips_Txt.gameObject.activeSelf);
+        Assert.True(GameObject.Find("Hefei").activeSelf);
+        Assert.Equal(1, km.ckCameraActionType);
+        GameObject.Find("Hefei").transform.position = new Vector3(0, 50, 0);
+        right.transform.position = Vector3.zero;
+        Click(centre);
+        Assert.False(right.gameObject.activeSelf);
+        EngineLoop.RunFor(0.5f);
+        Assert.Equal(Vector3.one, game.tips_Txt.transform.localScale);
+        EngineLoop.RunFor(2f);
+        Assert.False(game.tips_Txt.gameObject.activeSelf);
     }
 
     [Fact]

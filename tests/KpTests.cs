@@ -20,6 +20,12 @@ public class KpTests : EngineTest
         protected override void ActionImplement(GameObject acceptor) { count++; }
     }
 
+    // A part the UI press pauses, as the content's own IUiBreak parts are.
+    class Paused : MonoBehaviour, IUiBreak
+    {
+        public SwitchCount iSwitch { get; } = new SwitchCount();
+    }
+
     void Start()
     {
         Console.SetOut(new StringWriter());
@@ -286,5 +292,141 @@ public class KpTests : EngineTest
         Assert.Equal(17f, lens.transform.position.z);
         Mouse(150, 300, false);
         Assert.Equal(Vector3.zero, lens.transform.position);
+    }
+
+    [Fact]
+    public void PressesBegunOverTheUiBreakRaysAndPartsUntilReleased()
+    {
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        var canvas = new GameObject("canvas", typeof(RectTransform));
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920, 1080);
+        canvas.AddComponent<Canvas>();
+        canvas.AddComponent<GraphicRaycaster>();
+        canvas.AddComponent<RayBreakCanvas>();
+        canvas.AddComponent<UIBreakCanvas>();
+        var button = new GameObject("button", typeof(RectTransform));
+        button.transform.SetParent(canvas.transform, false);
+        button.AddComponent<Image>();
+        var part = new GameObject("part");
+        Paused paused = part.AddComponent<Paused>();
+        part.AddComponent<EventBreakRegister>();
+        var log = new List<string>();
+        EventBreakManager m = EventBreakManager.Instance;
+        m.RayBreak += l => log.Add("ray " + l[0].gameObject.name);
+        m.RayBreakResume += l => log.Add("ray resume");
+        m.UIBreak += l => log.Add("ui " + l[0].gameObject.name);
+        m.UIBreakResume += l => log.Add("ui resume");
+        Vector2 at = PointerInput.ScreenPosition(button);
+
+        Mouse(at.x + 300, at.y, true);   // on the scene: no break
+        Mouse(at.x + 300, at.y, false);
+        Assert.Empty(log);
+        Input.SetTouches(new Touch { fingerId = 0, position = at });
+        Mouse(at.x, at.y, true);
+        Mouse(at.x + 300, at.y, true);   // held while moving off: still one break
+        Assert.Equal(new[] { "ray button", "ui button" }, log);
+        Assert.Equal(1, paused.iSwitch.count);
+        Input.SetTouches();
+        Mouse(at.x + 300, at.y, false);
+        Assert.Equal(new[] { "ray button", "ui button", "ray resume", "ui resume" }, log);
+        Assert.Equal(0, paused.iSwitch.count);
+
+        Mouse(at.x, at.y, true);
+        canvas.SetActive(false);   // hidden mid-press: the break still ends
+        Assert.Equal(4, log.FindAll(e => e.EndsWith("resume")).Count);
+    }
+
+    [Fact]
+    public void DragsTurnAndTiltTheModelAndTheMouseLooksUpAndDownWithinBounds()
+    {
+        var model = new GameObject("model").AddComponent<Slider3D>().transform;
+        Mouse(500, 500, false);
+        Mouse(500, 500, true);
+        Mouse(520, 500, true);   // right: the front turns with the pointer
+        float yaw = model.localEulerAngles.y;
+        Assert.InRange(yaw, 300f, 359f);
+        Mouse(520, 520, true);   // up: it tilts
+        Assert.InRange(model.localEulerAngles.x, 1f, 90f);
+        Mouse(520, 520, false);
+        EngineLoop.RunFor(1f);   // released: it levels, keeping its turn
+        Assert.Equal(0f, Quaternion.Angle(model.localRotation, Quaternion.Euler(0, yaw, 0)), 1);
+
+        var head = new GameObject("head").AddComponent<MouseControllerMgr>().transform;
+        Input.SetAxis("Mouse Y", 5);
+        EngineLoop.Step(0.02f);
+        Assert.Equal(350f, head.localEulerAngles.x, 1);
+        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse Y", 5); EngineLoop.Step(0.02f); }
+        Assert.Equal(330f, head.localEulerAngles.x, 1);
+        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse Y", -5); EngineLoop.Step(0.02f); }
+        Assert.Equal(15f, head.localEulerAngles.x, 1);
+    }
+
+    [Fact]
+    public void MirrorCameraFollowsTheMainCameraAcrossThePlane()
+    {
+        var plane = new GameObject("plane");
+        plane.transform.position = new Vector3(0, 1, 0);
+        var main = new GameObject("main").AddComponent<Camera>();
+        main.transform.position = new Vector3(2, 4, -3);
+        var mirror = new GameObject("mirror");
+        mirror.AddComponent<Camera>();
+        ChinarMirror cm = mirror.AddComponent<ChinarMirror>();
+        (cm.mirrorPlane, cm.mainCamera) = (plane, main);
+        EngineLoop.Step(0.02f);
+        Assert.Equal(new Vector3(2, -2, -3), mirror.transform.position);
+        main.transform.position = new Vector3(0, 3, 0);
+        EngineLoop.Step(0.02f);
+        Assert.Equal(new Vector3(0, -1, 0), mirror.transform.position);
+    }
+
+    [Fact]
+    public void ModelTriggerAnswersOnlyItsOwnSquareAndColliderModelsAreTriggers()
+    {
+        var mesh = new GameObject("mesh");
+        var got = new List<bool>();
+        CKModelTrigger trigger = mesh.AddComponent<CKModelTrigger>();
+        trigger.Init(new CKModelInfo { m_id = 7 }, got.Add);
+        CColliderModel marker = new GameObject("marker").AddComponent<CColliderModel>();
+        EngineLoop.Step(0.02f);
+        Assert.True(mesh.GetComponent<BoxCollider>().isTrigger);
+        Assert.True(mesh.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(marker.GetComponent<BoxCollider>().isTrigger);
+
+        Func<int, Collider> square = id =>
+        {
+            var go = new GameObject("square" + id, typeof(RectTransform));
+            go.AddComponent<Image>();
+            go.AddComponent<CKModelTartgetSquare>().Init(new CKUIBase { m_id = id, m_UIsizeDelta = new Vector2(100, 100) });
+            return go.GetComponent<Collider>();
+        };
+        mesh.SendMessage("OnTriggerEnter", square(8));
+        mesh.SendMessage("OnTriggerEnter", square(7));
+        mesh.SendMessage("OnTriggerExit", square(8));
+        Assert.Equal(new[] { true, false }, got);
+        trigger.SetBoxActive(false);
+        Assert.False(mesh.GetComponent<BoxCollider>().enabled);
+    }
+
+    [Fact]
+    public void RandomModelShowsOneOfItsChildrenEachTimeItIsShown()
+    {
+        var models = new GameObject("models");
+        for (int i = 0; i < 3; i++) new GameObject("m" + i).transform.SetParent(models.transform);
+        var holder = new GameObject("holder");
+        holder.SetActive(false);
+        RandomModel random = holder.AddComponent<RandomModel>();
+        random.panrentTransfrom = models.transform;
+        UnityEngine.Random.InitState(1);
+        var shown = new HashSet<string>();
+        for (int i = 0; i < 12; i++)
+        {
+            holder.SetActive(true);
+            var active = new List<string>();
+            foreach (Transform t in models.transform) if (t.gameObject.activeSelf) active.Add(t.name);
+            Assert.Equal("m" + random.indexModel, Assert.Single(active));
+            shown.Add(active[0]);
+            holder.SetActive(false);
+        }
+        Assert.Equal(3, shown.Count);
     }
 }

@@ -261,6 +261,24 @@ public class LuaPartsTests : EngineTest
     }
 
     [Fact]
+    public void PhysicsHandlerHandsTriggersToTheBehavioursScriptUntilDestroyed()
+    {
+        Directory.CreateDirectory(obterix.VLuaMgr.ScriptRootPath);
+        File.WriteAllText(obterix.VLuaMgr.ScriptRootPath + "/ball.lua", "function OnTriggerEnter(c) hit = c.name .. '>' .. physicsHandler_.name end");
+        GameObject ball = Go("ball", false);
+        var handler = ball.AddComponent<obterix.VLuaPhysicsHandler>();
+        var bev = ball.AddComponent<obterix.VLuaBehaviour>();
+        (bev.luaScript, bev.isAutoLoad_) = ("ball.lua", true);
+        ball.SetActive(true);
+        ball.SendMessage("OnTriggerEnter", Go("wall").AddComponent<BoxCollider>());
+        ball.SendMessage("OnTriggerExit", GameObject.Find("wall").GetComponent<BoxCollider>());   // not in the script: ignored
+        Assert.Equal("wall>ball", bev.bev.Get<string>("hit"));
+        Object.Destroy(ball);
+        Step();
+        Assert.Null(handler.onTriggerEnter_);   // the script's function is let go
+    }
+
+    [Fact]
     public void TestRunLuaRunsTheStreamingAssetsScriptAndCallCSharpTestLogs()
     {
         Directory.CreateDirectory(Application.streamingAssetsPath + "/LuaScripts/t");

@@ -52,6 +52,9 @@ public class PayTests : EngineTest
         Do("wait 1");
         Assert.Contains("textbookName: Text \"历史 七年级上册\"", Do("screen"));
         PayPanel pay = GameObject.Find("PanelLayer/PayPanel").GetComponent<PayPanel>();
+        Do("tap PayPanel/btnpay");
+        Assert.Equal("请选择支付方式", GameObject.Find("UIRoot/CommonTips/TipText").GetComponent<Text>().text);
+        Assert.True(pay.gameObject.activeSelf);
         Do("tap PayPanel/togAliType");
         Do("tap PayPanel/btnpay");
         Do("wait 1");
@@ -64,6 +67,17 @@ public class PayTests : EngineTest
         typeof(PayPanel).GetMethod("ResolverOrderStateJson", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pay, new object[] { paid });
         Do("wait 0.2");
         Assert.NotNull(GameObject.Find("PanelLayer/PaySucessPanel"));
+    }
+
+    [Fact]
+    public void CouponPanelBacksOutToThePayPanel()
+    {
+        Do("send UIMgr PushPanel PayPanel");
+        Do("tap PayPanel/btnAddCoupous");
+        Assert.NotNull(GameObject.Find("PanelLayer/CouponPanel"));
+        Do("tap CouponPanel/btnBack");
+        Assert.NotNull(GameObject.Find("PanelLayer/PayPanel"));
+        Assert.Null(GameObject.Find("PanelLayer/CouponPanel"));
     }
 
     [Fact]
@@ -122,6 +136,37 @@ public class PayTests : EngineTest
         Do("wait 1");
         Assert.Null(GameObject.Find("m_Gird/OrderItem"));
         Assert.Equal(0, Call(cb => Post.GetOrderList("0", "15", "0", cb))["data"].Count);
+    }
+
+    // OrderDetail has no view: built here with its texts and buttons, over the live orders page.
+    [Fact]
+    public void OrderDetailShowsAnOrderHandsItToPayAndReturnsToTheReloadedList()
+    {
+        Do("send UIMgr PushPanel UserPanel");
+        Do("tap Btn_order");
+        Do("wait 0.5");
+        Transform grid = GameObject.Find("m_Gird").transform;
+        Func<bool> listed = () => Array.Exists(grid.GetComponentsInChildren<OrderItem>(true), i => i.gameObject.activeSelf);
+        var detail = new GameObject("OrderDetail", typeof(RectTransform)).AddComponent<OrderDetail>();
+        foreach (FieldInfo f in typeof(OrderDetail).GetFields())
+            if (f.FieldType == typeof(Text) || f.FieldType == typeof(Button))
+            {
+                var child = new GameObject(f.Name, typeof(RectTransform));
+                child.transform.SetParent(detail.transform, false);
+                f.SetValue(detail, child.AddComponent(f.FieldType));
+            }
+        detail.myOrderPanel = GameObject.Find("PanelLayer/OrderPanel").GetComponent<OrderPanel>();
+        string id = Call(cb => Post.ShopBuyBooK(1005, cb))["data"]["orderId"].ToString();
+        detail.InitOrderDeatilWidget(new UserOrderInfo { orderID = id, BookId = 1005, BookName = "科学 八年级上册", PayPrice = "9.9", PayStateDesc = "待支付", PayWay = "支付宝" });
+        Assert.Equal("商品名称 :    科学 八年级上册", detail.OrderName.text);
+        Assert.Equal("支付方式： 待支付", detail.PayWay.text);
+        detail.GoBuy();
+        Assert.Equal(id, CUserInfoManager.instance.m_OrderInfo.m_nOrderID);
+        Assert.Equal(1005, CUserInfoManager.instance.m_CurrBID);
+        Assert.False(listed());
+        Do("tap OrderDetail/btnRet");
+        Assert.False(detail.gameObject.activeSelf);
+        Until(listed);
     }
 
     [Fact]

@@ -108,6 +108,17 @@ public class PhysicsTests : EngineTest
     }
 
     [Fact]
+    public void PhysicsPointTopBarShowsOnHoverAndHidesOnLeave()
+    {
+        PlayerHost.Start(new PlayerHost.Options { Token = "buyer-token", DataFolder = DataRoot });
+        Do("wait 0.5");
+        Do("send StartLoading GetCurrBookID 1005");
+        Do("send StartLoading OpenKPoint 10041");
+        Until(() => GameObject.Find(W + "NavWidget/TopHide"));
+        HoverTopBar(W + "NavWidget/", 100);
+    }
+
+    [Fact]
     public void LeverTiltsByTorqueAndFillsTheTableAfterThreeBalances()
     {
         CGameManager.strJson = LitJson.JsonMapper.ToObject("{'Base':{'PhySicsExpendTextInfo':[{'PhyExpendText':''}],'PhySicsKnowPointTextInfo':[{'KnowPointText':''}],'PhySicsExperimeTextInfo':[{'ExperimeText':''}],'PhySicsSlider':[{'Right':'0','Left':'2'}]}}".Replace('\'', '"'));
@@ -314,7 +325,7 @@ public class PhysicsTests : EngineTest
     }
 
     [Fact]
-    public void TimersChoiceAndHoverRules()
+    public void TimersAndChoiceRules()
     {
         Physics_Timer timer = Add<Physics_Timer>("timer");
         timer.timerText = new[] { Add<Text>("tt") };
@@ -336,14 +347,6 @@ public class PhysicsTests : EngineTest
         {
             pick.isOn = true;
             Assert.True(On(question.m_Error) != question.isTrue && On(question.m_Correct) == (pick.name == "B"));
-        }
-
-        NavWidgetPhysics nav = Fill(Add<NavWidgetPhysics>("nav"));
-        foreach (string zone in new[] { "TopHide", "TopBg" })
-        {
-            Add<UIButtonHoverEventPhysics>(zone).navWidgetPhysics = nav;
-            PointerInput.Tap(GameObject.Find(zone));
-            Assert.Equal(zone == "TopHide" ? -40f : 100f, nav.topWidget.transform.localPosition.y);
         }
     }
 }

@@ -178,6 +178,84 @@ public class SettingsTests : EngineTest
     }
 
     [Fact]
+    public void ProfileSavesANameAndChangesThePasswordOnlyWithTheRightOldOne()
+    {
+        // The locked history book's prompt sends a student with no school to the profile.
+        Do("tap btnHistory");
+        Until(() => GameObject.Find("itemBooksContainer/ItemBook/bookName")?.GetComponent<Text>().text == "历史 七年级上册");
+        Do("tap itemBooksContainer/ItemBook/button");
+        Until(() => GameObject.Find("PayTipWindow/m_btnCompleteUInfo") != null);
+        Do("tap PayTipWindow/m_btnCompleteUInfo");
+        Do("tap AccountPanel/btnName");
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Text tip = GameObject.Find("AccountPanel/modifyPanel/msgTip/m_lbMsg").GetComponent<Text>();
+        Assert.Equal("名字不能为空", tip.text);
+        Type("UPDATE_NAME/inputName", "王小明");
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Assert.Equal("修改成功", tip.text);
+        Do("tap AccountPanel/modifyPanel/btnBack");
+        Assert.Equal("王小明", GameObject.Find("AccountPanel/textName").GetComponent<Text>().text);
+
+        Do("tap AccountPanel/btnPassward");
+        Type("UPDATE_PASS/inputOldPass", "654321");
+        Type("UPDATE_PASS/inputNewPass", "abcdef");
+        Type("UPDATE_PASS/inputNewConPass", "abcdef");
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Assert.Equal("原密码错误", tip.text);
+        Type("UPDATE_PASS/inputOldPass", "123456");
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Assert.Equal("密码修改成功", tip.text);
+        Assert.Contains("POST /User/UpdateUserInfo", console.ToString());
+
+        // The new phone's code, typed in its own field, changes the phone.
+        Do("tap AccountPanel/btnPhone");
+        Type("UPDATE_PHONE/inputNewPhone", "13811112222");
+        Do("tap UPDATE_PHONE/btnGetCode");
+        Until(() => console.ToString().Contains("SMS to 13811112222"));
+        Do("wait 0.2");
+        Type("UPDATE_PHONE/inputNewPhoneCode", System.Text.RegularExpressions.Regex.Match(console.ToString(), "SMS to 13811112222: verification code (\\d+)").Groups[1].Value);
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Assert.Equal("修改成功", tip.text);
+        Assert.Equal("13811112222", CUserInfoManager.instance.m_UserInfo.StrPhoneNumber);
+    }
+
+    // Typing into a field of the profile's edit form (no frames needed).
+    static void Type(string field, string text)
+    {
+        Assert.True(UnityEngine.EventSystems.PointerInput.Type(GameObject.Find("AccountPanel/modifyPanel/" + field).GetComponent<InputField>(), text));
+    }
+
+    [Fact]
+    public void MessagesBackAsksForTheUserPage()
+    {
+        int page = 0;
+        EventManager.instance.getSyncListenEventManager.AddListener<int>(103, p => page = p);
+        Do("send UIMgr PushPanel UserMsgPanel");
+        Do("tap UserMsgPanel/btnBack");
+        Assert.Equal(3, page);
+    }
+
+    [Fact]
+    public void ChosenResolutionIsShownAndAppliedOnSave()
+    {
+        Do("send UIMgr PushPanel SystemWidget");
+        Do("tap SystemWidget/btnModify");
+        // A desktop monitor's modes, smallest first (the stand-in device reports only its own); the smallest is not offered.
+        ScreenDropdown dropdown = GameObject.Find("SystemWidget/screenDropdown").GetComponent<ScreenDropdown>();
+        typeof(ScreenDropdown).GetField("resolutions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dropdown,
+            new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1600, height = 900 }, new Resolution { width = 1920, height = 1017 } });
+        Do("tap SystemWidget/screenDropdown/m_btnOpenRPList");
+        DropdownItem[] items = dropdown.m_DropdownItemGrid.GetComponentsInChildren<DropdownItem>();
+        Assert.Equal(new[] { "1920X1017", "1600X900" }, items.Select(i => i.m_lbText.text));
+        Assert.True(UnityEngine.EventSystems.PointerInput.Tap(items[1].m_Toggle.gameObject));
+        Assert.Equal("1600X900", dropdown.m_lbSchoolName.text);
+        Assert.False(dropdown.m_Dropdown.activeSelf);
+        Do("tap SystemWidget/btnSave");
+        Assert.Equal(new[] { 1600, 900 }, new[] { Screen.width, Screen.height });
+        Assert.Contains("当前分辨率：1600X900", Do("screen"));
+    }
+
+    [Fact]
     public void ServerRefusesEmptyFeedbackAndAStyleWithoutSignIn()
     {
         PostMgr post = Singleton<PostMgr>.GetInst();

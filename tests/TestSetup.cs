@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using LitJson;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -63,6 +64,18 @@ public abstract class EngineTest : IDisposable
             System.Threading.Thread.Sleep(10);
         }
         return reply;
+    }
+
+    // The pointer entering the nav widget's TopHide shows its top bar; leaving TopBg puts the bar back at restY.
+    protected static void HoverTopBar(string nav, float restY)
+    {
+        Transform top = GameObject.Find(nav + "topWidget").transform;
+        var data = new PointerEventData(EventSystem.current) { pointerEnter = GameObject.Find(nav + "TopHide") };
+        ExecuteEvents.Execute(data.pointerEnter, data, ExecuteEvents.pointerEnterHandler);
+        Assert.Equal(new Vector3(0, -40, 0), top.localPosition);
+        data.pointerEnter = GameObject.Find(nav + "topWidget/TopBg");
+        ExecuteEvents.Execute(data.pointerEnter, data, ExecuteEvents.pointerExitHandler);
+        Assert.Equal(new Vector3(0, restY, 0), top.localPosition);
     }
 
     protected static int Code(JsonData reply) { return int.Parse(reply["code"].ToString()); }

@@ -26,12 +26,17 @@ public static class PlayerHost
     public const float FrameTime = 0.02f;
     // Frames run after each command so that replies posted meanwhile are handled.
     const float SettleTime = 0.2f;
+    // Frames a finger's move (drag, swipe, pinch) takes.
+    const int MoveSteps = 5;
 
     public const string CommandList =
-        "screen | tap PATH | type PATH TEXT | pick PATH INDEX | send OBJECT METHOD [ARG] | scan PICTURE | wait SECONDS | pause | resume | offline | online | quit";
+        "screen | tap PATH | type PATH TEXT | pick PATH INDEX | drag FROM TO | hover PATH | hold PATH SECONDS | swipe X1 Y1 X2 Y2 | pinch D1 D2 | copy TEXT | send OBJECT METHOD [ARG] | scan PICTURE | wait SECONDS | pause | resume | offline | online | quit";
 
     /// <summary>The backend address the host hands to the app.</summary>
     public static string ServerUrl { get; private set; }
+
+    // The mouse pointer resting over the UI (hover), with what it is over.
+    static PointerEventData s_Pointer;
 
     public static void Start(Options options)
     {
@@ -51,6 +56,7 @@ public static class PlayerHost
         PayHost.Install();
 
         BuildStartScene();
+        s_Pointer = new PointerEventData(EventSystem.current);
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += BuildScene;
         EngineLoop.Step(FrameTime);
     }
@@ -173,6 +179,79 @@ public static class PlayerHost
                 if (dropdown != null)
                     result = PointerInput.Pick(dropdown, index) ? "picked " + dropdown.options[index].text : "not pickable: " + words[1] + " " + index;
                 break;
+            case "drag":
+                if (words.Count < 3)
+                    return "usage: drag FROM TO";
+                target = GameObject.Find(words[1]);
+                GameObject drop = GameObject.Find(words[2]);
+                if (target == null || drop == null)
+                    result = "not found: " + (target == null ? words[1] : words[2]);
+                else
+                {
+                    Vector2 from = PointerInput.ScreenPosition(target), to = PointerInput.ScreenPosition(drop);
+                    // Views carry no layout here: where both share a point, the finger moves a quarter screen sideways.
+                    if (to == from)
+                        to = from + new Vector2(Screen.width / 4f, 0);
+                    // the finger on the screen meanwhile, as Input's touch
+                    Input.SetTouches(new Touch { position = from, deltaPosition = (to - from) / MoveSteps, phase = TouchPhase.Moved });
+                    result = PointerInput.Drag(target, from, to, MoveSteps, drop) ? "dragged" : "not draggable: " + words[1];
+                    Input.SetTouches();
+                }
+                break;
+            case "hover":
+                if (words.Count < 2)
+                    return "usage: hover PATH";
+                target = GameObject.Find(words[1]);
+                if (target == null)
+                    result = "not found: " + words[1];
+                else
+                    result = PointerInput.Hover(s_Pointer, target) ? "over " + words[1] : "not reachable: " + words[1];
+                break;
+            case "hold":
+                float[] held = Numbers(words, 2, 1);
+                if (held == null)
+                    return "usage: hold PATH SECONDS";
+                target = GameObject.Find(words[1]);
+                if (target == null)
+                    result = "not found: " + words[1];
+                else
+                    result = PointerInput.Tap(target, () => Run(held[0])) ? "held" : "not tappable: " + words[1];
+                break;
+            case "swipe":
+                float[] ends = Numbers(words, 1, 4);
+                if (ends == null)
+                    return "usage: swipe X1 Y1 X2 Y2";
+                // the mouse held down, a step a frame, then let go
+                for (int i = 0; i <= MoveSteps; i++)
+                {
+                    Input.SetMouse(Vector2.Lerp(new Vector2(ends[0], ends[1]), new Vector2(ends[2], ends[3]), (float)i / MoveSteps), true);
+                    Run(FrameTime);
+                }
+                Input.SetMouse(Input.mousePosition, false);
+                result = "swiped";
+                break;
+            case "pinch":
+                float[] gaps = Numbers(words, 1, 2);
+                if (gaps == null)
+                    return "usage: pinch D1 D2";
+                // two fingers either side of the screen's centre, their gap a step a frame from D1 to D2, then lifted
+                var centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                for (int i = 0; i <= MoveSteps; i++)
+                {
+                    var half = new Vector2(Mathf.Lerp(gaps[0], gaps[1], (float)i / MoveSteps) / 2, 0);
+                    var delta = new Vector2(i == 0 ? 0 : (gaps[1] - gaps[0]) / MoveSteps / 2, 0);
+                    TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+                    Input.SetTouches(new Touch { fingerId = 0, position = centre - half, deltaPosition = -delta, phase = phase },
+                        new Touch { fingerId = 1, position = centre + half, deltaPosition = delta, phase = phase });
+                    Run(FrameTime);
+                }
+                Input.SetTouches();
+                result = "pinched";
+                break;
+            case "copy":
+                AndroidHost.Copy = Rest(line, 1);
+                result = "copied";
+                break;
             case "send":
                 if (words.Count < 3)
                     return "usage: send OBJECT METHOD [ARG]";
@@ -238,6 +317,18 @@ public static class PlayerHost
         if (component == null)
             error = "no " + typeof(T).Name + " on " + path;
         return component;
+    }
+
+    // The count words from first on as numbers; null when one is missing or isn't a number.
+    static float[] Numbers(List<string> words, int first, int count)
+    {
+        if (words.Count < first + count)
+            return null;
+        var numbers = new float[count];
+        for (int i = 0; i < count; i++)
+            if (!float.TryParse(words[first + i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]))
+                return null;
+        return numbers;
     }
 
     /// <summary>Steps frames of FrameTime for that long, in real time too, so HTTP replies and timers arrive.</summary>

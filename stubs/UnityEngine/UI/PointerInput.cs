@@ -128,13 +128,16 @@ namespace UnityEngine.EventSystems
 
         // A tap: enter, down, up, click, then exit as the finger lifts. False when the object is
         // inactive or under a group that blocks it, or nothing on it or above it takes a press.
-        public static bool Tap(GameObject go)
+        // A long press runs held (frames passing) while the finger is down.
+        public static bool Tap(GameObject go, Action held = null)
         {
             if (!Reachable(go))
                 return false;
             PointerEventData data = NewPointer(go, ScreenPosition(go));
             Enter(go, data);
             GameObject pressed = Press(go, data);
+            if (held != null)
+                held();
             ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
             GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             if (data.pointerPress != null && data.pointerPress == clickHandler && data.eligibleForClick)
@@ -145,6 +148,32 @@ namespace UnityEngine.EventSystems
             data.pointerDrag = null;
             Exit(data);
             return pressed != null;
+        }
+
+        // The pointer, with no button down, moving from what it is over (data.pointerEnter) onto the
+        // object: exit up from the old one and enter up to the new one, short of the parent both
+        // share, as the input module sends them. False when the object can't be reached.
+        public static bool Hover(PointerEventData data, GameObject go)
+        {
+            if (!Reachable(go))
+                return false;
+            Transform common = go.transform;
+            while (common != null && !data.hovered.Contains(common.gameObject))
+                common = common.parent;
+            data.position = ScreenPosition(go);
+            data.pointerCurrentRaycast = ResultFor(go, data.position);
+            for (Transform t = data.pointerEnter != null ? data.pointerEnter.transform : null; t != null && t != common; t = t.parent)
+            {
+                ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
+                data.hovered.Remove(t.gameObject);
+            }
+            data.pointerEnter = go;
+            for (Transform t = go.transform; t != common; t = t.parent)
+            {
+                ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
+                data.hovered.Add(t.gameObject);
+            }
+            return true;
         }
 
         // A drag from one screen point to another in steps, dropped on what lies under the end point.
