@@ -77,9 +77,9 @@ public class LPointItem : MonoBehaviour
                 // This toggles the lesson's points once more. Together with the toggle inside the
                 // branch above, a switch of lesson toggles twice.
                 EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(LIN_LISTENCODE.NAVCONTENT_HIDEOROPEN, m_KnowledgeInfo.m_LID);
+                CUserInfoManager.instance.m_CurrKID = m_KnowledgeInfo.m_KID;
                 // Code 3001 with the point id starts playback. This is the only place in these
                 // files that sends it.
-                CUserInfoManager.instance.m_CurrKID = m_KnowledgeInfo.m_KID;
                 Singleton<EventMgr>.GetInst().EventTrigger(3001, m_KnowledgeInfo.m_KID);
                 LayoutRebuilder.ForceRebuildLayoutImmediate(GetComponent<RectTransform>());
             }

@@ -28,12 +28,7 @@ public class AccountTests : EngineTest
         base.Dispose();
     }
 
-    /// <summary>The last verification code the server stand-in printed for a phone.</summary>
-    string SmsCode(string phone)
-    {
-        MatchCollection m = Regex.Matches(console.ToString(), "SMS to " + phone + ": verification code (\\d+)");
-        return m[m.Count - 1].Groups[1].Value;
-    }
+    string SmsCode(string phone) { return SmsCode(console.ToString(), phone); }
 
     void RegisterStepOne(string phone, string password)
     {
@@ -220,12 +215,7 @@ public class AccountTests : EngineTest
     /// <summary>A view (prefab) built from JSON, its parts made as the engine fills them, put in the scene as "View".</summary>
     GameObject View(string json)
     {
-        string root = Resources.Root;
-        Directory.CreateDirectory(DataRoot);
-        File.WriteAllText(Path.Combine(DataRoot, "View.json"), json.Replace('\'', '"'));
-        Resources.SetRoot(DataRoot);
-        GameObject view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("View"));
-        Resources.SetRoot(root);
+        GameObject view = UnityEngine.Object.Instantiate(LoadView("View", json));
         view.name = "View";
         Do("wait 0.1");
         return view;

@@ -46,12 +46,7 @@ public class ChemistryLabTests : EngineTest
     // Loads the lab view (as a prefab), lays the items out, gives each step its items, then puts it in the scene.
     void BuildLab(params eChemistryItemType[][] steps)
     {
-        string root = Resources.Root;
-        Directory.CreateDirectory(DataRoot);
-        File.WriteAllText(Path.Combine(DataRoot, "Lab.json"), View.Replace("ITEM", Item).Replace('\'', '"'));
-        Resources.SetRoot(DataRoot);
-        GameObject tpl = Resources.Load<GameObject>("Lab");
-        Resources.SetRoot(root);
+        GameObject tpl = LoadView("Lab", View.Replace("ITEM", Item));
         // An item with a model takes the model's place when it wakes.
         string[] places = { "ReagentModel", "Beaker", "MatchBox", "CapModel", "Wait" };
         tpl.transform.Find("Models/Lab0/Spare").position = new Vector3(0, 10, 0);

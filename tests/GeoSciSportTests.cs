@@ -326,10 +326,8 @@ public class GeoSciSportTests : EngineTest
 
     static void Click(Vector3 at)
     {
-        Input.SetMouse(at, true);
-        EngineLoop.Step(0.02f);
-        Input.SetMouse(at, false);
-        EngineLoop.Step(0.02f);
+        Mouse(at.x, at.y, true);
+        Mouse(at.x, at.y, false);
     }
 
     [Fact]

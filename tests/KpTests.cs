@@ -34,12 +34,6 @@ public class KpTests : EngineTest
         Do("send StartLoading GetCurrBookID 1001");
     }
 
-    static void Mouse(float x, float y, bool down)
-    {
-        Input.SetMouse(new Vector3(x, y, 0), down);
-        EngineLoop.Step(0.02f);
-    }
-
     static void Drag(int dx)
     {
         for (int i = 0; i <= 5; i++) Mouse(960 + dx * i, 540, true);

@@ -213,7 +213,7 @@ public class SettingsTests : EngineTest
         Do("tap UPDATE_PHONE/btnGetCode");
         Until(() => console.ToString().Contains("SMS to 13811112222"));
         Do("wait 0.2");
-        Type("UPDATE_PHONE/inputNewPhoneCode", System.Text.RegularExpressions.Regex.Match(console.ToString(), "SMS to 13811112222: verification code (\\d+)").Groups[1].Value);
+        Type("UPDATE_PHONE/inputNewPhoneCode", SmsCode(console.ToString(), "13811112222"));
         Do("tap AccountPanel/modifyPanel/btnSave");
         Assert.Equal("修改成功", tip.text);
         Assert.Equal("13811112222", CUserInfoManager.instance.m_UserInfo.StrPhoneNumber);

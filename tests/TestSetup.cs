@@ -78,6 +78,32 @@ public abstract class EngineTest : IDisposable
         Assert.Equal(new Vector3(0, restY, 0), top.localPosition);
     }
 
+    /// <summary>The mouse at (x, y), its button down or up, for one frame.</summary>
+    protected static void Mouse(float x, float y, bool down)
+    {
+        Input.SetMouse(new Vector3(x, y, 0), down);
+        EngineLoop.Step(0.02f);
+    }
+
+    /// <summary>A view (prefab template) built from JSON written with ' for ", loaded as Resources would load it.</summary>
+    protected GameObject LoadView(string name, string json)
+    {
+        string root = Resources.Root;
+        Directory.CreateDirectory(DataRoot);
+        File.WriteAllText(Path.Combine(DataRoot, name + ".json"), json.Replace('\'', '"'));
+        Resources.SetRoot(DataRoot);
+        GameObject view = Resources.Load<GameObject>(name);
+        Resources.SetRoot(root);
+        return view;
+    }
+
+    /// <summary>The last verification code the server stand-in printed for a phone in log.</summary>
+    protected static string SmsCode(string log, string phone)
+    {
+        var m = System.Text.RegularExpressions.Regex.Matches(log, "SMS to " + phone + ": verification code (\\d+)");
+        return m[m.Count - 1].Groups[1].Value;
+    }
+
     protected static int Code(JsonData reply) { return int.Parse(reply["code"].ToString()); }
 
     public virtual void Dispose()
