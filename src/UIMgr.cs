@@ -10,7 +10,8 @@
  *   every open (a BasePanel root gets OnEnter) and destroyed on close. A window that already stands under UIRoot in the scene
  *   (LoadImag) is shown and hidden instead;
  * - the panels kept open over the others (OpenDontDestroyPanel, CloseDontDestroyPanel).
- * Event 2024 on the older bus switches the main page: 0 the home page, 1 the course page.
+ * Events 2024 and 103 on the older bus switch the main page: 0 the home page, 1 the course page,
+ * 3 the user page.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,6 +21,7 @@ public class UIMgr : MonoSingleton<UIMgr>
 {
     private string m_Path = "UI/";
     private string m_CoursePanelName = "CorsePanel";
+    private string m_UserPanelName = "UserPanel";
 
     private Transform m_Root;
     private GameObject m_Bg;
@@ -39,6 +41,7 @@ public class UIMgr : MonoSingleton<UIMgr>
     {
         DontDestroyOnLoad(gameObject);
         EventManager.instance.getSyncListenEventManager.AddListener<int>(2024, SwitchMainPage);
+        EventManager.instance.getSyncListenEventManager.AddListener<int>(103, SwitchMainPage);
         //旧版主窗口的页面事件(CHomePageWindow)从这里开始监听
         _ = CHomePageWindow.instance;
     }
@@ -46,6 +49,7 @@ public class UIMgr : MonoSingleton<UIMgr>
     protected override void OnDestroy()
     {
         EventManager.instance.getSyncListenEventManager.RemoveListener<int>(2024, SwitchMainPage);
+        EventManager.instance.getSyncListenEventManager.RemoveListener<int>(103, SwitchMainPage);
         base.OnDestroy();
     }
 
@@ -58,6 +62,10 @@ public class UIMgr : MonoSingleton<UIMgr>
         else if (page == 1)
         {
             PushPanel(m_CoursePanelName);
+        }
+        else if (page == 3)
+        {
+            PushPanel(m_UserPanelName);
         }
     }
 

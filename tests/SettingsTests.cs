@@ -178,7 +178,7 @@ public class SettingsTests : EngineTest
     }
 
     [Fact]
-    public void ProfileSavesANameAndChangesThePasswordOnlyWithTheRightOldOne()
+    public void ProfileSavesFieldsAndListChoicesAndGoesBackToTheUserPage()
     {
         // The locked history book's prompt sends a student with no school to the profile.
         Do("tap btnHistory");
@@ -217,6 +217,32 @@ public class SettingsTests : EngineTest
         Do("tap AccountPanel/modifyPanel/btnSave");
         Assert.Equal("修改成功", tip.text);
         Assert.Equal("13811112222", CUserInfoManager.instance.m_UserInfo.StrPhoneNumber);
+        Do("tap AccountPanel/modifyPanel/btnBack");
+
+        // The lists open from their labels (the view's stored OnClick calls): a grade, then a province and its city.
+        Do("tap AccountPanel/btnGrade");
+        Do("tap UPDATE_GRADE/textGrade");
+        Until(() => GameObject.Find("gradeController/cellObject1/label")?.GetComponent<Text>().text == "八年级");
+        Do("tap gradeController/cellObject1/button");
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Assert.Equal("修改成功", tip.text);
+        Do("tap AccountPanel/modifyPanel/btnBack");
+        Assert.Equal("八年级", GameObject.Find("AccountPanel/textGrade").GetComponent<Text>().text);
+        Do("tap AccountPanel/btnSchool");
+        Do("tap UPDATE_SCHOOL/textProvince");
+        Until(() => GameObject.Find("provinceListGo/cellObject0/label")?.GetComponent<Text>().text == "浙江省");
+        Do("tap provinceListGo/cellObject0/button");
+        Do("tap UPDATE_SCHOOL/textCity");
+        Until(() => GameObject.Find("cityController/cellObject1/label")?.GetComponent<Text>().text == "宁波市");
+        Do("tap cityController/cellObject0/button");
+        Assert.Equal("杭州市", GameObject.Find("UPDATE_SCHOOL/textCity").GetComponent<Text>().text);
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Assert.Equal("330100", CUserInfoManager.instance.m_UserInfo.m_strCityCdoe);
+
+        // 返回 goes to the user page.
+        Do("tap AccountPanel/modifyPanel/btnBack");
+        Do("tap AccountPanel/btnBack");
+        Assert.True(GameObject.Find("PanelLayer/UserPanel").activeInHierarchy);
     }
 
     // Typing into a field of the profile's edit form (no frames needed).
@@ -226,13 +252,11 @@ public class SettingsTests : EngineTest
     }
 
     [Fact]
-    public void MessagesBackAsksForTheUserPage()
+    public void MessagesBackOpensTheUserPage()
     {
-        int page = 0;
-        EventManager.instance.getSyncListenEventManager.AddListener<int>(103, p => page = p);
         Do("send UIMgr PushPanel UserMsgPanel");
         Do("tap UserMsgPanel/btnBack");
-        Assert.Equal(3, page);
+        Assert.True(GameObject.Find("PanelLayer/UserPanel").activeInHierarchy);
     }
 
     [Fact]

@@ -13,6 +13,8 @@
 //                                         of the view with that name; made if missing; "/..." from the root, "/" the
 //                                         root itself), an array/List member of
 //                                         them a JSON array of such paths; an array/List of values a JSON array of values
+//                                         ; an event member (a button's "onClick") takes its stored calls:
+//                                         [{"target":"path of a GameObject","method":"SetActive","argument":true}]
 //    "counts":{"m_Items":3},              element count for array/List members filled below ("member" or "Component.member")
 //    "children":[{"name":"btnScan","components":["Button","Image"],"children":[...]}]}
 //
@@ -241,6 +243,24 @@ namespace UnityEngine
             try
             {
                 if (v.ValueKind == JsonValueKind.Null) return !t.IsValueType;
+                if (typeof(Events.UnityEventBase).IsAssignableFrom(t))
+                {
+                    // an event's stored calls: an array of {"target": path of a GameObject, "method", "argument" (optional)}
+                    if (v.ValueKind != JsonValueKind.Array) return false;
+                    Events.UnityEventBase ev = (Events.UnityEventBase)Activator.CreateInstance(t);
+                    foreach (JsonElement call in v.EnumerateArray())
+                    {
+                        GameObject target = (GameObject)Resolve(Str(call, "target"), typeof(GameObject), n, root);
+                        JsonElement arg;
+                        int argCount = call.TryGetProperty("argument", out arg) ? 1 : 0;
+                        MethodInfo m = Array.Find(typeof(GameObject).GetMethods(), x => x.Name == Str(call, "method") && x.GetParameters().Length == argCount);
+                        object argument = null;
+                        if (m == null || (m.GetParameters().Length == 1 && !Convert(arg, m.GetParameters()[0].ParameterType, n, root, out argument))) return false;
+                        ev.AddPersistentCall(target, m.Name, argument);
+                    }
+                    value = ev;
+                    return true;
+                }
                 if (IsObjectRef(t))
                 {
                     if (v.ValueKind != JsonValueKind.String) return false;

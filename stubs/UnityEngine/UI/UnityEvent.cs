@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Events (UnityEvent and UnityAction; engine not available here).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -9,10 +10,43 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
-    // Listeners added in code; there are no persistent (inspector) listeners here.
+    // Listeners added in code, and the persistent calls a view stores (ViewLoader): a target's method with at most one
+    // fixed argument, run before the listeners; RemoveAllListeners leaves them.
     public abstract class UnityEventBase
     {
+        [Serializable]
+        private sealed class PersistentCall
+        {
+            public Object target;
+            public string methodName;
+            public object argument;
+        }
+
         private readonly List<Delegate> m_Listeners = new List<Delegate>();
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        internal void AddPersistentCall(Object target, string methodName, object argument)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+        }
+
+        protected void InvokePersistentCalls()
+        {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray())
+            {
+                if (!call.target)
+                    continue;
+                object[] args = call.argument == null ? new object[0] : new[] { call.argument };
+                foreach (MethodInfo m in call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+                {
+                    if (m.Name == call.methodName && m.GetParameters().Length == args.Length)
+                    {
+                        m.Invoke(call.target, args);
+                        break;
+                    }
+                }
+            }
+        }
 
         protected void AddDelegate(Delegate call)
         {
@@ -38,7 +72,7 @@ namespace UnityEngine.Events
 
         public int GetPersistentEventCount()
         {
-            return 0;
+            return m_PersistentCalls.Count;
         }
     }
 
@@ -49,6 +83,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls();
             foreach (Delegate d in GetListeners())
                 ((UnityAction)d)();
         }
@@ -61,6 +96,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls();
             foreach (Delegate d in GetListeners())
                 ((UnityAction<T0>)d)(arg0);
         }
@@ -73,6 +109,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            InvokePersistentCalls();
             foreach (Delegate d in GetListeners())
                 ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
@@ -85,6 +122,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            InvokePersistentCalls();
             foreach (Delegate d in GetListeners())
                 ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
         }
