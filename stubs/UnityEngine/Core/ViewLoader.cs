@@ -253,10 +253,11 @@ namespace UnityEngine
                         GameObject target = (GameObject)Resolve(Str(call, "target"), typeof(GameObject), n, root);
                         JsonElement arg;
                         int argCount = call.TryGetProperty("argument", out arg) ? 1 : 0;
-                        MethodInfo m = Array.Find(typeof(GameObject).GetMethods(), x => x.Name == Str(call, "method") && x.GetParameters().Length == argCount);
+                        string method = Str(call, "method");
+                        MethodInfo m = Array.Find(typeof(GameObject).GetMethods(), x => x.Name == method && x.GetParameters().Length == argCount);
                         object argument = null;
-                        if (m == null || (m.GetParameters().Length == 1 && !Convert(arg, m.GetParameters()[0].ParameterType, n, root, out argument))) return false;
-                        ev.AddPersistentCall(target, m.Name, argument);
+                        if (m == null || (argCount == 1 && !Convert(arg, m.GetParameters()[0].ParameterType, n, root, out argument))) return false;
+                        ev.AddPersistentCall(target, m, argument);
                     }
                     value = ev;
                     return true;

@@ -18,33 +18,24 @@ namespace UnityEngine.Events
         private sealed class PersistentCall
         {
             public Object target;
-            public string methodName;
+            public MethodInfo method;
             public object argument;
         }
 
         private readonly List<Delegate> m_Listeners = new List<Delegate>();
         private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        internal void AddPersistentCall(Object target, string methodName, object argument)
+        internal void AddPersistentCall(Object target, MethodInfo method, object argument)
         {
-            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+            m_PersistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument });
         }
 
         protected void InvokePersistentCalls()
         {
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
-                if (!call.target)
-                    continue;
-                object[] args = call.argument == null ? new object[0] : new[] { call.argument };
-                foreach (MethodInfo m in call.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
-                {
-                    if (m.Name == call.methodName && m.GetParameters().Length == args.Length)
-                    {
-                        m.Invoke(call.target, args);
-                        break;
-                    }
-                }
+                if (call.target)
+                    call.method.Invoke(call.target, call.argument == null ? new object[0] : new[] { call.argument });
             }
         }
 
