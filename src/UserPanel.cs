@@ -95,12 +95,12 @@ public class UserPanel : BasePanel
 
     public void wallet()
     {
-        MonoSingleton<UIMgr>.GetInst().PushPanel("AccountSecurityPlanel");
+        MonoSingleton<UIMgr>.GetInst().PushPanel("UserPanel_AccountSecurityPlanel");
     }
 
     public void task()
     {
-        MonoSingleton<UIMgr>.GetInst().PushPanel("AccountSecurityPlanel");
+        MonoSingleton<UIMgr>.GetInst().PushPanel("UserPanel_AccountSecurityPlanel");
     }
 
     public void Card()

@@ -134,11 +134,20 @@ public class AccountTests : EngineTest
     {
         MonoSingleton<UIMgr>.GetInst().PushPanel("UserPanel");
         Do("wait 0.5");
-        Dropdown type = GameObject.Find("UserPanel/Drop_ChangeUserType").GetComponent<Dropdown>();
-        type.AddOptions(new System.Collections.Generic.List<string> { "学生", "教师" });
         Do("pick UserPanel/Drop_ChangeUserType 1");
         Do("wait 1");
         Assert.Equal("1", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["UserType"].ToString());
+        Do("pick UserPanel/Drop_ChangeUserType 0");
+        Do("wait 1");
+        Assert.Equal("0", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["UserType"].ToString());
+
+        // 钱包 and 任务 open the account security panel, whose arrow returns to the user page.
+        foreach (string button in new[] { "Btn_wallet", "Btn_task" })
+        {
+            Do("tap UserPanel/" + button);
+            Do("tap UserPanel_AccountSecurityPlanel/Btn_retrunArrow");
+            Assert.True(GameObject.Find("PanelLayer/UserPanel").activeInHierarchy);
+        }
 
         Do("tap UserPanel/Btn_AccountSecurity");
         Do("tap UserPanel_AccountSecurityPlanel/Btn_Logout");

@@ -13,6 +13,7 @@
 //                                         of the view with that name; made if missing; "/..." from the root, "/" the
 //                                         root itself), an array/List member of
 //                                         them a JSON array of such paths; an array/List of values a JSON array of values
+//                                         (a dropdown's "options": its texts, ["A","B"])
 //                                         ; an event member (a button's "onClick") takes its stored calls:
 //                                         [{"target":"path of a GameObject","method":"SetActive","argument":true}]
 //    "counts":{"m_Items":3},              element count for array/List members filled below ("member" or "Component.member")
@@ -291,6 +292,11 @@ namespace UnityEngine
                         items.Add(one);
                     }
                     value = MakeCollection(t, et, items);
+                    return true;
+                }
+                if (t == typeof(UI.Dropdown.OptionData) && v.ValueKind == JsonValueKind.String)
+                {
+                    value = new UI.Dropdown.OptionData(v.GetString());
                     return true;
                 }
                 if (t == typeof(string))
