@@ -258,7 +258,7 @@ namespace UnityEngine
                         MethodInfo m = Array.Find(typeof(GameObject).GetMethods(), x => x.Name == method && x.GetParameters().Length == argCount);
                         object argument = null;
                         if (m == null || (argCount == 1 && !Convert(arg, m.GetParameters()[0].ParameterType, n, root, out argument))) return false;
-                        ev.AddPersistentCall(target, m, argument);
+                        ev.AddPersistentCall(target, m, argCount == 1 ? new[] { argument } : new object[0]);
                     }
                     value = ev;
                     return true;

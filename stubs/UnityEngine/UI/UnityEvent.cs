@@ -19,15 +19,15 @@ namespace UnityEngine.Events
         {
             public Object target;
             public MethodInfo method;
-            public object argument;
+            public object[] arguments;
         }
 
         private readonly List<Delegate> m_Listeners = new List<Delegate>();
         private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        internal void AddPersistentCall(Object target, MethodInfo method, object argument)
+        internal void AddPersistentCall(Object target, MethodInfo method, object[] arguments)
         {
-            m_PersistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument });
+            m_PersistentCalls.Add(new PersistentCall { target = target, method = method, arguments = arguments });
         }
 
         protected void InvokePersistentCalls()
@@ -35,7 +35,7 @@ namespace UnityEngine.Events
             foreach (PersistentCall call in m_PersistentCalls.ToArray())
             {
                 if (call.target)
-                    call.method.Invoke(call.target, call.argument == null ? new object[0] : new[] { call.argument });
+                    call.method.Invoke(call.target, call.arguments);
             }
         }
 
