@@ -32,6 +32,7 @@ public class ACodeWindow : MonoBehaviour
 
         inputcode.onValueChanged.AddListener((string _s) =>
         {
+            isSsu = false;
             HideTip();
         });
         btnCancel.onClick.AddListener(Cancel);
