@@ -7,6 +7,7 @@
  * panel from the shared info.
  */
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
@@ -61,14 +62,14 @@ public class AccountPanel : MonoBehaviour
         foreach (var item in listToggles)
         {
             // Each toggle's name is used as a category id. Turning one on appends "," and the name
-            // unless Contains finds it in the string, e.g. "3" with "5" becomes "3,5"; turning one
-            // off removes every occurrence of the name and leaves its comma, e.g. "3,5" becomes
+            // unless it is already one of the comma-separated ids, e.g. "3" with "5" becomes "3,5"; turning one
+            // off empties every id equal to the name and leaves its comma, e.g. "3,5" becomes
             // "3,".
             item.onValueChanged.AddListener(value => 
             {
                 if (value)
                 {
-                    if(!info.m_strFocusCateId.Contains(item.name))
+                    if(!info.m_strFocusCateId.Split(',').ToList().Contains(item.name))
                     {
                         info.m_strFocusCateId = info.m_strFocusCateId + "," + item.name;
                         isFocusCateIdChanged = true;
@@ -76,7 +77,7 @@ public class AccountPanel : MonoBehaviour
                 }
                 else
                 {
-                    info.m_strFocusCateId = info.m_strFocusCateId.Replace(item.name, string.Empty);
+                    info.m_strFocusCateId = string.Join(",", info.m_strFocusCateId.Split(',').Select(id => id == item.name ? string.Empty : id).ToArray());
                     isFocusCateIdChanged = true;
                 }
             });
@@ -157,7 +158,7 @@ public class AccountPanel : MonoBehaviour
         
         if (info.m_strFocusCateId.Length >= 0)
         {
-            string[] ids = info.m_strFocusCateId.Split(',');
+            List<string> ids = info.m_strFocusCateId.Split(',').ToList();
             foreach (var item in listToggles)
             {
                 // Here membership is by whole id after splitting on commas, so empty entries left
