@@ -24,12 +24,15 @@ public class Action_AnimtorPlay : IResponse
     public bool roop;
     public float schedule;
     AnimationClip myClip;
+    Coroutine countRoutine;
     protected override void ActionImplement(GameObject acceptor)
     {
         Debug.Log("Action_AnimtorPlay");
         Animator animator = acceptor.GetComponent<Animator>();
         animator.enabled = true;
         schedule = 0;
+        if (countRoutine != null)
+            StopCoroutine(countRoutine);
         if (!cutClip)
         {
             int layer = animator.GetLayerIndex(LayerName);
@@ -42,7 +45,7 @@ public class Action_AnimtorPlay : IResponse
             // A looping run starts no coroutine, so it keeps playing and schedule stays 0.
             if (!roop)
             {
-                StartCoroutine(CountTime(animator));
+                countRoutine = StartCoroutine(CountTime(animator));
             }
         }
         else
@@ -56,7 +59,7 @@ public class Action_AnimtorPlay : IResponse
             end = total;
             animator.Play(animName, layer2, begin / total);
             animator.speed = 1;
-            StartCoroutine(CountTime(animator));
+            countRoutine = StartCoroutine(CountTime(animator));
         }
     }
     IEnumerator CountTime(Animator animator)
@@ -69,7 +72,7 @@ public class Action_AnimtorPlay : IResponse
         {
             yield return null;
             countTime += Time.deltaTime;
-            ntime = animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+            ntime = animator.GetCurrentAnimatorStateInfo(animator.GetLayerIndex(LayerName)).normalizedTime;
             schedule = (float)countTime / (float)second;
         }
         while (ntime < end / total || countTime < second);

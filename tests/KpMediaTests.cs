@@ -153,7 +153,9 @@ public class KpMediaTests : EngineTest
         Assert.Equal(1f, action.schedule);
         Assert.Equal(0f, animator.speed);
 
-        // Looping, it plays on.
+        // Looping, started while a timed run is still going, it plays on.
+        action.OnResponse();
+        EngineLoop.RunFor(0.5f);
         action.roop = true;
         action.OnResponse();
         EngineLoop.RunFor(2f);
