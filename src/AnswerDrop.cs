@@ -37,6 +37,7 @@ public class AnswerDrop : MonoBehaviour, IBeginDragHandler, IPointerDownHandler,
     }
 
     public void OnBeginDrag(PointerEventData eventData) {
+        this.oldDragHook = null;
         this.oldAnchoredPosition = this.rectTransfrom.anchoredPosition;
         // Without this, the pointer raycast would hit the dragged image itself and no hook
         // underneath could be detected.
@@ -123,8 +124,10 @@ public class AnswerDrop : MonoBehaviour, IBeginDragHandler, IPointerDownHandler,
             }
 
             imgRect.raycastTarget = true;
-        } catch {
+        } catch (Exception e) {
             Debug.LogError("AnswerDrop OnEndDrag 异常");
+            Debug.LogException(e);
+            imgRect.raycastTarget = true;
         }
 
     }
