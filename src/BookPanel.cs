@@ -127,6 +127,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
             if (value)
             {
                 InitBookCatalogWidget();
+                ChangeWidgetHeight();
             }
             IntroGo.SetActive(!value);
             contentGo.SetActive(value);
@@ -220,6 +221,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
 
     void UpdateCatalogWidgetInfo()
     {
+        m_CurrBID = -1;
         InitBookCatalogWidget();
     }
 
@@ -229,6 +231,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
     void UpdateCatalogWidgetInfoForExit()
     {
         CUserInfoManager.instance.m_UserInfo = new CUserInfo();
+        m_CurrBID = -1;
         InitBookCatalogWidget();
     }
 
@@ -352,7 +355,7 @@ public class BookPanel : UnityEngine.MonoBehaviour
         m_SectionInfos = new List<CSectionInfo>();
 
         int code = int.Parse(json["code"].ToString());
-        if (code != 0) { string msg = json["msg"].ToString(); Debug.Log("ResolverBooks Error!" + msg); return; }
+        if (code != 0) { m_CurrBID = -1; string msg = json["msg"].ToString(); Debug.Log("ResolverBooks Error!" + msg); return; }
         JsonData respData = json["data"];
         int count = respData.Count;
         for (int i = 0; i < count; i++)

@@ -82,6 +82,18 @@ public class HomeTests : EngineTest
         Do("wait 0.5");
         Assert.NotNull(GameObject.Find("TopLayer/PayTipWindow"));
         Assert.Equal(-1, opened);
+
+        // An activation (event 1201) reloads the shown book's catalogue, so its locked point opens.
+        Push("BookPanel", 1003);
+        Do("tap BookPanel/Tabs/m_ContentTog");
+        Do("wait 1");
+        Assert.True(GameObject.Find("m_Grid/ScetionItem/m_Grid").transform.GetChild(2).GetComponent<LPointItem>().m_KnowledgeInfo.m_IsLOCK);
+        Assert.Equal(0, int.Parse(Call(cb => Post.BookActivate("1003", "ACT-1003-0001", cb))["code"].ToString()));
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1201);
+        Do("wait 1");
+        point = GameObject.Find("m_Grid/ScetionItem/m_Grid").transform.GetChild(2).gameObject;
+        Assert.Equal("北京人", point.GetComponent<LPointItem>().m_lbPointName.text);
+        Assert.False(point.GetComponent<LPointItem>().m_KnowledgeInfo.m_IsLOCK);
     }
 
     [Fact]
