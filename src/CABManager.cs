@@ -303,6 +303,8 @@ public class CABManager : MonoBehaviour
             if (requester.version.Equals(info.m_ABVersion))
             {
                 //使用本地缓存
+                info.m_LastUseTime = System.DateTime.Now;
+                m_XMLInfoManager.UpdateABXMLInfo(info);
                 string ext = Path.GetExtension(requester.url);
                 DebugHelper.Log("AssetBundle从本地加载-->" + requester.url+","+info.m_ABPath);
                 // Only ".unity3d" files are opened as bundles. Other files complete with a null
@@ -363,6 +365,12 @@ public class CABManager : MonoBehaviour
             DebugHelper.Log("AssetBundle从网络加载-->"+requester.url);
 
             byte[] temp = webRequest.downloadHandler.data;
+            if (!string.IsNullOrEmpty(webRequest.error) || temp == null)
+            {
+                DebugHelper.LogError("AssetBundle下载失败-->" + requester.url + "," + webRequest.error);
+                ABOnLoaded(null, requester.url);
+                yield break;
+            }
 
             #region 保持到本地
             string localPath = HttpCode.writeableFilePath + "/knowledge/";
