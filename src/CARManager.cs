@@ -34,6 +34,8 @@ public class CARManager : MonoBehaviour
 
     private System.Action m_FirstCallback;
 
+    private bool m_bListRequesting = false;
+
     void Start()
     {
         // The first instance to run Start becomes the shared instance; any later one destroys its
@@ -56,6 +58,7 @@ public class CARManager : MonoBehaviour
 
     private void ResolverJsonData(JsonData json)
     {
+        m_bListRequesting = false;
 
         int code = int.Parse(json["code"].ToString());
         if (code != 0)
@@ -143,6 +146,10 @@ public class CARManager : MonoBehaviour
         // reply never reaches InitARWindow, so in that case the camera does not open.
         if (m_ARInfos.Count <= 0)
         {
+            if (m_bListRequesting)
+                return;
+
+            m_bListRequesting = true;
             GetKnowledgeByImgName();
             
             m_FirstCallback = () =>
