@@ -6,17 +6,21 @@ using UnityEngine;
 public class CARTargetEvent : MonoBehaviour
 {
     private System.Action m_Event;
+    private bool m_EnableInvoked;
 
     void Start()
     {
-        if (m_Event != null)
+        if (m_Event != null && !m_EnableInvoked)
             m_Event();
     }
 
     private void OnEnable()
     {
         if (m_Event != null)
+        {
             m_Event();
+            m_EnableInvoked = true;
+        }
     }
 
 
