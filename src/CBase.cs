@@ -140,7 +140,7 @@ public class CKImageInfo:CKUIBase
                     {
                         // Two overlapping requests for the same key keep the first sprite and
                         // still call back both times.
-                        if (!m_DicSpriteMap.ContainsKey(key))
+                        if (isSuccess && !m_DicSpriteMap.ContainsKey(key))
                         {
                             m_DicSpriteMap.Add(key, sprite);
                         }
@@ -284,6 +284,24 @@ public class CKTextInfo : CKUIBase
         return null;
     }
 
+    private string GetPart(List<CRichTextTarget> list, int index)
+    {
+        string result = string.Empty;
+        int count = 0;
+        for (int i = 0, i_max = list.Count; i < i_max; i++)
+        {
+            string[] segs = list[i].m_strText.Split('§');
+            int j = index - count;
+            if (j >= 0 && j < segs.Length && segs[j].Length > 0)
+            {
+                result += string.Format("<color=#{2}><size={0}>{1}</size></color>",
+                    list[i].m_nSize, segs[j], list[i].m_strColor);
+            }
+            count += segs.Length - 1;
+        }
+        return result;
+    }
+
     /// <summary>
     /// The joined text is split on '§'; the body is the part before the first '§', or the whole
     /// text if there is none.
@@ -306,7 +324,7 @@ public class CKTextInfo : CKUIBase
         {
            
 
-                m_strText = strings[0];
+                m_strText = GetPart(list, 0);
 
 
         }
@@ -335,7 +353,7 @@ public class CKTextInfo : CKUIBase
         string[] strings = m_strText.Split('§');
         if (strings.Length > 1)
         {
-            m_strText = strings[1];
+            m_strText = GetPart(list, 1);
         }
         else
         {
