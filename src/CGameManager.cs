@@ -414,6 +414,7 @@ public class CGameManager : MonoBehaviour
                     if (vhotfixAllUrl == null)
                     {
                         vhotfixAllUrl = CalHotfixAllURL_FromLuaRootURL(VExtend.JGetString(VExtend.JGetRef(VExtend.JGetRef(VExtend.JGetRef(kconf, "Base"), "info"), 0), "luaRootURL"));
+                        kpointHotfixUrlRoot_extract = GetHotfixURL(VExtend.JGetString(VExtend.JGetRef(VExtend.JGetRef(VExtend.JGetRef(kconf, "Base"), "info"), 0), "luaRootURL"));
                     }
                     VUnityInstance<VCoroutineMgr>.Instance.StartCoroutine(Main.rDownload(vhotfixAllUrl, (gotVHotfixAll, vhotfixAllData) =>
                     {
