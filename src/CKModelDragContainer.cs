@@ -35,8 +35,11 @@ public class CKModelDragContainer : MonoBehaviour ,IOcInterface
 
     private void Awake()
     {
-        // For UnityEngine.Object, ?? checks real null, not Unity's destroyed-object null.
-        m_Camera = m_Camera ?? GetComponentInChildren<Camera>();
+        // For UnityEngine.Object, ?? checks real null, not Unity's destroyed-object null, so == is used.
+        if (m_Camera == null)
+        {
+            m_Camera = GetComponentInChildren<Camera>();
+        }
         m_TargetSquarePrefab.gameObject.SetActive(false);
     }
 
