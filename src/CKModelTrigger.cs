@@ -13,7 +13,8 @@ public class CKModelTrigger : MonoBehaviour
 	{
 		// The collider and kinematic body are added only when missing; Unity reports trigger
 		// events only when one of the two colliding objects has a Rigidbody.
-		if (GetComponent<BoxCollider>() == null)
+		m_collider = GetComponent<BoxCollider>();
+		if (m_collider == null)
 		{
 			m_collider = base.gameObject.AddComponent<BoxCollider>();
 			m_collider.isTrigger = true;
