@@ -80,6 +80,7 @@ public class CKSPecialChemistrySummaryPanel : CKSpecialChemistryBasePanel
         {
             m_Summary_1.SetActive(true);
             m_Summary_2.SetActive(false);
+            m_Window.SetActive(true);
         }
     }
 
