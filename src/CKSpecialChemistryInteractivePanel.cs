@@ -493,7 +493,7 @@ public class CKSpecialChemistryInteractivePanel : MonoBehaviour {
 
         // Clicks over UI are ignored, so pressing a button on the panel never also grabs a lab
         // item behind it.
-        if (EventSystem.current.IsPointerOverGameObject()) {
+        if (EventSystem.current.IsPointerOverGameObject() && !isDrag) {
             return;
         }
 

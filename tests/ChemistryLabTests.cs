@@ -99,6 +99,16 @@ public class ChemistryLabTests : EngineTest
         EngineLoop.RunFor(1.2f);
         Assert.Equal(home, reagent.position);
 
+        // Let go over the UI, the drag still ends and the reagent goes back.
+        var over = new GameObject("Over", typeof(RectTransform), typeof(Canvas), typeof(GraphicRaycaster), typeof(Image));
+        over.transform.position = m_Cam.WorldToScreenPoint(new Vector3(2, 3, 0));
+        Press("Reagent", true);
+        Pointer(new Vector3(0, 3, 0), true);
+        Pointer(new Vector3(2, 3, 0), false);
+        Object.Destroy(over);
+        EngineLoop.RunFor(1.2f);
+        Assert.Equal(home, reagent.position);
+
         // A drop on the beaker plays the pour; its end opens the next step (the match box).
         Press("Reagent", true);
         Pointer(Find("Models/Lab0/Beaker").transform.position, true);
