@@ -83,9 +83,9 @@ public class CKSpecialChemistryIntroducePanel : CKSpecialChemistryBasePanel
     public override void OnActive(bool isActive)
     {
         base.OnActive(isActive);
-        if (isActive)
+        if (isActive && m_Buttons.Count > 0)
         {
-            // Selects the first button on show. This throws if Init created no buttons.
+            // Selects the first button on show, if Init created any buttons.
             OnShowBlackborad(int.Parse(m_Buttons[0].name));
         }
     }
