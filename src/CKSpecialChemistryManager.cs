@@ -78,6 +78,7 @@ public class CKSpecialChemistryManager : MonoSingleton<CKSpecialChemistryManager
 
     protected List<CKSpecialChemistryInteratInfo> interactInfos = new List<CKSpecialChemistryInteratInfo>();
     protected Dictionary<string, AudioClip> m_AudioClipDic = new Dictionary<string, AudioClip>();
+    private string m_PendingSoundUrl;
     CKnowledgeQAPanelCartoonByChemistry cartoonPanel;
     CKSpecialChemistryIntroducePanel introducePanel;
     CKSpecialChemistryInteractiveRootPanel interactivePanel;
@@ -735,18 +736,22 @@ public class CKSpecialChemistryManager : MonoSingleton<CKSpecialChemistryManager
         {
             if (m_AudioSource != null)
             {
+                m_PendingSoundUrl = url;
                 // Clips are cached by URL; only the first request downloads, later ones reuse the
                 // stored clip.
                 if (!m_AudioClipDic.ContainsKey(url))
                 {
                     Singleton<NetworkMgr>.GetInst().GetAudioClip(url, delegate (bool isSuccess, string msg, AudioClip clip)
                     {
-                        // The download is asynchronous, so a step change during loading does not
-                        // cancel it; when it completes the clip is set and played anyway if voice
-                        // is on.
+                        // The download is asynchronous; when it completes the clip is cached, and
+                        // it is set and played only if it is still the latest requested sound.
                         if (clip != null)
                         {
-                            m_AudioClipDic.Add(url, clip);
+                            m_AudioClipDic[url] = clip;
+                            if (m_PendingSoundUrl != url)
+                            {
+                                return;
+                            }
                             m_AudioSource.clip = clip;
                             // Playback restarts from 0 only when voice is enabled; otherwise the
                             // clip is just assigned so the voice toggle can start it later.
@@ -781,6 +786,7 @@ public class CKSpecialChemistryManager : MonoSingleton<CKSpecialChemistryManager
 
     private void StopPlaySound()
     {
+        m_PendingSoundUrl = null;
         if (m_AudioSource != null)
         {
             m_AudioSource.Stop();
@@ -829,9 +835,12 @@ public class CKSpecialChemistryManager : MonoSingleton<CKSpecialChemistryManager
     /// </summary>
     /// <param name="isActive"></param>
     public void ActiveNewFovCtrol(bool isActive){
-        // Throws when the model camera had no CKSpecialChemistryNewFovControl, since newFovCtrol
-        // is then null.
-        newFovCtrol.enabled = isActive;
+        // Does nothing when the model camera had no CKSpecialChemistryNewFovControl, since
+        // newFovCtrol is then null.
+        if (newFovCtrol != null)
+        {
+            newFovCtrol.enabled = isActive;
+        }
     }
 
     protected override void OnDestroy()
