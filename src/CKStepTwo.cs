@@ -45,15 +45,18 @@ public class CKStepTwo : CKSportState
         runAnim.transform.gameObject.SetActive(true);
         runAnim[playAnim].normalizedTime = 0;
         runAnim.Play(playAnim);
+        hasSwapped = false;
     }
 
     private bool isFirst = true;
+    private bool hasSwapped;
     public override void Tick()
     {
-        // Fires whenever runAnim is past 0.8 while rootAnim is hidden; it shows rootAnim, stops
-        // runAnim and raises isInit for the narration check below.
-        if (runAnim[playAnim].normalizedTime > 0.8f && !rootAnim.gameObject.activeSelf)
+        // Fires once per entry when runAnim is past 0.8 while rootAnim is hidden; it shows rootAnim,
+        // stops runAnim and raises isInit for the narration check below.
+        if (!hasSwapped && runAnim[playAnim].normalizedTime > 0.8f && !rootAnim.gameObject.activeSelf)
         {
+            hasSwapped = true;
             MoveCamera();
             rootAnim.gameObject.SetActive(true);
             runAnim.gameObject.SetActive(false);
