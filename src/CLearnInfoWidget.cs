@@ -51,7 +51,7 @@ public class CLearnInfoWidget : MonoBehaviour
         // The collection grid's height can change after items are laid out, so it is polled each
         // frame and the panel is resized only when it differs from the last height applied.
         Vector2 temp = m_CollectionItemGrid.sizeDelta;
-        if (m_CollectionWidgetHeight != temp.y)
+        if (m_CollectionWidgetHeight != temp.y + 80)
         {
             SetCollectionWidgetHeight(temp);
         }
