@@ -192,6 +192,8 @@ public class CSearchBar : MonoBehaviour
 
             m_SearchItems[i].gameObject.SetActive(true);
         }
+
+        UpdateSearchGridsize(m_nKeyCount);
     }
 
     public void ClearSearchGrid()
