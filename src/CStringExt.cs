@@ -180,10 +180,10 @@ public static class CStringExt
     {
         if (!string.IsNullOrEmpty(str))
         {
-            // Any text at least limitLenght long is cut and always gets addEndStr. With the
-            // defaults, a 12-character string comes back as itself plus "..." although nothing was
-            // removed; shorter text is returned as is.
-            if (str.Length >= limitLenght)
+            // Any text longer than limitLenght is cut and always gets addEndStr. With the
+            // defaults, a 12-character string comes back as itself; shorter text is returned as
+            // is.
+            if (str.Length > limitLenght)
             {
                 // Substring needs startIndex + limitLenght to stay within the string. With a
                 // nonzero startIndex, a string only slightly longer than the limit throws
@@ -638,9 +638,9 @@ public static class CStringExt
             for (int i=0;i< count; i++)
             {
                 JsonData platform = data["Platform"][i];
-                // Each element is stored through ToJson, so a string element is kept with its
-                // surrounding quotation marks.
-                hbookInfo.Platform.Add(platform.ToJson());
+                // A string element is stored as its text; any other element is stored through
+                // ToJson.
+                hbookInfo.Platform.Add(platform.IsString ? (string)platform : platform.ToJson());
 
             }
 
