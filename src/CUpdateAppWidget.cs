@@ -82,13 +82,23 @@ public class CUpdateAppWidget : MonoBehaviour {
             webRequest.SendWebRequest();
             while (!webRequest.isDone) {
                 float pro = webRequest.downloadProgress;
-                float tb = float.Parse(totalBytes) / 1024;
-                float cb = (float)(webRequest.downloadedBytes) / 1024;
-                m_ProgressSlider.value = ((cb * 10000 / tb) * 0.0001f);
+                float tb;
+                if (float.TryParse(totalBytes, out tb) && tb > 0) {
+                    tb = tb / 1024;
+                    float cb = (float)(webRequest.downloadedBytes) / 1024;
+                    m_ProgressSlider.value = ((cb * 10000 / tb) * 0.0001f);
+                } else {
+                    m_ProgressSlider.value = pro;
+                }
                 yield return new WaitForEndOfFrame();
 
             }
            
+            if (!string.IsNullOrEmpty(webRequest.error)) {
+                m_ProgressSlider.gameObject.SetActive(false);
+                m_btnUpdate.gameObject.SetActive(true);
+                yield break;
+            }
             byte[] bytes = webRequest.downloadHandler.data;
             File.WriteAllBytes(path, bytes);
             InstallApp(path);

@@ -132,6 +132,16 @@ public class SettingsTests : EngineTest
         string apk = Path.Combine(Application.persistentDataPath, "textbook-1.0.5.apk");
         Assert.StartsWith("APK stand-in", File.ReadAllText(apk));
         Assert.Contains(AndroidHost.Calls, c => c.StartsWith("install(") && c.Contains("textbook-1.0.5.apk"));
+
+        // A package the server doesn't have is neither saved nor installed, and Update comes back.
+        CUserInfoManager.instance.m_LoadAppPath = PlayerHost.ServerUrl + "res/app/textbook-9.9.9.apk";
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI("CUpdateAppWidget", UILAYER.MID);
+        Do("wait 0.1");
+        Do("tap CUpdateAppWidget/m_btnUpdate");
+        Do("wait 1");
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "textbook-9.9.9.apk")));
+        Assert.DoesNotContain(AndroidHost.Calls, c => c.Contains("textbook-9.9.9.apk"));
+        Assert.Contains("m_btnUpdate", Do("screen"));
     }
 
     [Fact]
