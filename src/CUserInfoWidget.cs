@@ -696,8 +696,8 @@ public class CUserInfoWidget : MonoBehaviour {
 
         ofn.defExt = "JPG";//显示文件的类型
 
-        //OFN_EXPLORER|OFN_FILEMUSTEXIST|OFN_PATHMUSTEXIST| OFN_ALLOWMULTISELECT|OFN_NOCHANGEDIR
-        ofn.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000200 | 0x00000008;
+        //OFN_EXPLORER|OFN_FILEMUSTEXIST|OFN_PATHMUSTEXIST|OFN_NOCHANGEDIR
+        ofn.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000008;
 
         //导入时是打开对话框  
         if (WindowDll.GetOpenFileName(ofn))
@@ -726,6 +726,10 @@ public class CUserInfoWidget : MonoBehaviour {
         }
         else
         {
+            if (m_TempImage != null)
+            {
+                Destroy(m_TempImage);
+            }
             m_TempImage = www.texture;
             Singleton<PostMgr>.GetInst().UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
         }
