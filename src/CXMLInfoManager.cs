@@ -250,7 +250,7 @@ public class CXMLInfoManager {
 
 
     /// <summary>
-    /// Errors are swallowed, for example a missing XmlInfo root when the file was absent.
+    /// Errors are swallowed; a missing XmlInfo root is created when the file was absent.
     /// </summary>
     public void UpdateTokenXMLInfo(string token) {
         try
@@ -268,6 +268,11 @@ public class CXMLInfoManager {
     {
         //查找<XmlInfo>
         XmlNode xn1 = xmlDoc.SelectSingleNode("XmlInfo");
+        if (null == xn1)
+        {
+            xn1 = xmlDoc.AppendChild(xmlDoc.CreateElement("XmlInfo"));
+            xn1.AppendChild(xmlDoc.CreateElement("Info"));
+        }
         foreach (XmlElement xe in xn1.ChildNodes)//遍历XmlInfo的所有子节点
         {
             // Sets the token on every child element, since GetAttribute never returns null.
@@ -290,6 +295,11 @@ public class CXMLInfoManager {
         {
             UpdateXML("GUIXml", (XmlDocument doc) => {
                 XmlNode xn1 = doc.SelectSingleNode("EnterInfo");
+                if (null == xn1)
+                {
+                    xn1 = doc.AppendChild(doc.CreateElement("EnterInfo"));
+                    xn1.AppendChild(doc.CreateElement("Info"));
+                }
                 foreach (XmlElement xe in xn1.ChildNodes)
                 {
                     if (xe.GetAttribute("count") != null)
@@ -326,6 +336,10 @@ public class CXMLInfoManager {
     {
         //查找<XmlInfo>
         XmlNode xn1 = xmlDoc.SelectSingleNode("XmlInfo");
+        if (null == xn1)
+        {
+            xn1 = xmlDoc.AppendChild(xmlDoc.CreateElement("XmlInfo"));
+        }
 
         foreach (XmlElement xe in xn1.ChildNodes)//遍历XmlInfo的所有子节点
         {
