@@ -199,16 +199,13 @@ public class CardDetialPanel:BasePanel {
         // Each entry left in the list after filtering gets one pooled item, passed its position i.
         for (int i=0;i<cardDetialInfo_List.Count;i++)
         {
-            for (int j=0;j<cardDetialInfo_List[i].Platform.Count;j++)
+            // A course stays listed only where its platform list names this platform; removing
+            // while indexing by i shifts later entries down one place, so position i is checked again.
+            if (!cardDetialInfo_List[i].Platform.Contains(Singleton<PostMgr>.GetInst().GetPlatformType))
             {
-                if (cardDetialInfo_List[j].Platform.Equals(Singleton<PostMgr>.GetInst().GetPlatformType))
-                {
-                    // Removing while indexing by i shifts later entries down one place, so after a
-                    // removal position i holds the next entry.
-                    cardDetialInfo_List.Remove(cardDetialInfo_List[i]);
-                    break;
-                }
-
+                cardDetialInfo_List.RemoveAt(i);
+                i--;
+                continue;
             }
 
 

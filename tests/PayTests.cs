@@ -187,6 +187,12 @@ public class PayTests : EngineTest
         Do("tap Used");
         Do("wait 1");
         Assert.True(GameObject.Find("m_CardItemContainer/CardItem/Have").activeSelf);
+        // Coupon 2 names one course and three platforms: its course is listed too.
+        CardInfo.instance = new CardInfo { m_CardId = "2" };
+        MonoSingleton<UIMgr>.GetInst().OpenTopOrMidUI(EPanelType.CardDetialPanel, UILAYER.MID);
+        Do("wait 1");
+        Do("tap CardDetialPanel/m_UseCard_BT");
+        Assert.NotNull(GameObject.Find("m_CardBookItemContainer/CardBookItem"));
     }
 
     [Fact]
