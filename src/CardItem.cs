@@ -59,8 +59,9 @@ public class CardItem : MonoBehaviour
         if (cardInfo.m_UseType == "1") {
             m_UseType.text = "使用平台：全平台";
         }
-        // Adds another listener on each Init, so a row that has been reused runs UseCard once for
-        // every Init it has received.
+        // Clears the listener from any earlier Init first, so a row that has been reused runs
+        // UseCard once per click.
+        m_UseCard_BT.onClick.RemoveListener(UseCard);
         m_UseCard_BT.onClick.AddListener(UseCard);
         switch (_status)
         {
