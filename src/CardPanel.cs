@@ -54,7 +54,8 @@ public class CardPanel : BasePanel
         }
         CardItemPool = new ObjectPoolSystem.CObjectPoolManager<CardItem>();
         CardItemPool.InitUIPool(m_CardItem, 10, 20, m_CardItemPool.gameObject, "CardItem");
-        Singleton<PostMgr>.GetInst().GetUserCard(status,ResolverAllOrder);
+        int firstSerial = ++requestSerial;
+        Singleton<PostMgr>.GetInst().GetUserCard(status, json => { if (firstSerial == requestSerial) ResolverAllOrder(json); });
         m_Btn_Retrun.onClick.AddListener(()=> { MonoSingleton<UIMgr>.GetInst().PushPanel(EPanelType.UserPanel); Singleton<EventMgr>.GetInst().EventTrigger((int)EventEnum.ToggleStatus,2); });
 
     }
@@ -91,6 +92,7 @@ public class CardPanel : BasePanel
     
 
     private string status = "3";
+    private int requestSerial = 0;
     private int GetTabIndex(string tabName)
     {
         int result = -1;
@@ -117,7 +119,8 @@ public class CardPanel : BasePanel
         }
 
         CardItemList.Clear();
-        Singleton<PostMgr>.GetInst().GetUserCard(status,ResolverAllOrder);
+        int serial = ++requestSerial;
+        Singleton<PostMgr>.GetInst().GetUserCard(status, json => { if (serial == requestSerial) ResolverAllOrder(json); });
     }
 
 
