@@ -103,15 +103,17 @@ public class ChemistryKnowledgeManager : MonoBehaviour
         //解析实验UI
         try
         {
-            // Any exception from the experiment panels is swallowed, so a bad "experimentinfo"
-            // node never stops the completion callback.
+            // Any exception from the experiment panels is logged and reported, so a bad
+            // "experimentinfo" node never stops the completion callback.
             if (json.Contains("experimentinfo"))
             {
                 ResolverExperimentPanel(json["experimentinfo"], objectcallback);
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogError(e.Message);
+            Singleton<EventMgr>.GetInst().EventTrigger(EventID.LOADING_ERROR);
         }
        
 
@@ -551,9 +553,8 @@ public class ChemistryKnowledgeManager : MonoBehaviour
             GameObject target = (GameObject)Resources.Load("K/Experiment/" + exp.path, typeof(GameObject));
             if (target == null)
             {
-                // return, not continue: a missing prefab drops this and every later panel, and
-                // callback is never invoked.
-                return;
+                // A missing prefab skips only this panel.
+                continue;
             }
             GameObject chilObj = UIHelper.AddUIChild(target, m_KnowledgeManager.m_KUIManager.m_UIParent);
             chilObj.name += exp.m_id;

@@ -59,6 +59,10 @@ public class ChemistryTests : EngineTest
         chem.ResolverExpItemList(JsonMapper.ToObject("[{'id':'720','name':'仪器','enventid':'302','imageinfos':[{'id':'721','url':'','name':'集气瓶'}]}]"), (id, go) => made[id] = go);
         Assert.Equal("向上排空气法", made[711].GetComponent<CKListToggle>().m_Text.text);
         Assert.Equal("集气瓶", made[721].GetComponentInChildren<Text>().text);
+        // An experiment panel whose prefab is missing is skipped; the ones after it are still made.
+        string exp = "{'id':'ID','path':'PATH','enventid':'304','title':'t','iconpath':'','imgURL':'','content':''}";
+        chem.ResolverExperimentPanel(JsonMapper.ToObject("[" + exp.Replace("ID", "740").Replace("PATH", "Missing") + "," + exp.Replace("ID", "741").Replace("PATH", "ExperimentPanel") + "]"), (id, go) => made[id] = go);
+        Assert.True(made.ContainsKey(741));
         CKEventManager.instance.NotifyKListener(302);
         Assert.Equal(Vector3.one, made[720].transform.localScale);
 
