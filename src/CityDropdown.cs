@@ -76,6 +76,7 @@ public class CityDropdown : MonoBehaviour
     //解析学校列表json
     private void ResolverSchoolList(JsonData json)
     {
+        FreeDropdownItems();
         int code = int.Parse(json["code"].ToString());
         if (code != 0)
         {
@@ -232,10 +233,10 @@ public class CityDropdown : MonoBehaviour
             if (m_DropdownItems[i].m_DropdownItemInfo.m_strFirstChar.CompareTo(key) == 0)
             {
                 // A row is scrolled to only if more than 13 rows follow it. Otherwise the value is
-                // 0. For example, a match at 20 of 100 rows gives 0.2.
+                // 0, the bottom. For example, a match at 20 of 100 rows gives 0.8 (1 is the top).
                 if (length - i > 13)
                 {
-                    m_Scrollbar.value = (i * 1.0f / length);
+                    m_Scrollbar.value = (1f - i * 1.0f / length);
                 }
                 else
                 {
