@@ -169,7 +169,7 @@ public class City_Data : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHa
         for (int i = _nowList; i < _itemNum + _nowList; ++i)
         {
             // Child order under _itemParent must match spawn order; row i-_nowList shows entry i.
-            _itemParent.GetChild(i - _nowList).GetComponent<Text>().text = _districts[i].Name;
+            _itemParent.GetChild(i - _nowList).GetComponent<Text>().text = i < _districts.Count ? _districts[i].Name : "";
         }
         _itemParent.GetChild(3).GetComponent<Text>().fontSize = 46;// 把中间的文字字体变大
     }
@@ -182,16 +182,16 @@ public class City_Data : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHa
         if (isMove)
         {
             Singleton<PostMgr>.GetInst().GetDistrict(_districts[_nowList + 3].Id, _areaView.GetComponent<Aera_Data>().Init);
-            _onClick = true;
             isMove = false;
         }
+        _onClick = true;
        
     }
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // _onClick is cleared on drag start and restored only after a moving drag ends.
-        if (_onClick)
+        // _onClick is cleared on drag start and restored when the drag ends.
+        if (_onClick && _districts.Count > _nowList + 3)
         {
             Singleton<PostMgr>.GetInst().GetDistrict(_districts[_nowList + 3].Id, _areaView.GetComponent<Aera_Data>().Init);
 
