@@ -137,15 +137,14 @@ public class CollectPanel : UnityEngine.MonoBehaviour
             }
             CreatCollectionBookItem(info);
         }
+        m_NoSearch.SetActive(m_CollectionBooks.Count <= 0);
     }
 
     public void CreatCollectionBookItem(CollectionBookInfo info)
     {
-        // A book with no favourited points shows the empty notice, even if other books already
-        // added rows.
+        // A book with no favourited points adds no rows; the empty notice is decided after all books.
         if (info.m_KnowledgeInfos.Count <= 0)
         {
-            m_NoSearch.SetActive(true);
             return;
         }
         for (int i = 0; i < info.m_KnowledgeInfos.Count; i++)
