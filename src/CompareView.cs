@@ -79,7 +79,7 @@ public class CompareView : MonoBehaviour
                 // Releasing more than half the caption's width or height away from its screen
                 // centre counts as a successful drag-out; otherwise it fails. Either way the model
                 // snaps back beside its caption before the callback runs.
-                if (Mathf.Abs(outVewort.x - Input.mousePosition.x) > inDragModle.listUi.rect.width * 0.5f || Mathf.Abs(outVewort.y - Input.mousePosition.y) > inDragModle.listUi.rect.height * 0.5f)
+                if (Mathf.Abs(outVewort.x - Input.mousePosition.x) > inDragModle.listUi.rect.width * runtime.canvas.scaleFactor * 0.5f || Mathf.Abs(outVewort.y - Input.mousePosition.y) > inDragModle.listUi.rect.height * runtime.canvas.scaleFactor * 0.5f)
                 {
                     SetBeginModlePos(inDragModle);
                     actionDragEnd?.Invoke(inDragModle.go.gameObject);
