@@ -46,7 +46,14 @@ public class DownLoadTable : MonoBehaviour
     {
         UnityWebRequest webRequest = UnityWebRequest.Get(url);
         yield return webRequest.SendWebRequest();
+        if (!string.IsNullOrEmpty(webRequest.error))
+        {
+            Debug.LogError(webRequest.error);
+            webRequest.Dispose();
+            yield break;
+        }
         byte[] File = webRequest.downloadHandler.data;
+        webRequest.Dispose();
         // .docx is always appended to the chosen path. FileMode.Create overwrites any existing
         // file of that name.
         FileStream nFile = new FileStream(path + ".docx", FileMode.Create);
