@@ -62,14 +62,17 @@ public class EventBreakRegister : MonoBehaviour
     bool IsHoverUI()
     {
         bool hover = false;
-        // Only the first touch is tested, so a plain mouse press with no touch never starts a
-        // pause.
+        // Only the first touch is tested; with no touch, the mouse pointer is tested.
         if (Input.touchCount > 0)
         {
             if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
             {
                 hover = true;
             }
+        }
+        else if (EventSystem.current.IsPointerOverGameObject())
+        {
+            hover = true;
         }
         return hover;
     }
