@@ -19,13 +19,12 @@ public class EventMgr : Singleton<EventMgr>
     List<Action> AsyncThreadAction = new List<Action>();
     /// <summary>
     /// Drains queued actions one at a time until the queue is empty, and the default of -1 means no
-    /// cap. With a cap, nIndex is incremented before the comparison, so nMaxAction = 3 passes the
-    /// test for nIndex 1 and 2 and runs at most two actions.
+    /// cap. With a cap, at most nMaxAction actions run, e.g. 3 runs three actions, and 0 runs none.
     /// </summary>
     public void UpdateAction(int nMaxAction = -1)
     {
         int nIndex = 0;
-        while(nMaxAction == -1 || (++nIndex) < nMaxAction)
+        while(nMaxAction == -1 || nIndex++ < nMaxAction)
         {
             if(!UpdateAction())
             {
@@ -48,6 +47,10 @@ public class EventMgr : Singleton<EventMgr>
             // Removal happens after the call, so an action that throws stays at the front of the
             // queue.
             AsyncThreadAction.Remove(AsyncThreadAction[0]);
+        }
+        else
+        {
+            AsyncThreadAction.RemoveAt(0);
         }
         if(AsyncThreadAction.Count <=0)
             return false;
