@@ -310,6 +310,10 @@ public class FeatureLable : MonoBehaviour
     }
     public void UpdataLable()
     {
+        if (eye == null)
+        {
+            return;
+        }
         foreach (var lt in pointList)
         {
             // The label follows the point's own active flag, not its hierarchy.
