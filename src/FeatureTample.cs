@@ -73,7 +73,7 @@ public class FeatureTample : MonoBehaviour
             runtime.lineRT.pivot = povit;
             runtime.text_1.anchorMax = povit;
             runtime.text_1.anchorMin = povit;
-            runtime.text_1.pivot = new Vector2(1 - contentOffset.x, 0 - contentOffset.y);
+            runtime.text_1.pivot = new Vector2(1 + contentOffset.x, 0 - contentOffset.y);
             //内容的锚点
             rectConten.pivot = povit;
             //内容的位置
