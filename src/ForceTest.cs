@@ -43,9 +43,9 @@ public class ForceTest : MonoBehaviour
             {
                 Debug.LogError("m_Transform.position - myTransform.position" +(myTransform.position - currentPos));
 
-                // The force's size equals that starting distance; isFinishImpact then stops all
+                // The impulse's size equals that starting distance; isFinishImpact then stops all
                 // further updates.
-                myRigidbody.AddForce(myTransform.position - currentPos, ForceMode.Force);
+                myRigidbody.AddForce(myTransform.position - currentPos, ForceMode.Impulse);
                 isFinishImpact = true;
                 Debug.LogError("啦啦啦啦");
             }
