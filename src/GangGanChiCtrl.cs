@@ -323,6 +323,13 @@ public class GangGanChiCtrl : MonoBehaviour
         {
             dis = 80;
         }
+        for (int i = 0; i < pointDao.Length; i++)
+        {
+            for (int j = 0; j < pointDao[i].haveFamas.Count; j++)
+            {
+                pointDao[i].haveFamas[j].transform.SetParent(gangganchiRoot.transform);
+            }
+        }
         // A positive Z angle tilts the beam toward the left (heavier) side.
         if (left > right)
         {
@@ -551,15 +558,16 @@ public class GangGanChiCtrl : MonoBehaviour
 
         /// <summary>
         /// The base positions are captured on the first call after each reset. Weights added after
-        /// that call have no entry in initFamaTransDongTai.
+        /// that call get their entry in initFamaTransDongTai on the next call.
         /// </summary>
         public void DongTaiYiDong(float dis,float hDis)
         {
             //一次有效
-            if (isFirstDongTai)
+            if (isFirstDongTai || initFamaTransDongTai.Length < haveFamas.Count)
             {
-                initFamaTransDongTai = new Vector3[haveFamas.Count];
-                for (int i = 0; i < haveFamas.Count; i++)
+                int start = isFirstDongTai ? 0 : initFamaTransDongTai.Length;
+                Array.Resize(ref initFamaTransDongTai, haveFamas.Count);
+                for (int i = start; i < haveFamas.Count; i++)
                 {
                     initFamaTransDongTai[i] = haveFamas[i].transform.localPosition;
                 }
