@@ -87,7 +87,7 @@ public class GenDynamicColliderConf : MonoBehaviour
     {
         JsonData conf = new JsonData();
         
-        var child = this.transform.GetChild(0);
+        var child = this.transform;
         // GetComponentInChildren also checks this object itself before its descendants, so the
         // transform used may be the root's own.
         child = GetComponentInChildren<Collider>().transform;
