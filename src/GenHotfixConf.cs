@@ -127,6 +127,10 @@ public class GenHotfixConf : MonoBehaviour
         {
             if (!Directory.Exists(fromPath))
             {
+                if (!File.Exists(fromPath))
+                {
+                    return;
+                }
                 FileInfo file = new FileInfo(fromPath);
                 if (withoutMeta && file.Extension == ".meta")
                 {
