@@ -92,6 +92,7 @@ public class GenKKPlugin_ClickModel : MonoBehaviour
         }
         else
         {
+            __models.SetJsonType(JsonType.Array);
             GenDynamicColliderConf[] gdccs_ = transform.GetComponentsInChildren<GenDynamicColliderConf>(true);
             List<JsonData> colliders = new List<JsonData>();
             for(int i = 0, count = gdccs_.Length; i < count; ++i)

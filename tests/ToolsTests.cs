@@ -101,6 +101,12 @@ public class ToolsTests : EngineTest
             Assert.True(data.IsArray || data.ContainsKey("plugin"), tool.type.Name + ": " + json);
             Assert.True(json.Replace(" ", "").Contains(tool.part), tool.type.Name + ": " + json);
         }
+        // A model with no collider conf yet gets an empty models list.
+        foreach (Type type in new[] { typeof(GenKKPlugin_ClickModel), typeof(GenKKPlugin_Drag2DTo3D_CreateColliderAsChild), typeof(GenKKPlugin_DrawLine), typeof(GenKKPlugin_DrawLine3D) })
+        {
+            type.GetMethod("Gen").Invoke(new GameObject("bare").AddComponent(type), null);
+            Assert.True(JsonMapper.ToObject(errors[errors.Count - 1])["models"].IsArray, type.Name + ": " + errors[errors.Count - 1]);
+        }
     }
 
     [Fact]
