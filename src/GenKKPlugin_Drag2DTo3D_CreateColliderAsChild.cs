@@ -51,6 +51,7 @@ public class GenKKPlugin_Drag2DTo3D_CreateColliderAsChild : MonoBehaviour
         }
 
         JsonData __models = new JsonData();
+        __models.SetJsonType(JsonType.Array);
         for(int i = 0, count = colliders.Count; i < count; ++i)
         {
             var collider_ = colliders[i];
