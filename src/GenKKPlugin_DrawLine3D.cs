@@ -65,6 +65,7 @@ public class GenKKPlugin_DrawLine3D : MonoBehaviour
         double drawWidth = DrawWidth;
 
         JsonData __models = new JsonData();
+        __models.SetJsonType(JsonType.Array);
         for(int i = 0, count = colliders.Count; i < count; ++i)
         {
             var collider_ = colliders[i];
