@@ -50,6 +50,7 @@ public class GeoRayClassify : MonoBehaviour
         tips_Txt.gameObject.SetActive(true);
         tips_Txt.transform.localScale = Vector3.zero;
         tips_Txt.transform.DOScale(1, 0.3f);
+        StopAllCoroutines();
         StartCoroutine(CountDown());
     }
     /// <summary>
