@@ -45,11 +45,13 @@ public class GeoRayDicClassify : MonoBehaviour
         // 判断 UI 是否位于最上层   可叠加，目前为了方便阅读，只判断现有一个
         if (m_geoRayClassifyBase.GetCollider2D("UICamera") != null && Physics.Raycast(ray, out hitInfo))
         {
-            // Indexing the dictionary throws when the hit object has no entry in the inspector
-            // list.
-            Debug.LogError(m_DicClassify[hitInfo.collider.gameObject]);
+            // A hit object with no entry in the inspector
+            // list is ignored.
+            string category;
+            if (!m_DicClassify.TryGetValue(hitInfo.collider.gameObject, out category)) return;
+            Debug.LogError(category);
             // The object's category is compared with what GetCollider2D returns for the UI camera.
-            if (m_DicClassify[hitInfo.collider.gameObject].Equals(m_geoRayClassifyBase.GetCollider2D("UICamera")))
+            if (category.Equals(m_geoRayClassifyBase.GetCollider2D("UICamera")))
             {
                 hitInfo.collider.gameObject.SetActive(false);
                 count++;
