@@ -376,6 +376,11 @@ public class GeographyKnowledgeManager : MonoBehaviour
                    string version = CUserInfoManager.instance.m_CurrKnowledgeVersion;
                     CABManager.instance.LoadAssetBundle(url, version, (bundleUrl, ab) =>
                    {
+                       if (ab == null)
+                       {
+                           Debug.LogError("ab==null-->" + url + "," + version);
+                           return;
+                       }
                        // If the asset cannot be loaded, return leaves the loop, so none of this
                        // entry's labels are created.
                        for (int index = 0; index < labelList.Count; index++)
