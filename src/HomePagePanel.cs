@@ -155,7 +155,7 @@ public class HomePagePanel : MonoBehaviour
         for (int i = itemBooksContainer.childCount - 1; i > -1; i--)
         {
             var item = itemBooksContainer.GetChild(i);
-            if (item.gameObject.activeSelf)
+            if (item.gameObject.activeSelf && item.gameObject != itemPlaceholder)
             {
                 Destroy(item.gameObject);
             }
