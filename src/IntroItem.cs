@@ -5,6 +5,7 @@ using UnityEngine.UI;
 public class IntroItem : MonoBehaviour
 {
     private Image image;
+    private int loadVersion;
 
     private void Awake()
     {
@@ -18,12 +19,13 @@ public class IntroItem : MonoBehaviour
     {//优先获取本地资源
         // Cleared so a reused item shows nothing while a network load is pending.
         image.sprite = null;
+        int version = ++loadVersion;
         Sprite s = SetSpr?.Invoke(url);
         if (s == null)
         {
             Singleton<NetworkMgr>.GetInst().GetSprite(url, (isSuccess, msg, sprite) => {
                 // On failure the sprite stays null and callback is never invoked.
-                if (isSuccess)
+                if (isSuccess && version == loadVersion)
                 {
                     image.sprite = sprite;
                     image.SetNativeSize();
