@@ -232,6 +232,11 @@ public class LSectionItem : MonoBehaviour
         {
             DisPlayGrid();
         }
+        else
+        {
+            SetItemHeight();
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(LIN_LISTENCODE.NAVCONTENT_CHANGEHEIGHT);
+        }
     }
     //调用支付窗口
     private void PayWindow()
