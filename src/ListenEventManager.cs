@@ -46,9 +46,9 @@ public class ListenEventManager
     public void UpdateAction(int nMaxAction = -1)
     {
         int nCurCount = 0;
-        // With nMaxAction -1 this drains until the list is empty; otherwise the pre-increment
-        // allows nMaxAction - 1 calls, e.g. 3 runs two actions, and 1 or 0 runs none.
-        while (nMaxAction == -1 || ++nCurCount < nMaxAction)
+        // With nMaxAction -1 this drains until the list is empty; otherwise at most nMaxAction
+        // calls run, e.g. 3 runs three actions, and 0 runs none.
+        while (nMaxAction == -1 || nCurCount++ < nMaxAction)
         {
             //如果执行方法不存在，则跳出
             if (UpdateAction() == false)
@@ -278,7 +278,7 @@ public class ListenEventManager
     /// <param name="map">判断main线程和子线程的map</param>
     private void NotifyListenerHasChange(int constCode, Hashtable map)
     {
-        List<UserInfoChangeDelegate> listDelegate = (List<UserInfoChangeDelegate>)map[constCode];
+        List<UserInfoChangeDelegate> listDelegate = new List<UserInfoChangeDelegate>((List<UserInfoChangeDelegate>)map[constCode]);
         for (int i = 0; i < listDelegate.Count; i++)
         {
             UserInfoChangeDelegate selfEvent = listDelegate[i];
@@ -309,7 +309,7 @@ public class ListenEventManager
     /// <param name="arg1">交互数据</param>
     private void NotifyListenerHasChange<T>(int constCode, T arg1, Hashtable map)
     {
-        List<Action<T>> listDelegate = (List<Action<T>>)map[constCode];
+        List<Action<T>> listDelegate = new List<Action<T>>((List<Action<T>>)map[constCode]);
         for (int i = 0; i < listDelegate.Count; i++)
         {
             Action<T> selfEvent = listDelegate[i];
