@@ -42,6 +42,11 @@ public class LuaAdapter : MonoBehaviour
                 loader.ReleaseAssetBundle();
             }
         }
+        if (scriptEnv != null)
+        {
+            scriptEnv.Dispose();
+            scriptEnv = null;
+        }
     }
 
     public LuaTable GetScriptEnv()
@@ -68,7 +73,7 @@ public class LuaAdapter : MonoBehaviour
     public void DoLuaFromUri(string uri,Action callback)
     {
         luaUri = uri;
-        LoadLua(uri,callback);
+        LoadLua(uri,callback).ContinueWith(t => Debug.LogException(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
     }
     async Task LoadLua(string uri,Action callback)
     {
@@ -165,6 +170,12 @@ public class LuaAdapter : MonoBehaviour
         ProgressLoad ps = new ProgressLoad();
         ps.goList = new List<GameObject>();
         int jishu = abLoaders.Count;
+        if (jishu == 0)
+        {
+            ps.progress = 1f;
+            callback(ps);
+            return;
+        }
         foreach (IAbLoader loader in abLoaders)
         {
             GameObject newGo;
@@ -392,7 +403,7 @@ public class LuaAdapter : MonoBehaviour
         {
             yield return null;
             addTime += Time.deltaTime;
-            tObj.position = Vector3.Slerp(basePos, taget.transform.position, addTime / (time * 1f));
+            tObj.position = Vector3.Lerp(basePos, taget.transform.position, addTime / (time * 1f));
             quaternion = Quaternion.LookRotation(watch.transform.position - go.transform.position);
             //计算插值系数t
             var t = Mathf.Clamp(addTime / (time * 1f), 0, 1);
@@ -576,7 +587,7 @@ public class LuaAdapter : MonoBehaviour
         long retVal = 0;
         try
         {
-            if (url.StartsWith(@"http://"))
+            if (url.StartsWith(@"http://") || url.StartsWith(@"https://"))
             {
                 System.Net.WebRequest req = System.Net.WebRequest.Create(url);
                 System.Net.WebResponse response = req.GetResponse();

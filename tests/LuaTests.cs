@@ -99,12 +99,14 @@ public class LuaTests : EngineTest
             adapter:SetPosition(go, 1, 2, 3)
             adapter:AddButtonClickListener(adapter:FindGO(adapter:GetRootGo(), 'btn'), function() clicks = clicks + 1 end)
             adapter:DOFovTo(CS.UnityEngine.GameObject.Find('cam'), 0.5, 30, function() fovDone = true end)
+            adapter:InstantiateAllGameObject(adapter:GetRootGo(), function(p) loaded = p.progress end)
             function Start(a) started = a:GetRootGo().name end");
         btn.GetComponent<Button>().onClick.Invoke();
         adapter.GetScriptEnv().Get("Start", out Action<LuaAdapter> start);
         start(adapter);
         Frames(() => adapter.GetScriptEnv().Get<bool>("fovDone"));
         Assert.Equal(1, adapter.GetScriptEnv().Get<int>("clicks"));
+        Assert.Equal(1f, adapter.GetScriptEnv().Get<float>("loaded"));   // no bundle loaded: done at once
         Assert.Equal("ui", adapter.GetScriptEnv().Get<string>("started"));
         Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("made").transform.position);
         Assert.Equal(30f, cam.fieldOfView, 2);
