@@ -38,7 +38,7 @@ public class MouseControllerMgr : MonoBehaviour
     void Update()
     {
         m_RotationY += Input.GetAxis("Mouse Y") * m_SensitivityY;
-        m_RotationY = Mathf.Clamp(m_RotationY, m_HMinValue, m_HMaxValue);
+        m_RotationY = Mathf.Clamp(m_RotationY, m_VMinValueAngle, m_VMaxValueAngle);
         transform.localEulerAngles = new Vector3(-m_RotationY, 0, 0);
     }
 }

@@ -350,9 +350,9 @@ public class KpTests : EngineTest
         EngineLoop.Step(0.02f);
         Assert.Equal(350f, head.localEulerAngles.x, 1);
         for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse Y", 5); EngineLoop.Step(0.02f); }
-        Assert.Equal(330f, head.localEulerAngles.x, 1);
-        for (int i = 0; i < 5; i++) { Input.SetAxis("Mouse Y", -5); EngineLoop.Step(0.02f); }
-        Assert.Equal(15f, head.localEulerAngles.x, 1);
+        Assert.Equal(315f, head.localEulerAngles.x, 1);
+        for (int i = 0; i < 10; i++) { Input.SetAxis("Mouse Y", -5); EngineLoop.Step(0.02f); }
+        Assert.Equal(45f, head.localEulerAngles.x, 1);
     }
 
     [Fact]
