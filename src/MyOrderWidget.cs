@@ -136,7 +136,8 @@ public class MyOrderWidget : MonoBehaviour {
             orderInfo.SerialNumber = data["SerialNumber"].ToString();
             this.userOrderInfoList.Add(orderInfo);
         }
-        // CreateOrderItem appends to OrderItemList, which InitMyOrderWidget has already emptied.
+        // CreateOrderItem appends to OrderItemList, so rows from any earlier response are freed first.
+        FreeOrderItem();
         CreateOrderItem();
     }
     //选择全部
