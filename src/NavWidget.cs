@@ -325,9 +325,9 @@ public class NavWidget : MonoBehaviour
     ///是否前后节变化-> 道具板
     private void IsNextORbefore()
     {
-        // This is decided only from the indexes of the last InitNavWidget call. A preIndex of 0
+        // This is decided from the click direction and the indexes of the last InitNavWidget call. A preIndex of 0
         // means the current point is second in the list, or the list has fewer than two points.
-        if (preIndex == 0)
+        if (preIndex == 0 && (!isNorB || knowleagelist.Count < 2))
         {
             loadError.Init("前面没有更多的知识点了，为您返回首页~");
             loadError.gameObject.SetActive(true);
