@@ -297,6 +297,7 @@ public class NewPayWidget : MonoBehaviour
         Singleton<PostMgr>.GetInst().PluginsPayment(orderInfo.m_nOrderID, inviteCode, ResolverPayMentJson);
         // First poll runs at once, then every 5 seconds, until status 30, back from payscan or
         // OnDisable cancels it.
+        m_isPanding = true;
         InvokeRepeating("UpdateTakeDetails", 0, 5); // 每5秒钟调用一次，用来判断微信接口的异步返回
     }
 
