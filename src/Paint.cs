@@ -224,9 +224,9 @@ public class Paint : MonoBehaviour
             {
                 if (isSelect)
                 {
-                    // Strokes started after this use the toggle image's material, with its colour
-                    // set to the image colour.
-                    lineMaterial = target.GetComponent<Image>().material;
+                    // Strokes started after this use a copy of the toggle image's material, with its
+                    // colour set to the image colour.
+                    lineMaterial = new Material(target.GetComponent<Image>().material);
                     paintColor = target.GetComponent<Image>().color;
                     lineMaterial.color = paintColor;
                 }
