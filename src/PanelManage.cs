@@ -217,6 +217,10 @@ public class PanelManage : MonoBehaviour
     {
         // Empties the stack without calling OnExit, so the panels keep their state and stay cached
         // in m_PanelPool.
+        if (m_PanelStack == null)
+        {
+            m_PanelStack = new Stack<BasePanel>();
+        }
         m_PanelStack.Clear();
     }
 
