@@ -67,6 +67,7 @@ public class PayWidget : MonoBehaviour
     {
         m_Pending.gameObject.SetActive(true);
         m_Result.gameObject.SetActive(false);
+        m_isPanding = true;
         InitPendingWidget();
     }
     private void OnDisable()
