@@ -25,12 +25,13 @@ public class PhyChoseQuestion : MonoBehaviour
                 if (isOn && item.name.Equals(m_trueAnswer))
                 {
                     Debug.LogError("123");
-                    // isTrue is never reset to false once a right answer has been picked.
+                    // isTrue is reset to false when any other selection change lands below.
                     isTrue = true;
                     m_Error.SetActive(false);
                     m_Correct.SetActive(true);
                     return;
                 }
+                isTrue = false;
                 m_Error.SetActive(true);
                 m_Correct.SetActive(false);
             });
