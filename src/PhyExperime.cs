@@ -31,6 +31,9 @@ public class PhyExperime : MonoBehaviour
   
     void OnEnable()
     {
+        LayoutRebuilder.ForceRebuildLayoutImmediate(m_TxtKnowPoint.rectTransform);
+        LayoutRebuilder.ForceRebuildLayoutImmediate(m_TxtExpend.rectTransform);
+        LayoutRebuilder.ForceRebuildLayoutImmediate(m_TxtExperime.rectTransform);
         RestartLayout();
     }
    
