@@ -138,6 +138,7 @@ public class PhyUISlot : MonoBehaviour, IDropHandler
         for (int i = 1; i < this.transform.childCount; i++)
         {
             gameObjects.Add(transform.GetChild(i).gameObject);
+            transform.GetChild(i).GetComponent<PhyUIDrag>().gameObjectsDrag = new List<GameObject>();
         }
         transform.GetChild(0).GetComponent<PhyUIDrag>().gameObjectsDrag = gameObjects;
     }
@@ -178,6 +179,7 @@ public class PhyUISlot : MonoBehaviour, IDropHandler
         Debug.LogError("ClearAllWeight()");
         int childCount = this.transform.childCount;
         m_Height = 90;
+        m_RectTransform.sizeDelta = new Vector2(m_Width, m_Height);
         if (childCount > 0)
         {
             m_LeverValue.leverNum = 0;
