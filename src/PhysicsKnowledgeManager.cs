@@ -128,9 +128,9 @@ public class PhysicsKnowledgeManager : MonoBehaviour
                 cVideoBsae.m_UIsizeDelta = JsonToVector2(vd["size"]);
                 ckvioInfo.m_DicUIBasesMap.Add(_key, cVideoBsae);
 
-                // videoDic keys on the object id rather than the entry key, so only single-entry
-                // video objects are supported without an exception.
-                videoDic.Add(ckvioInfo.m_id, _key);
+                // videoDic keys on the object id rather than the entry key, so a multi-entry
+                // video object keeps its last entry key.
+                videoDic[ckvioInfo.m_id] = _key;
             }
 
             GameObject targetVideo = m_KnowledgeManager.m_KUIManager.CreateVideoForPhysics(key, path, ckvioInfo);
@@ -637,10 +637,9 @@ public class PhysicsKnowledgeManager : MonoBehaviour
                         {
                             if (modelAnimClipsDic.ContainsKey(arr[j]))
                             {
-                                // tg_id starts at -1 and is only assigned inside this check, so
-                                // the inner comparison is never reached and any registered overlay
-                                // returns true.
-                                if (tg_id != -1)
+                                // tg_id starts at -1, so the first model with clips is compared
+                                // with the next target.
+                                if (tg_id == -1)
                                 {
                                     tg_id = arr[j];
                                     if (tg_id != arr[j + 1])
@@ -758,10 +757,8 @@ public class PhysicsKnowledgeManager : MonoBehaviour
 
                         if (CUserInfoManager.instance.IsOpenVoice)
                         {
-                            // This log indexes audioDicphysics before ContainsKey is checked, so
-                            // an audio target missing from the dictionary throws before the
-                            // guarded call.
-                            Debug.Log("audioDicphysics.ContainsKey(targetId) + audioDicphysics[targetId].m_isAuto " + audioDicphysics.ContainsKey(targetId).ToString() + " " + audioDicphysics[targetId].m_isAuto.ToString());
+                            // This log reads m_isAuto only when the target is in audioDicphysics.
+                            Debug.Log("audioDicphysics.ContainsKey(targetId) + audioDicphysics[targetId].m_isAuto " + audioDicphysics.ContainsKey(targetId).ToString() + " " + (audioDicphysics.ContainsKey(targetId) && audioDicphysics[targetId].m_isAuto).ToString());
                             if (audioDicphysics.ContainsKey(targetId) && audioDicphysics[targetId].m_isAuto)
                             {
                                 //需求v1.09（二）语音讲解默认开启时，第一个声音每次自动播放；可以选择开启内容讲解声音，默认开启自动播放声音。
@@ -1273,20 +1270,21 @@ public class PhysicsKnowledgeManager : MonoBehaviour
                 physicsCloseList.Clear();
             }
 
-            // Ids above 100 open an overlay step: the current base step's items and the shared
+            // Ids from 100 up open an overlay step: the current base step's items and the shared
             // items under event 0 are hidden, the overlay's items are shown and remembered in
-            // physicsCloseList so the back button can hide them again. An id of exactly 100 falls
-            // to the else branch and is handled as a base step, although sortIdList, GetMinIndex
-            // and IsOneEvent2 count 100 as an overlay id.
-            if (id > 100)
+            // physicsCloseList so the back button can hide them again. An id of exactly 100 is an
+            // overlay id, as in sortIdList, GetMinIndex and IsOneEvent2.
+            if (id >= 100)
             {
                 isBig = true;
                 if (m_KnowledgeManager.OpenTargets.ContainsKey(lastOpenEventId))
                 {
                     ChangeGameObjectTypeForPhysics(m_KnowledgeManager.OpenTargets[lastOpenEventId], false);
-                    // This reads event 0 without checking it exists, so it throws when the content
-                    // has a step lastOpenEventId but no event 0.
-                    ChangeGameObjectTypeForPhysics(m_KnowledgeManager.OpenTargets[0], false);
+                    // Event 0 is hidden too when the content defines it.
+                    if (m_KnowledgeManager.OpenTargets.ContainsKey(0))
+                    {
+                        ChangeGameObjectTypeForPhysics(m_KnowledgeManager.OpenTargets[0], false);
+                    }
                 }
                 if (m_KnowledgeManager.OpenTargets.ContainsKey(id))
                 {
@@ -1354,6 +1352,11 @@ public class PhysicsKnowledgeManager : MonoBehaviour
             }
 
             curAnim.clip = curAnim.GetClip(modelAnimClipsDic[curModelId][curAnimNameIndex].clips);
+            if (curAnim.clip == null)
+            {
+                DebugHelper.LogError("动画名称错误：" + modelAnimClipsDic[curModelId][curAnimNameIndex].clips);
+                return;
+            }
             curAnim[modelAnimClipsDic[curModelId][curAnimNameIndex].clips].speed = 1.0f;
             curAnim[modelAnimClipsDic[curModelId][curAnimNameIndex].clips].time = 0.0f;
             curAnim.Play();
@@ -1412,12 +1415,17 @@ public class PhysicsKnowledgeManager : MonoBehaviour
             {
                 cknowledgePointWindowPhysics.SetBlackBoardText(modelAnimClipsDic[modelId][animIndex].textStr);
             }
-            // This reads curModelId and curAnimNameIndex rather than the modelId and animIndex
-            // parameters, so it assumes that callers have already set both fields to the same
-            // values.
-            if (audioDicphysics.ContainsKey(modelAnimClipsDic[curModelId][curAnimNameIndex].audioId))
+            // PlayAudio reads curModelId and curAnimNameIndex, so both are set to the modelId and
+            // animIndex parameters for the call and restored afterwards.
+            if (audioDicphysics.ContainsKey(modelAnimClipsDic[modelId][animIndex].audioId))
             {
+                int lastModelId = curModelId;
+                int lastAnimNameIndex = curAnimNameIndex;
+                curModelId = modelId;
+                curAnimNameIndex = animIndex;
                 PlayAudio();
+                curModelId = lastModelId;
+                curAnimNameIndex = lastAnimNameIndex;
             }
         }
     }
