@@ -70,9 +70,11 @@ public class Physics_ObjectDragAndDrop : MonoBehaviour
          * 通过物体减去你的  算出你自己和物体的差值
         */
         if (dragX && !dragY) {
-            // The grab offset is only recomputed for horizontal-only dragging; in the other modes
-            // it keeps its previous value.
+            // The grab offset is recomputed for horizontal-only dragging and for dragging on both axes.
             _offset = gameObject.transform.position - theModleCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, _screenPoint.y, _screenPoint.z));        
+        }
+        if (dragX && dragY) {
+            _offset = gameObject.transform.position - theModleCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, _screenPoint.z));
         }
         
 
@@ -114,6 +116,7 @@ public class Physics_ObjectDragAndDrop : MonoBehaviour
     void OnMouseUp()
     {
         _underInertia = true;
+        Physics_Optics.isDrag = false;
         theModleCamera.GetComponent<CameraControl>().enabled = true;
     }
 }

@@ -272,7 +272,7 @@ public class PhysicsTests : EngineTest
             Assert.Equal(Mathf.Min(x, 2f), optics.lazhu.position.x, 2);
             Assert.True(x == 0.48f == On(optics.guangPingHuo.gameObject) && x != 0.48f == On(optics.xuxiangHuo.gameObject));
         }
-        Assert.True(Physics_Optics.isDrag);
+        Assert.False(Physics_Optics.isDrag);
         Assert.Equal(8f, optics.guangPingHuo.localScale.x, 1);
     }
 
