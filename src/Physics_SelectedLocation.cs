@@ -26,7 +26,7 @@ public class Physics_SelectedLocation : MonoBehaviour
     {
         dianliuBiao_Image = GameObject.Find("DianLiuBiao_Image");
         theCamera = GameObject.Find("CameraModel");
-        // The target screen point is captured once, from the camera pose at Start.
+        // An initial target screen point is taken from the camera pose at Start.
         ap = theCamera.GetComponent<Camera>().WorldToScreenPoint(transform.position);
     }
 
@@ -73,6 +73,7 @@ public class Physics_SelectedLocation : MonoBehaviour
     private void OnMouseEnter()
     {
         // Hovering makes this spot the drop target of the dragged image.
+        ap = theCamera.GetComponent<Camera>().WorldToScreenPoint(transform.position);
         dianliuBiao_Image.GetComponent<Physics_UIDragAndDrop>().endX = ap.x;
         dianliuBiao_Image.GetComponent<Physics_UIDragAndDrop>().endY = ap.y;
         isShow = true;
