@@ -32,7 +32,10 @@ public class Physics_Timer : MonoBehaviour
             ShowTimerStr(remainTime);
         }
         //开始计时
-        StartTimer();
+        if (!isStartTime)
+        {
+            StartTimer();
+        }
     }
 
     /// <summary>
