@@ -519,7 +519,11 @@ public class PostMgr : Singleton<PostMgr>
             while (!uwr.isDone)
                 yield return null;
             if (uwr.isHttpError || uwr.isNetworkError)
+            {
+                uwr.Dispose();
+                callback?.Invoke(null);
                 throw new Exception(string.Format("COMMON_UPLOAD 请求失败:<color=cyan>{0}</color>", url));
+            }
             JsonData data = JsonMapper.ToObject(uwr.downloadHandler.text);
             VLog.LogError("上传完分块");
             uwr.Dispose();
@@ -532,7 +536,11 @@ public class PostMgr : Singleton<PostMgr>
                 while (!merge.isDone)
                     yield return null;
                 if (merge.isHttpError || merge.isNetworkError)
+                {
+                    merge.Dispose();
+                    callback?.Invoke(null);
                     throw new Exception(string.Format("COMMON_MERGE 请求失败:<color=cyan>{0}</color>", url));
+                }
                 VLog.LogError("Merge完毕");
                 merge.Dispose();
                 callback?.Invoke(data);
@@ -553,7 +561,17 @@ public class PostMgr : Singleton<PostMgr>
             MonoSingleton<CommonTips>.GetInst().ShowTips("网络连接失败", true);
             return;
         }
-        JsonData result = await GetData(url, keys);
+        JsonData result;
+        try
+        {
+            result = await GetData(url, keys);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.Message);
+            callback?.Invoke(null);
+            return;
+        }
         if (int.Parse(CStringExt.TryParse(result, "code")) == -1 && CStringExt.TryParse(result, "data").Equals("illegal"))
             LoginDeviceChanges();
         callback?.Invoke(result);
@@ -566,7 +584,17 @@ public class PostMgr : Singleton<PostMgr>
             MonoSingleton<CommonTips>.GetInst().ShowTips("网络连接失败", true);
             return;
         }
-        JsonData result = await GetData(url, keys);
+        JsonData result;
+        try
+        {
+            result = await GetData(url, keys);
+        }
+        catch (Exception e)
+        {
+            Debug.LogError(e.Message);
+            callback?.Invoke(null);
+            return;
+        }
         if (int.Parse(CStringExt.TryParse(result, "code")) == -1 && CStringExt.TryParse(result, "data").Equals("illegal"))
             LoginDeviceChanges();
         callback?.Invoke(result);
@@ -586,7 +614,10 @@ public class PostMgr : Singleton<PostMgr>
         while (!uwr.isDone)
             await Task.Delay(100);
         if (uwr.isHttpError || uwr.isNetworkError)
+        {
+            uwr.Dispose();
             throw new Exception(string.Format("请求失败:<color=cyan>{0}</color>", url));
+        }
         JsonData result = JsonMapper.ToObject(uwr.downloadHandler.text);
         uwr.Dispose();
         return result;
@@ -607,7 +638,10 @@ public class PostMgr : Singleton<PostMgr>
         while (!uwr.isDone)
             await Task.Delay(100);
         if (uwr.isHttpError || uwr.isNetworkError)
+        {
+            uwr.Dispose();
             throw new Exception(string.Format("请求失败:<color=cyan>{0}</color>", url));
+        }
         JsonData result = JsonMapper.ToObject(uwr.downloadHandler.text);
         uwr.Dispose();
         return result;
