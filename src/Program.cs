@@ -198,6 +198,10 @@ public class CorsePanel : MonoBehaviour
         {
             FreeBookItems();
         }
+        if (json == null)
+        {
+            return;
+        }
         // A non-zero code leaves the grid empty, since page 0 has already been cleared above.
         var code = int.Parse(json["code"].ToString());
         if (code != 0)
