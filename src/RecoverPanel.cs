@@ -161,6 +161,7 @@ public class RecoverPanel : MonoBehaviour
             return;
         }
         texttipF.gameObject.SetActive(false);
+        CancelInvoke("GetCodeAgain");
         firstGO.SetActive(false);
         secondGO.SetActive(true);
     }
