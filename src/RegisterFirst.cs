@@ -174,6 +174,8 @@ public class RegisterFirst : MonoBehaviour
     {
         if(m_strPhoneNumber != phoneIF.text)
         {
+            m_strTargetCode = string.Empty;
+            m_isSucceed = false;
             if (phoneIF.text.Length == 11)
             {
                 m_tipGetAuthCodeTime.text = "获取验证码";
