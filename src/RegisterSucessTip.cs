@@ -16,7 +16,7 @@ public class RegisterSucessTip : MonoBehaviour
 	
 	void Start () 
 	{
-		m_btnCloseWindow.onClick.AddListener (() => {OnFinishRegister ();});
+		m_btnCloseWindow.onClick.AddListener (() => {OnFinishRegister (); gameObject.SetActive (false);});
 		m_btnStartIndex.onClick.AddListener (() => {GoHomePage ();});
 		m_btnGouserInfo.onClick.AddListener(() => {GoUpdateInfo ();});
 	}
