@@ -58,6 +58,7 @@ public class SchoolDropdown : MonoBehaviour{
     }
     void ResolverSchoolList(JsonData json)
     {
+        FreeDropdownItems();
         int code = int.Parse(json["code"].ToString());
         if (code != 0)
         {
@@ -215,12 +216,12 @@ public class SchoolDropdown : MonoBehaviour{
         {
             if (m_DropdownItems[i].m_DropdownItemInfo.m_strFirstChar.CompareTo(key) == 0)
             {
-                // Jump to the first school with the letter, as a fraction of the list; with 13 or
-                // fewer left, reset to 0.
+                // Jump to the first school with the letter, as a fraction of the list from the top
+                // (1 is the top, 0 the bottom); with 13 or fewer left, go to the bottom (0).
                 if (count - i > 13)
                 {
-                    // Example: first "M" at index 30 of 120 gives 0.25.
-                    m_Scrollbar.value = (float)(i * 1f / count);
+                    // Example: first "M" at index 30 of 120 gives 0.75.
+                    m_Scrollbar.value = (float)(1f - i * 1f / count);
                 }
                 else
                 {
