@@ -29,6 +29,10 @@ public class ScienceGudieWindow : MonoBehaviour, IOcInterface
 			if (clip != null)
 			{
 				m_audioSource.clip = clip;
+				if (animator.speed > 0f)
+				{
+					IsOpenAudio();
+				}
 			}
 		}, AudioType.OGGVORBIS);
 	}
