@@ -170,5 +170,6 @@ public class ScienceKnowledgeManager : MonoBehaviour
 			CKnowledgeUIDrop.instance.SortImg();
 		}
 		imgInfoId.Clear();
+		callback?.Invoke();
 	}
 }
