@@ -92,7 +92,7 @@ public class ScreenDropdown : MonoBehaviour {
             DropdownItemInfos.Clear();
             FreeDropdownItems();
 
-            for (int i = resolutions.Length - 1; i > 0; i--) {
+            for (int i = resolutions.Length - 1; i >= 0; i--) {
 
                 DropdownItemInfos.Add(new DropdownItemInfo(resolutions[i].width + "" + "X" + resolutions[i].height + "", "" + resolutions[i].height));
             }

@@ -274,13 +274,13 @@ public class SettingsTests : EngineTest
     {
         Do("send UIMgr PushPanel SystemWidget");
         Do("tap SystemWidget/btnModify");
-        // A desktop monitor's modes, smallest first (the stand-in device reports only its own); the smallest is not offered.
+        // A desktop monitor's modes, smallest first (the stand-in device reports only its own); all are offered, largest first.
         ScreenDropdown dropdown = GameObject.Find("SystemWidget/screenDropdown").GetComponent<ScreenDropdown>();
         typeof(ScreenDropdown).GetField("resolutions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(dropdown,
             new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1600, height = 900 }, new Resolution { width = 1920, height = 1017 } });
         Do("tap SystemWidget/screenDropdown/m_btnOpenRPList");
         DropdownItem[] items = dropdown.m_DropdownItemGrid.GetComponentsInChildren<DropdownItem>();
-        Assert.Equal(new[] { "1920X1017", "1600X900" }, items.Select(i => i.m_lbText.text));
+        Assert.Equal(new[] { "1920X1017", "1600X900", "1280X720" }, items.Select(i => i.m_lbText.text));
         Assert.True(UnityEngine.EventSystems.PointerInput.Tap(items[1].m_Toggle.gameObject));
         Assert.Equal("1600X900", dropdown.m_lbSchoolName.text);
         Assert.False(dropdown.m_Dropdown.activeSelf);
