@@ -55,6 +55,13 @@ public class SearchContent : MonoBehaviour
         if (code != 0)
         {
             string msg = json["msg"].ToString();
+            if (m_PageIndex <= 0)
+            {
+                m_lbNullTips.gameObject.SetActive(true);
+                m_lbNullTips.text = msg;
+            }
+            if (LoadOverCallback != null)
+                LoadOverCallback();
             return;
         }
 
