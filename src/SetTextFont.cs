@@ -36,7 +36,7 @@ public class SetTextFont : MonoBehaviour
 
         if (m_TextToMSYHBD.Count > 0)
         {
-            Font tempFont = Resources.Load("Font/MSYH", typeof(Font)) as Font;
+            Font tempFont = Resources.Load("Font/MSYHBD", typeof(Font)) as Font;
             for (int i = 0; i < m_TextToMSYHBD.Count; i++)
             {
                 m_TextToMSYHBD[i].font = tempFont;
@@ -45,7 +45,7 @@ public class SetTextFont : MonoBehaviour
 
         if (m_TextToMSYHL.Count > 0)
         {
-            Font tempFont = Resources.Load("Font/MSYH", typeof(Font)) as Font;
+            Font tempFont = Resources.Load("Font/MSYHL", typeof(Font)) as Font;
             for (int i = 0; i < m_TextToMSYHL.Count; i++)
             {
                 m_TextToMSYHL[i].font = tempFont;
