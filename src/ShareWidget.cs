@@ -58,7 +58,7 @@ public class ShareWidget : MonoBehaviour, IPointerEnterHandler, IPointerExitHand
     void Start()
     {
         //初始化控件
-        voiceImg.sprite = openVoiceSpr;
+        voiceImg.sprite = CUserInfoManager.instance.IsOpenVoice ? openVoiceSpr : colseVoiceSpr;
 
         //添加点击事件
         btnVoice.onClick.AddListener(() => VoiceController());
