@@ -64,7 +64,7 @@ public class Slider3D : MonoBehaviour
                 }
             }
         }
-        else if (transform.localRotation.eulerAngles.y != 0)
+        else if (transform.localRotation.eulerAngles.x != 0 || transform.localRotation.eulerAngles.z != 0)
         {
             // Slerps 10% per frame toward a rotation that keeps only the current yaw.
             Quaternion frontQua = Quaternion.Euler(new Vector3(0, transform.localRotation.eulerAngles.y, 0));

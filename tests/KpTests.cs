@@ -344,6 +344,12 @@ public class KpTests : EngineTest
         Mouse(520, 520, false);
         EngineLoop.RunFor(1f);   // released: it levels, keeping its turn
         Assert.Equal(0f, Quaternion.Angle(model.localRotation, Quaternion.Euler(0, yaw, 0)), 1);
+        var tilted = new GameObject("tilted").AddComponent<Slider3D>().transform;
+        Mouse(500, 500, true);
+        Mouse(500, 520, true);   // only up: it tilts without turning, and levels when released
+        Mouse(500, 520, false);
+        EngineLoop.RunFor(1f);
+        Assert.Equal(0f, Quaternion.Angle(tilted.localRotation, Quaternion.identity), 1);
 
         var head = new GameObject("head").AddComponent<MouseControllerMgr>().transform;
         Input.SetAxis("Mouse Y", 5);
