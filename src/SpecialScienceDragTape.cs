@@ -154,6 +154,7 @@ public class SpecialScienceDragTape : SpecialScienceDragGameBase, IBeginDragHand
         base.OnEndDrag(eventData);
         if (m_TestCarTrans.localPosition.x != -357)
         {
+            m_TranTapeTips.gameObject.SetActive(false);
             return;
         }
 
