@@ -6,7 +6,7 @@ using DG.Tweening;
 /// <summary>
 /// Lets the learner pull the car back; when the pointer goes up, the car always returns to -357.
 /// </summary>
-public class SpecialScienceMoveCar : MonoBehaviour, IPointerUpHandler, IPointerDownHandler
+public class SpecialScienceMoveCar : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IDragHandler, IEndDragHandler
 {
     private Vector2 offsetPos;
     private float dragDistance;
@@ -41,9 +41,7 @@ public class SpecialScienceMoveCar : MonoBehaviour, IPointerUpHandler, IPointerD
     {
         VLog.LogError("transform.localPosition.x:"+ transform.localPosition.x);
         VLog.LogError("dragDistance:" + dragDistance);
-        // The car moves left by the pull length but not past -357.
-        float endMoveDisance = (m_Car.localPosition.x) - dragDistance <= -357 ? -357 : (m_Car.localPosition.x) - dragDistance;
-        m_Car.DOLocalMoveX(endMoveDisance, 1).SetEase(Ease.InOutSine);
+        // The car is not moved here: OnPointerUp already returns it to -357, where the tape launches it.
         m_TranArrow.sizeDelta = new Vector2(0, 20);
     }
 
