@@ -291,14 +291,13 @@ public class SpecialSienceCarManager : MonoBehaviour
     {
         if (name.Contains("Img_axle") && m_TextAxle != null)
         {
-            // The post-increment is overwritten by the assignment, so the value returned is the
-            // old numAxle unless it was above 2.
-            numAxle = numAxle++ > 2 ? 2 : numAxle;
+            // The count is raised by one and held at no more than 2.
+            numAxle = ++numAxle > 2 ? 2 : numAxle;
             m_TextAxle.text =  numAxle.ToString();
         }
         else if (name.Contains("Img_carwheel"))
         {
-            numCarwheel = numCarwheel++ > 4 ? 4 : numCarwheel;
+            numCarwheel = ++numCarwheel > 4 ? 4 : numCarwheel;
             m_TextCarwheel.text = numCarwheel.ToString();
         }
     }
@@ -307,8 +306,7 @@ public class SpecialSienceCarManager : MonoBehaviour
     {
         if (name.Contains("Img_axle") && m_TextAxle != null)
         {
-            // The post-decrement is overwritten, so numAxle stays the same unless it was 0 or
-            // below.
+            // The count is lowered by one and held at no less than 0.
             numAxle = numAxle-- > 0 ? numAxle : 0; ;
             m_TextAxle.text = numAxle.ToString();
         }
