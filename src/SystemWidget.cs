@@ -79,6 +79,8 @@ public class SystemWidget : MonoBehaviour {
     private void Cancel()
     {
         HideOrShow(false);
+        styleDropdown.m_StrWidth = string.Empty;
+        screenDropdown.m_StrWidth = string.Empty;
         curScreenText.text = string.Format("当前分辨率：{0}X{1}", CUserInfoManager.instance.m_Settinginfo.width, CUserInfoManager.instance.m_Settinginfo.height);
         if (CUserInfoManager.instance.m_Settinginfo.style.CompareTo("0") != 0)
         {
