@@ -33,7 +33,8 @@ public class TestAbLoader : IAbLoader
             // Yielding a non-null value makes the coroutine resume on the next frame.
             yield return 1;
         }
-        bundle = DownloadHandlerAssetBundle.GetContent(request);
+        bundle = request.error == null ? DownloadHandlerAssetBundle.GetContent(request) : null;
+        request.Dispose();
         result.progress = 1;
         result.obj = bundle;
         callback(result);
@@ -42,7 +43,11 @@ public class TestAbLoader : IAbLoader
     float IAbLoader.GetAssetBundleSize(string uri)
     {
         HttpWebRequest httpreq = HttpWebRequest.Create(uri) as HttpWebRequest;
-        return httpreq.ContentLength;
+        httpreq.Method = "HEAD";
+        using (HttpWebResponse response = (HttpWebResponse)httpreq.GetResponse())
+        {
+            return response.ContentLength;
+        }
     }
 
     IEnumerator IAbLoader.LoadAssetAsync<T>(string name, System.Action<AbLoaderProgress<Object>> callback)
@@ -81,8 +86,8 @@ public class TestAbLoader : IAbLoader
             callback(result);
             yield break;
         }
-        // Loads all GameObject assets of the bundle and returns them as an array.
-        AssetBundleRequest abRequest = bundle.LoadAllAssetsAsync<GameObject>();
+        // Loads all assets of type T of the bundle and returns them as an array.
+        AssetBundleRequest abRequest = bundle.LoadAllAssetsAsync<T>();
         while (!abRequest.isDone)
         {
             if (abRequest.progress != 1)
