@@ -45,7 +45,7 @@ public class TestInput:  MonoBehaviour
             {
                 inputFieldText[strLenght.Length-1].text = s[s.Length -1].ToString();
             }
-            else
+            else if (s.Length < m_lastVcodeLength)
             {
                 inputFieldText[strLenght.Length ].text = "";
             }
