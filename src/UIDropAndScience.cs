@@ -27,7 +27,7 @@ public class DropImageInfo
 /// <summary>
 /// 套扣游戏的拖拽
 /// </summary>
-public class UIDropAndScience : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler, IPointerDownHandler, IOcInterface
+public class UIDropAndScience : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler, IPointerDownHandler, IPointerUpHandler, IOcInterface
 {
     /// <summary>
     /// Compared with targetId, which a slot sets on drop, to decide whether the drop matched.
@@ -102,6 +102,11 @@ public class UIDropAndScience : MonoBehaviour, IDragHandler, IBeginDragHandler, 
         CKnowledgeManager.instance.ckCameraActionType = 0;
     }
 
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        CKnowledgeManager.instance.ckCameraActionType = cameraType;
+    }
+
     /// <summary>
     /// 拖动开始
     /// </summary>
@@ -109,9 +114,8 @@ public class UIDropAndScience : MonoBehaviour, IDragHandler, IBeginDragHandler, 
     public void OnBeginDrag(PointerEventData eventData)
     {
         Vector2 value = Vector2.zero;
-        // Reads touch 0 directly, so this needs an active touch. Mouse input has no touch and
-        // throws here.
-        value = Input.GetTouch(0).deltaPosition;
+        // Reads touch 0 when a touch is active; otherwise uses the pointer's own delta.
+        value = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition : eventData.delta;
         // A mostly horizontal start drags the picture; a vertical one is handed to the scroll
         // view.
         if (Mathf.Abs(value.x) > Mathf.Abs(value.y))
