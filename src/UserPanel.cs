@@ -70,8 +70,8 @@ public class UserPanel : BasePanel
         if (resultcode != 0)
         {
             string strMessage = json.TryParse("message");
-            // A failed type change destroys this panel object.
-            Destroy(gameObject);
+            // A failed type change shows the server message.
+            MonoSingleton<CommonTips>.GetInst().ShowTips(strMessage);
             return;
         }
         MonoSingleton<CommonTips>.GetInst().ShowTips("修改成功！");

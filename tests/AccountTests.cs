@@ -140,6 +140,14 @@ public class AccountTests : EngineTest
         Do("pick UserPanel/Drop_ChangeUserType 0");
         Do("wait 1");
         Assert.Equal("0", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["UserType"].ToString());
+        // A refused change (signed out) shows the server's message and keeps the user page.
+        string token = CUserInfoManager.instance.m_UserInfo.m_Token;
+        CUserInfoManager.instance.m_UserInfo.m_Token = "";
+        Do("pick UserPanel/Drop_ChangeUserType 1");
+        Do("wait 1");
+        CUserInfoManager.instance.m_UserInfo.m_Token = token;
+        Assert.True(GameObject.Find("PanelLayer/UserPanel").activeInHierarchy);
+        Assert.Equal("0", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["UserType"].ToString());
 
         // 钱包 and 任务 open the account security panel, whose arrow returns to the user page.
         foreach (string button in new[] { "Btn_wallet", "Btn_task" })
