@@ -97,6 +97,31 @@ public class VPaintCtrl : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        if (rtCache_ != null)
+        {
+            foreach (RenderTexture rt in rtCache_)
+            {
+                rt.Release();
+                Object.Destroy(rt);
+            }
+            rtCache_.Clear();
+        }
+        if (texRender != null)
+        {
+            texRender.Release();
+            Object.Destroy(texRender);
+        }
+        if (mat != null)
+        {
+            Object.Destroy(mat);
+        }
+        if (matEraser_ != null)
+        {
+            Object.Destroy(matEraser_);
+        }
+    }
 
     public void SetPainting()
     {
