@@ -97,6 +97,7 @@ public class VideoControlor : MonoBehaviour
 
     public void Play(System.Action<VideoControlor> callback)
     {
+        StopAllCoroutines();
         foreach (var item in allVideo)
         {
             // The player comparison keeps this instance's own player from being stopped.
@@ -166,6 +167,13 @@ public class VideoControlor : MonoBehaviour
             return;
         }
         StopAllCoroutines();
+        foreach (var item in allVideo)
+        {
+            if (item.layer == layer && item.videoSource.isPlaying && item.videoSource != videoSource)
+            {
+                item.videoSource.Stop();
+            }
+        }
 
         VideoPlayer.EventHandler onPrepareCompleted = null;
         onPrepareCompleted = (videoPlayer) =>
