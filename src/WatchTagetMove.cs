@@ -275,7 +275,7 @@ public class WatchTagetMove : MonoBehaviour, ICcModel, IWatchTaget
             }
         }
 
-        if (CKnowledgeManager.instance.ckCameraActionType == 1 && isOpenCameraDetcion && m_CameraDetection != null)
+        if (CKnowledgeManager.instance != null && CKnowledgeManager.instance.ckCameraActionType == 1 && isOpenCameraDetcion && m_CameraDetection != null)
         {
             m_CameraDetection.GroundTest(distance);
         }
