@@ -44,13 +44,21 @@ public class WebTest : MonoBehaviour
             if (webRequest.isHttpError || webRequest.isNetworkError)
             {
                 Debug.LogError(webRequest.error+"\n"+ webRequest.downloadHandler.text);
+                yield break;
             }
             else
             {
                 Debug.LogError(webRequest.downloadHandler.text);
             }
-            JsonData json = JsonMapper.ToObject(webRequest.downloadHandler.text);
-            Debug.LogError(json["data"]["CreateTime"] .ToString() + "\n" +json["data"]["AndroidUnityApkContent"] .ToString());
+            try
+            {
+                JsonData json = JsonMapper.ToObject(webRequest.downloadHandler.text);
+                Debug.LogError(json["data"]["CreateTime"] .ToString() + "\n" +json["data"]["AndroidUnityApkContent"] .ToString());
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogError(e.Message + "\n" + webRequest.downloadHandler.text);
+            }
         }
     }
 
