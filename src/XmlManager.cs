@@ -11,6 +11,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
+using System.Globalization;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -86,7 +87,8 @@ public class XmlManager
         if (key != null)
         {
             Encryption = true;
-            this.Key = key;
+            if (key.Length > 0)
+                this.Key = key;
         }
         if (Encryption)
         {
@@ -213,9 +215,9 @@ public class XmlManager
             }
             if (xa.Value == "Float")
             {
-                // float.Parse uses the current culture, the same culture SetFloat used when it
-                // formatted the value.
-                return float.Parse(xmln.InnerText);
+                // float.Parse uses the invariant culture; a comma separator written under another
+                // culture is read as a decimal point.
+                return float.Parse(xmln.InnerText.Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             else
                 return 0;
@@ -293,9 +295,9 @@ public class XmlManager
         if (xmln == null)
         {
             XmlElement xmlr = Doc.CreateElement(name);
-            // "F5" keeps five decimals, e.g. 1.5f is stored as "1.50000" using the current
+            // "F5" keeps five decimals, e.g. 1.5f is stored as "1.50000" using the invariant
             // culture's decimal separator; digits beyond five decimals are lost.
-            xmlr.InnerText = value.ToString("F5");
+            xmlr.InnerText = value.ToString("F5", CultureInfo.InvariantCulture);
             XmlAttribute xmla = Doc.CreateAttribute("Type");
             xmla.Value = "Float";
             xmlr.SetAttributeNode(xmla);
@@ -305,7 +307,7 @@ public class XmlManager
         {
             if (xmln.Attributes[0].Value == "Float")
             {
-                xmln.InnerText = value.ToString("F5");
+                xmln.InnerText = value.ToString("F5", CultureInfo.InvariantCulture);
             }
         }
     }
@@ -407,6 +409,7 @@ public class XmlManager
         // rounded up to the next multiple of 16 bytes, with a full extra block when it already is
         // one: 20 bytes become 32, 16 become 32. The result is then Base64 encoded.
         byte[] keyArray = Encoding.UTF8.GetBytes(Key);
+        Array.Resize(ref keyArray, 32);
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;
         rDel.Mode = CipherMode.ECB;
@@ -424,6 +427,7 @@ public class XmlManager
     string Decrypt(string toD)
     {
         byte[] keyArray = Encoding.UTF8.GetBytes(Key);
+        Array.Resize(ref keyArray, 32);
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;
         rDel.Mode = CipherMode.ECB;
