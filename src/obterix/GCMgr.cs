@@ -4,6 +4,7 @@
  * and a null argument returns at once. One method also clears static fields, the other clears only
  * instance fields.
  */
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -20,7 +21,7 @@ namespace obterix
             T scope = (T)obj;
             // Static fields are shared by every instance of the type, so clearing them here
             // affects all objects of that type, not only obj.
-            var fields = scope.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+            var fields = GetFieldsWithBase(scope.GetType(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
             foreach (var field in fields)
             {
                 // Value-type fields cannot hold null and constant fields cannot be written, so
@@ -31,6 +32,17 @@ namespace obterix
                 }
 
             }
+        }
+
+        private static List<FieldInfo> GetFieldsWithBase(System.Type type, BindingFlags flags)
+        {
+            var list = new List<FieldInfo>();
+            for (; type != null; type = type.BaseType)
+            {
+                list.AddRange(type.GetFields(flags | BindingFlags.DeclaredOnly));
+                flags &= ~BindingFlags.Static;
+            }
+            return list;
         }
 
         public static void SetFieldsNull_WithoutStatic<T>(object obj)
