@@ -40,10 +40,11 @@ namespace obterix
         {
             if (instance__ != null)
             {
-                instance__._OnDestroy();
-                GameObject.DestroyImmediate(instance__.gameObject);
-                GCMgr.SetFieldsNull_WithoutStatic<T>(instance__);
+                T inst = instance__;
+                inst._OnDestroy();
                 instance__ = null;
+                GameObject.DestroyImmediate(inst.gameObject);
+                GCMgr.SetFieldsNull_WithoutStatic<T>(inst);
             }
         }
 
