@@ -53,6 +53,8 @@ public class transformTest : MonoBehaviour
         }
         if (Input.GetKeyUp(KeyCode.Z))
         {
+            OnKeyClicked -= TestEvent;
+            OnKeyClicked -= TestEventb;
             OnKeyClicked += TestEvent;
             OnKeyClicked += TestEventb;
             CamMove(() => {                            
@@ -74,7 +76,9 @@ public class transformTest : MonoBehaviour
     private  void CamMove(System.Action action)
     {
         camtransform.DOLocalMove(newAmount, 0.4f).OnComplete(()=> {
-            camtransform.DOLookAt(transTarget.position, 0.4f, AxisConstraint.None, null);
+            camtransform.DOLookAt(transTarget.position, 0.4f, AxisConstraint.None, null).OnComplete(() => {
+                if (action != null) action();
+            });
         }
             );
     }
