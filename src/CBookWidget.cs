@@ -31,7 +31,7 @@ public class CBookWidget : MonoBehaviour
     int m_CurrCateId;
 
     /// <summary>
-    /// Called only after a page comes back empty, so the list can stop showing that it is loading.
+    /// Called after a page comes back empty (or a search fails), so the list can stop showing that it is loading.
     /// </summary>
     System.Action LoadOverCallback;
 
@@ -203,6 +203,12 @@ public class CBookWidget : MonoBehaviour
         if (Code != 0)
         {
             string Msg = json["msg"].ToString();
+            if (m_PageIndex <= 0)
+            {
+                m_lbNullTips.gameObject.SetActive(true);
+                m_lbNullTips.text = Msg;
+            }
+            LoadOverCallback?.Invoke();
             return;
         }
         //获取当前书Json
