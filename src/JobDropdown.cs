@@ -61,6 +61,7 @@ public class JobDropdown : MonoBehaviour
     }
     void ResolverJobList(JsonData json)
     {
+        FreeDropdownItems();
         // Any nonzero code logs the server message and leaves the opened panel empty.
         int code = int.Parse(json["code"].ToString());
         if (code != 0)
