@@ -581,7 +581,7 @@ public class RegisterTwo : MonoBehaviour
         openFileName.initialDir = Application.dataPath;
         openFileName.title = "选择上传图片";
         openFileName.defExt = "JPG";
-        openFileName.flags = 530952;
+        openFileName.flags = 530440;
         if (WindowDll.GetOpenFileName(openFileName))
         {
             CDebug.Log("Selected file with full path: " + openFileName.file);
@@ -619,6 +619,10 @@ public class RegisterTwo : MonoBehaviour
         }
         else
         {
+            if (m_TempImage != null)
+            {
+                Destroy(m_TempImage);
+            }
             m_TempImage = www.texture;
             Singleton<PostMgr>.GetInst().UpLoadingCard(m_TempImage, ResolverUpLoadingCard);
         }
