@@ -98,6 +98,10 @@ public class RegisterOne : MonoBehaviour
 	void PhoneOnEndEdit()
 	{
 		// 如果信息 变更
+		if (strPhoneNumber != phoneIF.text) {
+			targetCode = string.Empty;
+			isAuthCodePass = false;
+		}
 		if (strPhoneNumber != phoneIF.text && phoneIF.text.Length == 11) {
 			btnGetAuthCode.GetComponentInChildren<Text>().text = "获取验证码";
 			btnGetAuthCode.interactable = true;
