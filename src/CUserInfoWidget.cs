@@ -327,7 +327,7 @@ public class CUserInfoWidget : MonoBehaviour {
     /// </summary>
     private void InitFocusCateID(string fid)
     {
-        var strArr = fid.Split(',');
+        var strArr = new System.Collections.Generic.List<string>(fid.Split(','));
 
         // Matching is on whole comma-separated items, so "45" does not match inside "145".
         togGeo.isOn = strArr.Contains("45");
