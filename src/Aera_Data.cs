@@ -103,7 +103,7 @@ public class Aera_Data : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     {
         for (int i = _nowList; i < _itemNum + _nowList; ++i)
         {
-            _itemParent.GetChild(i - _nowList).GetComponent<Text>().text = _districts[i].Name;
+            _itemParent.GetChild(i - _nowList).GetComponent<Text>().text = i < _districts.Count ? _districts[i].Name : "";
         }
         _itemParent.GetChild(3).GetComponent<Text>().fontSize = 46;
     }
