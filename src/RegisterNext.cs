@@ -274,7 +274,7 @@ public class RegisterNext : MonoBehaviour {
         openFileName.initialDir = Application.dataPath;
         openFileName.title = "选择上传图片";
         openFileName.defExt = "JPG";
-        openFileName.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000200 | 0x00000008;
+        openFileName.flags = 0x00080000 | 0x00001000 | 0x00000800 | 0x00000008;
 
         // Returns false when the user cancels. The previous path and upload state are then left as
         // they were.
@@ -464,6 +464,9 @@ public class RegisterNext : MonoBehaviour {
             btnSelectFile.interactable = true;
         }
         else {
+            if(m_TempImage != null) {
+                Destroy(m_TempImage);
+            }
             m_TempImage = www.texture;
             // The texture is sent as loaded. The server reply, not the local load, decides
             // m_isTeacherCardURL.
