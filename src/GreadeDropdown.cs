@@ -189,8 +189,8 @@ public class GreadeDropdown : MonoBehaviour{
                 // scrollbar is reset to 0 instead.
                 if (count - i > 13)
                 {
-                    // Example: match at index 20 of 100 gives 0.2.
-                    m_Scrollbar.value = (float)(i * 1f / count);
+                    // Example: match at index 20 of 100 gives 0.8 (1 is the top, 0 the bottom).
+                    m_Scrollbar.value = (float)(1f - i * 1f / count);
                 }
                 else
                 {
