@@ -154,7 +154,7 @@ public class Province_Data: MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDra
     {
         for (int i = _nowList; i < _itemNum + _nowList; ++i)
         {
-            _itemParent.GetChild(i - _nowList).GetComponent<Text>().text = _districts[i].Name;
+            _itemParent.GetChild(i - _nowList).GetComponent<Text>().text = i < _districts.Count ? _districts[i].Name : "";
         }
         // Only the centre row is enlarged; the others keep the prefab size.
         _itemParent.GetChild(3).GetComponent<Text>().fontSize = 46;// 把中间的文字字体变大
@@ -173,15 +173,15 @@ public class Province_Data: MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDra
                 _areaView.GetComponent<Aera_Data>()._itemParent.GetChild(i).GetComponent<Text>().text = "";
             }
 
-            _onClick = true;
             isMove = false;
         }
+        _onClick = true;
        
     }
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (_onClick)
+        if (_onClick && _districts.Count > _nowList + 3)
         {
             // A click without drag reloads cities for the current centre province.
             Singleton<PostMgr>.GetInst().GetDistrict(_districts[_nowList + 3].Id, _cityView.GetComponent<City_Data>().Init);
