@@ -57,6 +57,7 @@ public class ProvinceDropdown : MonoBehaviour{
     }
     void ResolverSchoolList(JsonData json)
     {
+        FreeDropdownItems();
         // A nonzero code logs and returns, leaving the panel open with no entries.
         int code = int.Parse(json["code"].ToString());
         if (code != 0)
@@ -186,11 +187,11 @@ public class ProvinceDropdown : MonoBehaviour{
         {
             if (m_DropdownItems[i].m_DropdownItemInfo.m_strFirstChar.CompareTo(key) == 0)
             {
-                // Scroll to the ratio only when more than 13 items follow; otherwise jump to the
-                // top.
+                // Scroll to the ratio from the top (1 is the top, 0 the bottom) only when more than
+                // 13 items follow; otherwise go to the bottom.
                 if (count - i > 13)
                 {
-                    m_Scrollbar.value = (float)(i * 1f / count);
+                    m_Scrollbar.value = (float)(1f - i * 1f / count);
                 }
                 else
                 {
