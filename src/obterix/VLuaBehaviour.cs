@@ -6,7 +6,7 @@ namespace obterix
 {
     /// <summary>
     /// Adds no members; every member that Lua reaches comes from the rest of the class
-    /// (VLuaBehaviour.2.cs), which is the LuaComponent this part named as its base.
+    /// (VLuaBehaviour.Binding.cs), which is the LuaComponent this part named as its base.
     /// </summary>
     public partial class VLuaBehaviour
     {
