@@ -125,7 +125,7 @@ public class CKnowledgeABManager
             abLoadedCount = abTotalCount;
         }
         //加载进度
-        float proVal = ((float)(abLoadedCount * 1000.0f / abTotalCount)) * 0.001f;
+        float proVal = abLoadedCount * 1000.0f / abTotalCount * 0.001f;
 #if UNITY_ANDROID || UNITY_IOS
         Singleton<EventMgr>.GetInst().EventTrigger<float, bool>(6001, proVal, true);//发出事件
 #else

@@ -190,7 +190,7 @@ public class GreadeDropdown : MonoBehaviour{
                 if (count - i > 13)
                 {
                     // Example: match at index 20 of 100 gives 0.8 (1 is the top, 0 the bottom).
-                    m_Scrollbar.value = (float)(1f - i * 1f / count);
+                    m_Scrollbar.value = 1f - i * 1f / count;
                 }
                 else
                 {

@@ -191,7 +191,7 @@ public class ProvinceDropdown : MonoBehaviour{
                 // 13 items follow; otherwise go to the bottom.
                 if (count - i > 13)
                 {
-                    m_Scrollbar.value = (float)(1f - i * 1f / count);
+                    m_Scrollbar.value = 1f - i * 1f / count;
                 }
                 else
                 {

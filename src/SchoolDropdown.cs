@@ -221,7 +221,7 @@ public class SchoolDropdown : MonoBehaviour{
                 if (count - i > 13)
                 {
                     // Example: first "M" at index 30 of 120 gives 0.75.
-                    m_Scrollbar.value = (float)(1f - i * 1f / count);
+                    m_Scrollbar.value = 1f - i * 1f / count;
                 }
                 else
                 {
