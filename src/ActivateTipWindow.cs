@@ -66,12 +66,12 @@ public class ActivateTipWindow : MonoBehaviour
     {
         m_btnActivate.interactable = true;
         // Casting and ToString throw if code or msg is missing from the reply.
-        int state = int.Parse(((JsonData)json["code"]).ToString());
+        int state = int.Parse(json["code"].ToString());
         if (state != 0)
         {
             CDebug.LogError("ActivateTipWindow Error!");
 
-            string msg = ((JsonData)json["msg"]).ToString();
+            string msg = json["msg"].ToString();
             m_Tips.gameObject.SetActive(true);
             m_Tips.text = msg;
             return;

@@ -72,13 +72,13 @@ public class CKChemistryClickItem3 : CKChemistryClickBaseItem
                     OpenAnimStartActiveObj();
                     // OpenAnimEndActiveObj is passed as the completion callback, so the
                     // end-of-open objects only switch after the animation reports it has finished.
-                    EventMgr.GetInst().EventTrigger(6021, m_StartClickAnimName, true, ((System.Action)OpenAnimEndActiveObj));
+                    EventMgr.GetInst().EventTrigger(6021, m_StartClickAnimName, true, OpenAnimEndActiveObj);
                     // A delay of 0 or less skips the delayed show/hide entirely, even if its
                     // arrays are filled.
                     if (m_OpenAnimStartDelayControlTime > 0)
                     {
                         EventMgr.GetInst().EventTrigger(6033
-                            , m_OpenAnimStartDelayControlTime, ((System.Action)OpenAnimStartDelayAction));
+                            , m_OpenAnimStartDelayControlTime, OpenAnimStartDelayAction);
                     }
                     // Input stays off until ActiveCloseState turns it back on. Collider 1 is left
                     // enabled here and collider 2 is disabled until then.
@@ -107,11 +107,11 @@ public class CKChemistryClickItem3 : CKChemistryClickBaseItem
                     CloseAnimStartActiveObj();
                     // Closing finishes through the base ActivateGameObject rather than a close-end
                     // list of this class's own.
-                    EventMgr.GetInst().EventTrigger(6021, m_EndClickAnimName, true, ((System.Action)ActivateGameObject));
+                    EventMgr.GetInst().EventTrigger(6021, m_EndClickAnimName, true, ActivateGameObject);
                     if (m_CloseAnimStartDelayControlTime > 0)
                     {
                         EventMgr.GetInst().EventTrigger(6033
-                            , m_CloseAnimStartDelayControlTime, ((System.Action)CloseAnimStartDelayAction));
+                            , m_CloseAnimStartDelayControlTime, CloseAnimStartDelayAction);
                     }
                     CanHandler = false;
                     // HasFinish is set when the close animation starts, not when it completes.

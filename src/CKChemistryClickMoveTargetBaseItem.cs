@@ -98,7 +98,7 @@ public class CKChemistryClickMoveTargetBaseItem : CKChemistryClickBaseItem
                 if (m_MoveTargetDelayControlTime > 0)
                 {
                     EventMgr.GetInst().EventTrigger(6033
-                        , m_MoveTargetDelayControlTime, ((System.Action)MoveTargetDelayAction));
+                        , m_MoveTargetDelayControlTime, MoveTargetDelayAction);
                 }
                 if (m_MoveTargetFinishAutoNextStep)
                 {

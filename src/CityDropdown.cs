@@ -256,7 +256,7 @@ public class CityDropdown : MonoBehaviour
     {
 
         List<string> letters = new List<string>();
-        for (int i = (int)'A'; i <= (int)'Z'; i++)
+        for (int i = 'A'; i <= 'Z'; i++)
         {
             letters.Add(((char)i).ToString());
         }

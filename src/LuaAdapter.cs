@@ -226,7 +226,7 @@ public class LuaAdapter : MonoBehaviour
     //  获取整个场景所需要的ab包字节数
     public float TotalPackageSize(string url) 
     {
-        return (float)TotalDownloadSize(url);
+        return TotalDownloadSize(url);
     }
 
     public void LoadAssetProgress(float progress) 

@@ -85,7 +85,7 @@ public class OrderDetail : MonoBehaviour
 		// current when it shows again.
 		btnRet.onClick.AddListener(() =>
 		{
-			EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)EventDefine.MyOrderPanelBackClicked);
+			EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(EventDefine.MyOrderPanelBackClicked);
 			myOrderPanel.InitMyOrderWidget();
 			gameObject.SetActive(false);
 		});
@@ -147,6 +147,6 @@ public class OrderDetail : MonoBehaviour
 		// query status.
 		CUserInfoManager.instance.m_OrderInfo.m_nOrderNo = userOrder.OrderNo;
 		CUserInfoManager.instance.m_OrderInfo.m_nOrderID = userOrder.orderID;
-		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange((int)EventDefine.OrderPruchaseClick);
+		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(EventDefine.OrderPruchaseClick);
 	}
 }

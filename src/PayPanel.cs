@@ -152,12 +152,12 @@ public class PayPanel : MonoBehaviour
 	{
 		InitEvents();
 
-		EventManager.instance.getSyncListenEventManager.AddListener<string>((int)EventDefine.AliPayASOnResponse, AlipayASOnResponse, false);
+		EventManager.instance.getSyncListenEventManager.AddListener<string>(EventDefine.AliPayASOnResponse, AlipayASOnResponse, false);
 	}
 
 	void OnDestroy()
 	{
-		EventManager.instance.getSyncListenEventManager.RemoveListener<string>((int)EventDefine.AliPayASOnResponse, AlipayASOnResponse);
+		EventManager.instance.getSyncListenEventManager.RemoveListener<string>(EventDefine.AliPayASOnResponse, AlipayASOnResponse);
 	}
 
 	void OnEnable()

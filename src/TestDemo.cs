@@ -27,7 +27,7 @@ public class TestDemo : MonoBehaviour
     public int HammingWeight(uint n)
     {
         int count = 0;
-        string str = System.Convert.ToString((long)n, 2);
+        string str = System.Convert.ToString(n, 2);
         char[] chars = str.ToCharArray();
         foreach (var temp in chars)
         {

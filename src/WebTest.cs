@@ -80,7 +80,7 @@ public class WebTest : MonoBehaviour
             }
             if (request.downloadedBytes > 0)
             {
-               Debug.LogError(url + " - request.downloadedBytes; - " + (float)request.downloadedBytes/1024f);
+               Debug.LogError(url + " - request.downloadedBytes; - " + request.downloadedBytes / 1024f);
             }
            yield return new WaitForEndOfFrame();           
         }
