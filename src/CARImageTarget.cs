@@ -64,7 +64,7 @@ public class CARImageTarget : MonoBehaviour
 		CUserInfoManager.instance.m_CurrBookName = bookName;
 
 
-		Singleton<EventMgr>.GetInst().EventTrigger(3001, m_ARInfo.m_nARImageID);
+		Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_OpenKnowledgePointWindow, m_ARInfo.m_nARImageID);
 		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(2002);
 
 		// A later reactivation runs CARTargetEvent's OnEnable again, so the request is sent on

@@ -56,7 +56,7 @@ public class CKChemistryActiveNextStateEmptyItem : CKChemistryBaseItem
         // otherwise it opens when the delay ends.
         if (m_IsStartActiveFeatureCaemra && m_FeatureCameraID > -1)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         // Hidden and shown objects change only after a positive delay. With zero delay the arrays
         // are never applied.
@@ -69,7 +69,7 @@ public class CKChemistryActiveNextStateEmptyItem : CKChemistryBaseItem
         }
 
         // Event 6028 carries the delay, including zero, to whatever starts the next stage.
-        Singleton<EventMgr>.GetInst().EventTrigger<float>(6028, delayNextStateTime);
+        Singleton<EventMgr>.GetInst().EventTrigger<float>(EventID.TP_Chemistry_EmptyActiveState, delayNextStateTime);
     }
 
     void _delayActiveObjs()
@@ -77,7 +77,7 @@ public class CKChemistryActiveNextStateEmptyItem : CKChemistryBaseItem
         // When the camera is set to open with the delay and there is no delay, it never opens.
         if (!m_IsStartActiveFeatureCaemra && m_FeatureCameraID > -1)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         if (m_DelayShowObjs.Length > 0 || m_DelayHideObjs.Length > 0)
         {
@@ -110,13 +110,13 @@ public class CKChemistryActiveNextStateEmptyItem : CKChemistryBaseItem
     {
         if (m_IsStartActiveFeatureCaemra && m_FeatureCameraID > -1)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         // With zero delay the click-item state (event 6023) is sent at once; a negative delay
         // sends nothing.
         if (delayNextStateTime == 0)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023, m_ActiveClickItemState0);
+            Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState0);
         }
         else if (delayNextStateTime > 0)
         {
@@ -129,10 +129,10 @@ public class CKChemistryActiveNextStateEmptyItem : CKChemistryBaseItem
     {
         if (!m_IsStartActiveFeatureCaemra && m_FeatureCameraID > -1)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         // Sends the closed state before applying the delayed show and hide lists.
-        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023, m_ActiveClickItemState0);
+        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState0);
         if (m_DelayShowObjs.Length > 0 || m_DelayHideObjs.Length > 0)
         {
             for (int i = 0; i < m_DelayShowObjs.Length; i++)

@@ -182,18 +182,18 @@ public class CKChemistryBaseItem : MonoBehaviour, ITargetMove
         }
         if (!string.IsNullOrEmpty(m_TipStr) && m_TipId > 0)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, string>(6024, m_TipStr, true, m_TipId.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, string>(EventID.TP_Chemistry_Model_ShowTip, m_TipStr, true, m_TipId.ToString());
         }
         // Any start label left from an earlier item is cleared first, then this item's label is
         // shown only if it is flagged and non-empty.
-        Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(6025, false, null);
+        Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(EventID.TP_Chemistry_Item_ShowLabel, false, null);
         if (m_StartLabelInfo.m_IsShow && !string.IsNullOrEmpty(m_StartLabelInfo.m_Label))
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(6025, true, m_StartLabelInfo);
+            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(EventID.TP_Chemistry_Item_ShowLabel, true, m_StartLabelInfo);
         }
         // The finish label is hidden at the start of the step; the empty-item subclasses show it
         // when their animation finishes.
-        Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(6026, false, m_FinishLabelInfo);
+        Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(EventID.TP_Chemistry_Item_ShowFinishLabel, false, m_FinishLabelInfo);
     }
 
     /// <summary>
@@ -257,7 +257,7 @@ public class CKChemistryBaseItem : MonoBehaviour, ITargetMove
         // item is left alone.
         if (m_StartLabelInfo.m_IsShow && !string.IsNullOrEmpty(m_StartLabelInfo.m_Label))
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(6025, false, null);
+            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(EventID.TP_Chemistry_Item_ShowLabel, false, null);
         }
     }
 
@@ -521,7 +521,7 @@ public class CKChemistryEmptyBaseItem : CKChemistryBaseItem
             if (m_FeatureCameraID > -1)
             {
                 //特殊的特写镜头
-                Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+                Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
             }
         }
         else
@@ -534,7 +534,7 @@ public class CKChemistryEmptyBaseItem : CKChemistryBaseItem
                 Invoke("_delayActiveObjs", delayNextStateTime);
             }
         }
-        Singleton<EventMgr>.GetInst().EventTrigger<float>(6028, delayNextStateTime);
+        Singleton<EventMgr>.GetInst().EventTrigger<float>(EventID.TP_Chemistry_EmptyActiveState, delayNextStateTime);
     }
 
     void _delayActiveObjs()
@@ -542,7 +542,7 @@ public class CKChemistryEmptyBaseItem : CKChemistryBaseItem
         if (m_FeatureCameraID > -1)
         {
             //特殊的特写镜头
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         if (m_DelayShowObjs.Length > 0 || m_DelayHideObjs.Length > 0)
         {
@@ -576,18 +576,18 @@ public class CKChemistryEmptyBaseItem : CKChemistryBaseItem
         if (m_FeatureCameraID > -1)
         {
             //特殊的特写镜头
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         AnimStartActiveObj();
         // True: the lesson moves on when the animation ends and only the finish objects and label
         // are applied. False: the chosen click item is also switched to its closed-lid state.
         if (m_IsOnlyPlayAinFinishNextState)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayEmptyAnimName, true, AnimationFinishActiveObj);
+            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayEmptyAnimName, true, AnimationFinishActiveObj);
         }
         else
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayEmptyAnimName, false, ActiveClickItemCloseState);
+            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayEmptyAnimName, false, ActiveClickItemCloseState);
         }
     }
     protected void _delayPlayEmptyAnim()
@@ -597,7 +597,7 @@ public class CKChemistryEmptyBaseItem : CKChemistryBaseItem
 
     public virtual void ActiveClickItemCloseState()
     {
-        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023, m_ActiveClickItemState);
+        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState);
         AnimationFinishActiveObj();
     }
 
@@ -609,7 +609,7 @@ public class CKChemistryEmptyBaseItem : CKChemistryBaseItem
         }
         if (m_FinishLabelInfo.m_IsShow && !string.IsNullOrEmpty(m_FinishLabelInfo.m_Label))
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(6026, true, m_FinishLabelInfo);
+            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(EventID.TP_Chemistry_Item_ShowFinishLabel, true, m_FinishLabelInfo);
         }
     }
 
@@ -713,23 +713,23 @@ public class CKChemistryPlayAnimEmptyItem : CKChemistryBaseItem
         if (m_FeatureCameraID > -1)
         {
             //特殊的特写镜头
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         AnimStartActiveObj();
         if (m_IsOnlyPlayAinFinishNextState)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayEmptyAnimName, true, AnimationFinishActiveObj);
+            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayEmptyAnimName, true, AnimationFinishActiveObj);
         }
         else
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayEmptyAnimName, false, ActiveClickItemCloseState);
+            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayEmptyAnimName, false, ActiveClickItemCloseState);
         }
         #region 播放动画过程中，延迟控制动作
         // The mid-animation toggle is timed through event 6033 rather than Invoke; values of 0 or
         // below turn it off.
         if (m_AnimStartDelayControlTime > 0)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(6033, m_AnimStartDelayControlTime, AnimStartDelayAction);
+            Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(EventID.TP_Chemistry_DelayAction, m_AnimStartDelayControlTime, AnimStartDelayAction);
         }
         #endregion
 
@@ -742,7 +742,7 @@ public class CKChemistryPlayAnimEmptyItem : CKChemistryBaseItem
 
     public virtual void ActiveClickItemCloseState()
     {
-        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023, m_ActiveClickItemState);
+        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState);
         AnimationFinishActiveObj();
     }
 
@@ -754,7 +754,7 @@ public class CKChemistryPlayAnimEmptyItem : CKChemistryBaseItem
         }
         if (m_FinishLabelInfo.m_IsShow && !string.IsNullOrEmpty(m_FinishLabelInfo.m_Label))
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(6026, true, m_FinishLabelInfo);
+            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(EventID.TP_Chemistry_Item_ShowFinishLabel, true, m_FinishLabelInfo);
         }
     }
 
@@ -905,11 +905,11 @@ public class CKChemistryUIButtonItem : CKChemistryBaseItem
         if (m_FeatureCameraID > -1)
         {
             //特殊的特写镜头
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         // Always asks the lesson to move on with no delay, unlike the empty item's configurable
         // delay.
-        Singleton<EventMgr>.GetInst().EventTrigger<float>(6028, 0f);
+        Singleton<EventMgr>.GetInst().EventTrigger<float>(EventID.TP_Chemistry_EmptyActiveState, 0f);
     }
 
     protected void PlayEmptyAnim()
@@ -917,22 +917,22 @@ public class CKChemistryUIButtonItem : CKChemistryBaseItem
         if (m_FeatureCameraID > -1)
         {
             //特殊的特写镜头
-            Singleton<EventMgr>.GetInst().EventTrigger<string>(6032, m_FeatureCameraID.ToString());
+            Singleton<EventMgr>.GetInst().EventTrigger<string>(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
         }
         AnimStartActiveObj();
         if (m_IsOnlyPlayAinFinishNextState)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayEmptyAnimName, true, AnimationFinishActiveObj);
+            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayEmptyAnimName, true, AnimationFinishActiveObj);
         }
         else
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayEmptyAnimName, false, ActiveClickItemCloseState);
+            Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayEmptyAnimName, false, ActiveClickItemCloseState);
         }
     }
 
     public virtual void ActiveClickItemCloseState()
     {
-        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023, m_ActiveClickItemState);
+        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState);
         AnimationFinishActiveObj();
     }
 
@@ -944,7 +944,7 @@ public class CKChemistryUIButtonItem : CKChemistryBaseItem
         }
         if (m_FinishLabelInfo.m_IsShow && !string.IsNullOrEmpty(m_FinishLabelInfo.m_Label))
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(6026, true, m_FinishLabelInfo);
+            Singleton<EventMgr>.GetInst().EventTrigger<bool, SpecialChemistryItemLableInfo>(EventID.TP_Chemistry_Item_ShowFinishLabel, true, m_FinishLabelInfo);
         }
     }
 

@@ -65,19 +65,19 @@ public class CKChemistryClickItem3 : CKChemistryClickBaseItem
                     // the ID is sent as a string.
                     if (m_FeatureCameraID1 > -1)
                     {
-                        EventMgr.GetInst().EventTrigger(6032, m_FeatureCameraID1.ToString());
+                        EventMgr.GetInst().EventTrigger(EventID.OnPrepareFromAnimationFeatureCamera, m_FeatureCameraID1.ToString());
                     }
                     // The start-of-open show/hide runs before the animation event, so these
                     // objects change on the same frame the lid starts moving.
                     OpenAnimStartActiveObj();
                     // OpenAnimEndActiveObj is passed as the completion callback, so the
                     // end-of-open objects only switch after the animation reports it has finished.
-                    EventMgr.GetInst().EventTrigger(6021, m_StartClickAnimName, true, OpenAnimEndActiveObj);
+                    EventMgr.GetInst().EventTrigger(EventID.OnClickPlayPrepareAndAutomaticEnd, m_StartClickAnimName, true, OpenAnimEndActiveObj);
                     // A delay of 0 or less skips the delayed show/hide entirely, even if its
                     // arrays are filled.
                     if (m_OpenAnimStartDelayControlTime > 0)
                     {
-                        EventMgr.GetInst().EventTrigger(6033
+                        EventMgr.GetInst().EventTrigger(EventID.OnReactStartDelayControlItem
                             , m_OpenAnimStartDelayControlTime, OpenAnimStartDelayAction);
                     }
                     // Input stays off until ActiveCloseState turns it back on. Collider 1 is left
@@ -102,15 +102,15 @@ public class CKChemistryClickItem3 : CKChemistryClickBaseItem
                 {
                     if (m_FeatureCameraID2 > -1)
                     {
-                        EventMgr.GetInst().EventTrigger(6032, m_FeatureCameraID2.ToString());
+                        EventMgr.GetInst().EventTrigger(EventID.OnPrepareFromAnimationFeatureCamera, m_FeatureCameraID2.ToString());
                     }
                     CloseAnimStartActiveObj();
                     // Closing finishes through the base ActivateGameObject rather than a close-end
                     // list of this class's own.
-                    EventMgr.GetInst().EventTrigger(6021, m_EndClickAnimName, true, ActivateGameObject);
+                    EventMgr.GetInst().EventTrigger(EventID.OnClickPlayPrepareAndAutomaticEnd, m_EndClickAnimName, true, ActivateGameObject);
                     if (m_CloseAnimStartDelayControlTime > 0)
                     {
-                        EventMgr.GetInst().EventTrigger(6033
+                        EventMgr.GetInst().EventTrigger(EventID.OnReactStartDelayControlItem
                             , m_CloseAnimStartDelayControlTime, CloseAnimStartDelayAction);
                     }
                     CanHandler = false;
@@ -121,7 +121,7 @@ public class CKChemistryClickItem3 : CKChemistryClickBaseItem
                     m_TriigerCollider[2].enabled = false;
                     // Hides the guide arrow. The position argument is unused when showing is
                     // false.
-                    EventMgr.GetInst().EventTrigger(6027, false, Vector3.zero);
+                    EventMgr.GetInst().EventTrigger(EventID.OnClickItemSetArrow, false, Vector3.zero);
                 }
                 else
                 {
@@ -148,7 +148,7 @@ public class CKChemistryClickItem3 : CKChemistryClickBaseItem
             m_TriigerCollider[2].enabled = true;
             if(m_IsShowArrow)
             {
-                EventMgr.GetInst().EventTrigger(6027, true, m_TriigerCollider[2].transform.position);
+                EventMgr.GetInst().EventTrigger(EventID.OnClickItemSetArrow, true, m_TriigerCollider[2].transform.position);
             }
         }
     }

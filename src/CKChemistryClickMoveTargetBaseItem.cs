@@ -83,7 +83,7 @@ public class CKChemistryClickMoveTargetBaseItem : CKChemistryClickBaseItem
             m_TriigerCollider[0].enabled = false;
             if (m_FeatureCameraID > -1)
             {
-                EventMgr.GetInst().EventTrigger(6032, m_FeatureCameraID.ToString());
+                EventMgr.GetInst().EventTrigger(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
             }
             ClickActiveObj();
             // Rotation and movement share m_MoveTime, so both arrive together. The rotation target
@@ -97,13 +97,13 @@ public class CKChemistryClickMoveTargetBaseItem : CKChemistryClickBaseItem
                 // The delay is measured from arrival at the target, not from the click.
                 if (m_MoveTargetDelayControlTime > 0)
                 {
-                    EventMgr.GetInst().EventTrigger(6033
+                    EventMgr.GetInst().EventTrigger(EventID.TP_Chemistry_DelayAction
                         , m_MoveTargetDelayControlTime, MoveTargetDelayAction);
                 }
                 if (m_MoveTargetFinishAutoNextStep)
                 {
                     // Advances the step with a zero delay.
-                    EventMgr.GetInst().EventTrigger(6028, (float)0);
+                    EventMgr.GetInst().EventTrigger(EventID.TP_Chemistry_EmptyActiveState, (float)0);
                 }
                 else
                 {
@@ -117,7 +117,7 @@ public class CKChemistryClickMoveTargetBaseItem : CKChemistryClickBaseItem
     }
     public virtual void ActiveClickItemCloseState()
     {
-        EventMgr.GetInst().EventTrigger(6023, m_ActiveClickItemState);
+        EventMgr.GetInst().EventTrigger(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState);
     }
     private void ClickActiveObj()
     {

@@ -201,7 +201,7 @@ public class CKChemistryDragBaseItem : CKChemistryBaseItem
 			// -1 means no close-up; any ID of 0 or above is sent as a string.
 			if (m_FeatureCameraID > -1)
 			{
-				Singleton<EventMgr>.GetInst().EventTrigger(6032, m_FeatureCameraID.ToString());
+				Singleton<EventMgr>.GetInst().EventTrigger(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID.ToString());
 			}
 			AnimationStartActiveObj();
 			if (m_IsItemKeepFX)
@@ -212,7 +212,7 @@ public class CKChemistryDragBaseItem : CKChemistryBaseItem
 			{
 				// true: the animation system advances the step itself and the callback only
 				// applies the finish show/hide lists.
-				Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayAnimName, true, delegate
+				Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayAnimName, true, delegate
 				{
 					AnimationFinishActiveObj();
 				});
@@ -221,19 +221,19 @@ public class CKChemistryDragBaseItem : CKChemistryBaseItem
 			{
 				// false: the step is not advanced here; the callback instead sends
 				// m_ActiveClickItemState so another click item can take over.
-				Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayAnimName, false, delegate
+				Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayAnimName, false, delegate
 				{
 					ActiveClickItemCloseState();
 				});
 			}
 			if (m_FinishLabelInfo.m_IsShow && !string.IsNullOrEmpty(m_FinishLabelInfo.m_Label))
 			{
-				Singleton<EventMgr>.GetInst().EventTrigger(6026, true, m_FinishLabelInfo);
+				Singleton<EventMgr>.GetInst().EventTrigger(EventID.TP_Chemistry_Item_ShowFinishLabel, true, m_FinishLabelInfo);
 			}
 			// Delay of 0 or less skips the delayed show/hide lists entirely.
 			if (m_AnimationStartDelayControlTime > 0f)
 			{
-				Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(6033, m_AnimationStartDelayControlTime, StartAnimDelayAction);
+				Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(EventID.TP_Chemistry_DelayAction, m_AnimationStartDelayControlTime, StartAnimDelayAction);
 			}
 			if (m_TargetItem != null)
 			{
@@ -287,7 +287,7 @@ public class CKChemistryDragBaseItem : CKChemistryBaseItem
 
 	public virtual void ActiveClickItemCloseState()
 	{
-		Singleton<EventMgr>.GetInst().EventTrigger(6023, m_ActiveClickItemState);
+		Singleton<EventMgr>.GetInst().EventTrigger(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState);
 		AnimationFinishActiveObj();
 	}
 
@@ -373,7 +373,7 @@ public class CKChemistryDragBaseItem : CKChemistryBaseItem
 		// example, 0.5 keeps them still for half a second after the animation starts.
 		if (time > 0f)
 		{
-			Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(6033, time, ResetFXSpeedAtion);
+			Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(EventID.TP_Chemistry_DelayAction, time, ResetFXSpeedAtion);
 		}
 		else
 		{

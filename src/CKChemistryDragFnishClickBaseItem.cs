@@ -216,18 +216,18 @@ public class CKChemistryDragFnishClickBaseItem : CKChemistryBaseItem
 		{
 			if (m_FeatureCameraID1 > -1)
 			{
-				Singleton<EventMgr>.GetInst().EventTrigger(6032, m_FeatureCameraID1.ToString());
+				Singleton<EventMgr>.GetInst().EventTrigger(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID1.ToString());
 			}
 			DragAnimStartActiveObj();
 			// Always passes false: the drag animation never advances the step, and its callback
 			// switches the prop into click mode.
-			Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_PlayAnimName, false, delegate
+			Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_PlayAnimName, false, delegate
 			{
 				ChangeClickState();
 			});
 			if (m_DragAnimStartDelayControlTime > 0f)
 			{
-				Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(6033, m_DragAnimStartDelayControlTime, DragAnimStartDelayAction);
+				Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(EventID.TP_Chemistry_DelayAction, m_DragAnimStartDelayControlTime, DragAnimStartDelayAction);
 			}
 			if (m_TargetItem != null)
 			{
@@ -289,30 +289,30 @@ public class CKChemistryDragFnishClickBaseItem : CKChemistryBaseItem
 			{
 				if (m_FeatureCameraID2 > -1)
 				{
-					Singleton<EventMgr>.GetInst().EventTrigger(6032, m_FeatureCameraID2.ToString());
+					Singleton<EventMgr>.GetInst().EventTrigger(EventID.TP_Chemistry_FeatureCamera, m_FeatureCameraID2.ToString());
 				}
 				ClickAnimStartActiveObj();
 				if (m_IsClickAnimFinishAutoNextStep)
 				{
-					Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_ClickAnimName, true, delegate
+					Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_ClickAnimName, true, delegate
 					{
 						AnimationFinishActiveObj();
 					});
 				}
 				else
 				{
-					Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(6021, m_ClickAnimName, false, delegate
+					Singleton<EventMgr>.GetInst().EventTrigger<string, bool, Action>(EventID.TP_Chemistry_Model_PlayAnimation, m_ClickAnimName, false, delegate
 					{
 						ActiveClickItemCloseState();
 					});
 				}
 				if (m_ClickAnimStartDelayControlTime > 0f)
 				{
-					Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(6033, m_ClickAnimStartDelayControlTime, ClickAnimStartDelayAction);
+					Singleton<EventMgr>.GetInst().EventTrigger<float, Action>(EventID.TP_Chemistry_DelayAction, m_ClickAnimStartDelayControlTime, ClickAnimStartDelayAction);
 				}
 				if (m_FinishLabelInfo.m_IsShow && !string.IsNullOrEmpty(m_FinishLabelInfo.m_Label))
 				{
-					Singleton<EventMgr>.GetInst().EventTrigger(6026, true, m_FinishLabelInfo);
+					Singleton<EventMgr>.GetInst().EventTrigger(EventID.TP_Chemistry_Item_ShowFinishLabel, true, m_FinishLabelInfo);
 				}
 				// The step is marked finished and the prop deactivated right away, without waiting
 				// for the animation callback.
@@ -353,7 +353,7 @@ public class CKChemistryDragFnishClickBaseItem : CKChemistryBaseItem
 	/// </summary>
 	public virtual void ActiveClickItemCloseState()
 	{
-		Singleton<EventMgr>.GetInst().EventTrigger(6023, m_ActiveClickItemState);
+		Singleton<EventMgr>.GetInst().EventTrigger(EventID.OnClickItemIsActivateCloseState, m_ActiveClickItemState);
 		AnimationFinishActiveObj();
 	}
 

@@ -59,7 +59,7 @@ public class CKChemistryForepsItem : CKChemistryBaseItem
     // 激活大理石瓶塞状态
     public void ActiveMarbleCloseState()
     {
-        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023,
+        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState,
             eChemistryItemType.None
             );
     }

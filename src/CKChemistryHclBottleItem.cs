@@ -63,7 +63,7 @@ public class CKChemistryHclBottleItem : CKChemistryBaseItem
     // 激活盐酸瓶盖状态
     public void ActiveHclCloseState()
     {
-        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023,
+        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState,
             eChemistryItemType.None
             );
     }

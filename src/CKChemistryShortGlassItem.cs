@@ -25,7 +25,7 @@ public class CKChemistryShortGlassItem : CKChemistryBaseItem
         cachedTransform.DOMove(m_TargetPos, 0.5f).OnComplete(
             () =>
             {
-                Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType, eChemistryItemType>(6022,
+                Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType, eChemistryItemType>(EventID.TP_Chemistry_Item_Action_End,
                   eChemistryItemType.None, eChemistryItemType.None
                   );
             }

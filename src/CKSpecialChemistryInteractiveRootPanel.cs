@@ -58,7 +58,7 @@ public class CKSpecialChemistryInteractiveRootPanel : CKSpecialChemistryBasePane
         base.Start();
         // Event 6031 carries the sub-experiment that just finished. The listener is removed in
         // OnDestroy, so no stale callback fires after the panel is gone.
-        Singleton<EventMgr>.GetInst().AddEventListener<eCSInteractSubType>(6031, InteratorFinish);
+        Singleton<EventMgr>.GetInst().AddEventListener<eCSInteractSubType>(EventID.TP_Chemistry_FinishChilidPanel, InteratorFinish);
     }
 
 
@@ -373,7 +373,7 @@ public class CKSpecialChemistryInteractiveRootPanel : CKSpecialChemistryBasePane
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        Singleton<EventMgr>.GetInst().RemoveEventListener<eCSInteractSubType>(6031, InteratorFinish);
+        Singleton<EventMgr>.GetInst().RemoveEventListener<eCSInteractSubType>(EventID.TP_Chemistry_FinishChilidPanel, InteratorFinish);
         csInfos = null;
         stepList = null;
         m_Buttons = null;

@@ -89,7 +89,7 @@ public class CKnowledgeABManager
                 isEntering = false;
                 //数据源加载失败
                 Debug.LogError(enteringTotalTime);
-                Singleton<EventMgr>.GetInst().EventTrigger(3012);//发出事件
+                Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_Knowledge_GotoTimeout);//发出事件
                 return;
             }
             if (onloadedDelayTime > 0)
@@ -97,7 +97,7 @@ public class CKnowledgeABManager
                 onloadedDelayTime -= timestamp;
                 if (onloadedDelayTime <= 0)
                 {
-                    Singleton<EventMgr>.GetInst().EventTrigger<int>(3002, 1);
+                    Singleton<EventMgr>.GetInst().EventTrigger<int>(EventDefine.Event_LoadingKnowledgePoint, 1);
                 }
             }
         }

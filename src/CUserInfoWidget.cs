@@ -145,7 +145,7 @@ public class CUserInfoWidget : MonoBehaviour {
 
     private void GoHelpWidget()
     {
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo>(1104, HelpWidget.HelpWidgetQuestionInfo.WhatIsCode);
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo>(CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.WhatIsCode);
     }
 
     /// <summary>

@@ -62,7 +62,7 @@ public class CkChemistryWoodItem : CKChemistryBaseItem
     // 激活酒精灯关闭状态
     public void ActiveAlcoholLampCloseState()
     {
-        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(6023,
+        Singleton<EventMgr>.GetInst().EventTrigger<eChemistryItemType>(EventID.OnClickItemIsActivateCloseState,
             eChemistryItemType.None
             );
     }

@@ -37,7 +37,7 @@ public class CollectItem : UnityEngine.MonoBehaviour
         btnItem.onClick.AddListener(() =>
         {
             CUserInfoManager.instance.m_CurrKID = m_knowledgeInfo.m_KID;
-            Singleton<EventMgr>.GetInst().EventTrigger(3001, m_knowledgeInfo.m_KID);
+            Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_OpenKnowledgePointWindow, m_knowledgeInfo.m_KID);
         });
         btnText.onClick.AddListener(RequestUnCollectKnowledge);
     }

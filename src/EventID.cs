@@ -1,6 +1,6 @@
 /*
- * Event ids on EventMgr for the chemistry lessons and the science guide. Each name has the number its
- * raisers already pass as a literal, so that raiser and listener meet: the lab items raise 6021 (play
+ * Event ids on EventMgr for the chemistry lessons and the science guide. Each name has the number that
+ * raiser and listener share: the lab items raise 6021 (play
  * an animation <string, bool, Action>), 6022 (an item's action ended <eChemistryItemType,
  * eChemistryItemType>), 6023 (a click item's state <eChemistryItemType>), 6024 (a tip <string, bool,
  * string>), 6025 and 6026 (start and finish labels <bool, SpecialChemistryItemLableInfo>), 6027 (the

@@ -31,7 +31,7 @@ public class ItemBook : MonoBehaviour
                 if (m_BookInfo.m_isSearchTarget)
                 {
                     CUserInfoManager.instance.m_CurrBookName = m_BookInfo.m_strSearchKidBookName;
-                    Singleton<EventMgr>.GetInst().EventTrigger(3001, m_BookInfo.m_nSearchKid);
+                    Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_OpenKnowledgePointWindow, m_BookInfo.m_nSearchKid);
                 }
                 else
                 {

@@ -80,7 +80,7 @@ public class LPointItem : MonoBehaviour
                 CUserInfoManager.instance.m_CurrKID = m_KnowledgeInfo.m_KID;
                 // Code 3001 with the point id starts playback. This is the only place in these
                 // files that sends it.
-                Singleton<EventMgr>.GetInst().EventTrigger(3001, m_KnowledgeInfo.m_KID);
+                Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_OpenKnowledgePointWindow, m_KnowledgeInfo.m_KID);
                 LayoutRebuilder.ForceRebuildLayoutImmediate(GetComponent<RectTransform>());
             }
         });

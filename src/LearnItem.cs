@@ -21,7 +21,7 @@ public class LearnItem : MonoBehaviour
             CUserInfoManager.instance.m_CurrKID = m_LearnBookInfo.m_LastNodeKPID;
             CUserInfoManager.instance.m_CurrBID = m_LearnBookInfo.m_BID;
             CUserInfoManager.instance.m_CurrBookName = m_LearnBookInfo.m_strName;
-            Singleton<EventMgr>.GetInst().EventTrigger<int>(3001, m_LearnBookInfo.m_LastNodeKPID);
+            Singleton<EventMgr>.GetInst().EventTrigger<int>(EventDefine.Event_OpenKnowledgePointWindow, m_LearnBookInfo.m_LastNodeKPID);
         });
     }
 

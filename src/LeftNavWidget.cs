@@ -23,7 +23,7 @@ public class LeftNavWidget : MonoBehaviour
         // remaining free day.
         btnAllLessons.onClick.AddListener(() =>
         {
-            Singleton<EventMgr>.GetInst().EventTrigger(3003);
+            Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_ExitKnowledgePointWindow);
             EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1102);
             //左侧导航条出现，变为全书目录。
             if (CUserInfoManager.instance.m_UserInfo.m_FreeDay > 0)

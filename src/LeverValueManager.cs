@@ -183,6 +183,6 @@ public class LeverValueManager : MonoBehaviour
             m_Parent.GetChild(i).GetComponent<CanvasGroup>().blocksRaycasts = true;
             m_Parent.GetChild(i).GetComponent<PhyUISlot>().ClearAllWeight();
         }
-        Singleton<EventMgr>.GetInst().EventTrigger(6005);
+        Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Equilibrium);
     }
 }

@@ -362,12 +362,12 @@ public class NavWidget : MonoBehaviour
         yield return new WaitForSeconds(1f);
         if (isNorB)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger<int>(3001,knowleagelist[nextIndex].m_KID);
+            Singleton<EventMgr>.GetInst().EventTrigger<int>(EventDefine.Event_OpenKnowledgePointWindow,knowleagelist[nextIndex].m_KID);
             InitNavWidget(knowleagelist[nextIndex].m_KID, BookName, knowleagelist);
         }
         else
         {
-          Singleton<EventMgr>.GetInst().EventTrigger<int>(3001,knowleagelist[preIndex].m_KID);
+          Singleton<EventMgr>.GetInst().EventTrigger<int>(EventDefine.Event_OpenKnowledgePointWindow,knowleagelist[preIndex].m_KID);
             InitNavWidget(knowleagelist[preIndex].m_KID, BookName, knowleagelist);
 
         }

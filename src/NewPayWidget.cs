@@ -235,7 +235,7 @@ public class NewPayWidget : MonoBehaviour
     {
         // Sends event 1104 with the service-agreement item and hides checkout; OnEnable restarts
         // at pending when it is shown again.
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1104, HelpWidget.HelpWidgetQuestionInfo.ServiceAgreement);
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.ServiceAgreement);
         this.gameObject.SetActive(false);
     }
     /// <summary>
@@ -268,7 +268,7 @@ public class NewPayWidget : MonoBehaviour
 
         // From pending, events 1003 and 1103 carry the home page's previous window height and
         // previous widget, then checkout hides.
-        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1003, CHomePageWindow.instance.m_PrePageWindowSize.y);
+        EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(UpdateEvent.HOMEPAGE_SCROLLHORIZONTAL_BYVALUE, CHomePageWindow.instance.m_PrePageWindowSize.y);
         EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1103, CHomePageWindow.instance.m_PreHomePageWidget);
         this.gameObject.SetActive(false);
 

@@ -113,7 +113,7 @@ public class PhyUIDrag : CUIDrag, IEndDragHandler, IBeginDragHandler
                         gameObjectsDrag[i].GetComponent<RectTransform>().pivot = new Vector2(0.5f, m);
                     }
                 }
-                Singleton<EventMgr>.GetInst().EventTrigger(6005);
+                Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Equilibrium);
                 m_TDRotation.m_LeftLeverValue.LockOtherSlot();
                 m_TDRotation.m_RightLeverValue.LockOtherSlot();
               
@@ -204,7 +204,7 @@ public class PhyUIDrag : CUIDrag, IEndDragHandler, IBeginDragHandler
             }
         }
         m_TDRotation.FreeWight(this.gameObject);
-        Singleton<EventMgr>.GetInst().EventTrigger(6005);
+        Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Equilibrium);
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ public class PhyUISlot : MonoBehaviour, IDropHandler
     {
         m_RectTransform = GetComponent<RectTransform>();
         m_LeverValue.leverPos = new Vector2(m_RectTransform.anchoredPosition.x, m_RectTransform.anchoredPosition.y);
-        Singleton<EventMgr>.GetInst().AddEventListener(6006, LeverRotation);
+        Singleton<EventMgr>.GetInst().AddEventListener(EventDefine.ObserverTableFinish, LeverRotation);
         Singleton<EventMgr>.GetInst().AddEventListener(6007, LockNotOnTopGameObject);
         m_Width = m_RectTransform.sizeDelta.x;
         m_Height = m_RectTransform.sizeDelta.y;
@@ -193,7 +193,7 @@ public class PhyUISlot : MonoBehaviour, IDropHandler
 
     void OnDestroy()
     {
-        Singleton<EventMgr>.GetInst().RemoveEventListener(6006, LeverRotation);
+        Singleton<EventMgr>.GetInst().RemoveEventListener(EventDefine.ObserverTableFinish, LeverRotation);
         Singleton<EventMgr>.GetInst().RemoveEventListener(6007, LockNotOnTopGameObject);
     }
 }

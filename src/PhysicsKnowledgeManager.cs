@@ -271,7 +271,7 @@ public class PhysicsKnowledgeManager : MonoBehaviour
         int count = model.Count;
         if (count > 0)
         {
-            Singleton<EventMgr>.GetInst().EventTrigger(3006, count);
+            Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_Knowledge_InitSingleProgress, count);
         }
         if (null != physicsLoadABDic && physicsLoadABDic.Count > 0)
         {

@@ -549,7 +549,7 @@ public class PostMgr : Singleton<PostMgr>
     }
     void LoginDeviceChanges()
     {
-        Singleton<EventMgr>.GetInst().EventTrigger(304);
+        Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.APP_EndOnline);
         Singleton<EventMgr>.GetInst().EventTrigger(6000);
         Utils.Quit();
     }

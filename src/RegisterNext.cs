@@ -118,7 +118,7 @@ public class RegisterNext : MonoBehaviour {
         });
 
         btnInviteTips.onClick.AddListener(() => {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1104, HelpWidget.HelpWidgetQuestionInfo.WhatIsCode);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.WhatIsCode);
         });
 
         btnWhyIDCard.onClick.AddListener(() => {
@@ -127,7 +127,7 @@ public class RegisterNext : MonoBehaviour {
         });
 
         btnWhyIDCardTips.onClick.AddListener(() => {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1104, HelpWidget.HelpWidgetQuestionInfo.WhyUpLoadCard);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.WhyUpLoadCard);
         });
 
         btnNextStep.onClick.AddListener(() => {
@@ -141,7 +141,7 @@ public class RegisterNext : MonoBehaviour {
         });
 
         m_btnSaveAgreement.onClick.AddListener(() => {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(1104, HelpWidget.HelpWidgetQuestionInfo.ServiceAgreement);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange(CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.ServiceAgreement);
         });
 
         mailIF.gameObject.AddComponent<ChangeCursor>();

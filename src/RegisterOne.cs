@@ -401,7 +401,7 @@ public class RegisterOne : MonoBehaviour
 
 	void GetGoService()
 	{
-		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo> (1104, HelpWidget.HelpWidgetQuestionInfo.ServiceAgreement);
+		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo> (CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.ServiceAgreement);
 	}
 
     public void InitRegisterOne(System.Action action)

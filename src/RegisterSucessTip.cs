@@ -29,7 +29,7 @@ public class RegisterSucessTip : MonoBehaviour
 
 	void OnFinishRegister()
 	{
-		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<float> (1003, CHomePageWindow.instance.m_PrePageWindowSize.y);
+		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<float> (UpdateEvent.HOMEPAGE_SCROLLHORIZONTAL_BYVALUE, CHomePageWindow.instance.m_PrePageWindowSize.y);
 
 		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange (1101);
 		EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange (1201);

@@ -226,7 +226,7 @@ public class RegisterTwo : MonoBehaviour
         });
         btnWhatISInviteCodeTips.onClick.AddListener(() =>
         {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo>(1104, HelpWidget.HelpWidgetQuestionInfo.WhatIsCode);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo>(CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.WhatIsCode);
         });
         btnWhyPutID.onClick.AddListener(() =>
         {
@@ -235,7 +235,7 @@ public class RegisterTwo : MonoBehaviour
         });
         btnWhyPutIDTips.onClick.AddListener(() =>
         {
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo>(1104, HelpWidget.HelpWidgetQuestionInfo.WhyUpLoadCard);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<HelpWidget.HelpWidgetQuestionInfo>(CKEventId.GAME_MESSAGE_HELPWIDGET_WIDGET_INIT, HelpWidget.HelpWidgetQuestionInfo.WhyUpLoadCard);
         });
         // A picked file satisfies the teacher requirement, so any invite-code tip is hidden before
         // the dialog opens.

@@ -25,7 +25,7 @@ public class SearchItem : MonoBehaviour
         {
             CUserInfoManager.instance.m_CurrBID = m_SearchKey.m_nBookId;
             CUserInfoManager.instance.m_CurrBookName = m_SearchKey.m_strBookName;
-            Singleton<EventMgr>.GetInst().EventTrigger(3001, m_SearchKey.m_Kid);
+            Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_OpenKnowledgePointWindow, m_SearchKey.m_Kid);
             if (callback != null)
             {
                 callback();

@@ -69,11 +69,11 @@ public class StartLoading : MonoSingleton<StartLoading>
         // must be a decimal integer or int.Parse throws.
         yield return new WaitForSeconds(0.2f);
 
-        Singleton<EventMgr>.GetInst().EventTrigger(3001, int.Parse(kid));
+        Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.Event_OpenKnowledgePointWindow, int.Parse(kid));
 
         CUserInfoManager.instance.m_CurrKID = int.Parse(kid);
         MonoSingleton<UIMgr>.GetInst().CloseTopOrMidUI("LoadImag", UILAYER.TOP);
-        Singleton<EventMgr>.GetInst().EventTrigger(303);
+        Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.APP_StartOnline);
 
         StopCoroutine(CloseWInOpenKnowledge(kid));
     }
@@ -125,8 +125,8 @@ public class StartLoading : MonoSingleton<StartLoading>
             CUserInfo info = json["data"].GetUserInfo();
             CUserInfoManager.instance.m_UserInfo = info;
 
-            Singleton<EventMgr>.GetInst().EventTrigger(303);
-            Singleton<EventMgr>.GetInst().EventTrigger<bool>(202,true);
+            Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.APP_StartOnline);
+            Singleton<EventMgr>.GetInst().EventTrigger<bool>(EventDefine.StartPrepareFinish,true);
         }
     }
 

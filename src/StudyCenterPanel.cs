@@ -152,7 +152,7 @@ public class StudyCenterPanel : MonoBehaviour
         if (canMoveHeight > 0)
         {
             canMoveHeight += 720 * 2;
-            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<float>(1003, canMoveHeight);
+            EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<float>(UpdateEvent.HOMEPAGE_SCROLLHORIZONTAL_BYVALUE, canMoveHeight);
 
         }
     }

@@ -124,7 +124,7 @@ public class UserPanel : BasePanel
     public void Exit()
     {
         
-        Singleton<EventMgr>.GetInst().EventTrigger(304);
+        Singleton<EventMgr>.GetInst().EventTrigger(EventDefine.APP_EndOnline);
         HiddenSureMessage();
         // A fresh empty CUserInfo drops the old token and profile.
         CUserInfoManager.instance.m_UserInfo = new CUserInfo();
@@ -132,6 +132,6 @@ public class UserPanel : BasePanel
         // The stored token is blanked so the next launch does not sign in again.
         CXMLInfoManager.instance.UpdateTokenXMLInfo("");
         MonoSingleton<UIMgr>.GetInst().ReleaseAllPanel();
-        Singleton<EventMgr>.GetInst().EventTrigger<int>(203, 0);
+        Singleton<EventMgr>.GetInst().EventTrigger<int>(EventDefine.Event_APPGotoLogin, 0);
     }
 }
