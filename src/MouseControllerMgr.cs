@@ -11,10 +11,10 @@ public class MouseControllerMgr : MonoBehaviour
     public float m_VMinValueAngle = -45f;
 
     //水平最高边界值
-    public float m_HMaxValue = 30f;
+    public float m_HMaxValue = -15f;
 
     //水平最低边界值
-    public float m_HMinValue = -15f;
+    public float m_HMinValue = 30f;
 
     //主角
     public Transform m_TranPlayer;
