@@ -159,6 +159,7 @@ public class CBookCatalogWidget : MonoBehaviour
                 bookInfo.m_nBookID = int.Parse(bookItem_Json["Id"].ToString());
                 bookInfo.m_strBookName = bookItem_Json["Name"].ToString();
                 bookInfo.m_strImageUrl = bookItem_Json["Imgurl"].ToString();
+                bookInfo.m_strPublisher = bookItem_Json["VendorName"].ToString();
                 bool buyStatus = bool.Parse(bookItem_Json["IsBuy"].ToString());
                 float price = float.Parse(bookItem_Json["Price"].ToString());
                 // A free book (price zero or below) counts as bought, so no buy button is shown.

@@ -190,7 +190,7 @@ public class CBookWidget : MonoBehaviour
             //生成视图
             CreateBooks(bookInfos);
             //重置视图高度
-            ChangeGridHeight(bookInfos.Count);
+            ChangeGridHeight(BookItems.Count);
         }
     }
     private void ResolverSearchKeys(JsonData json)
@@ -247,7 +247,7 @@ public class CBookWidget : MonoBehaviour
             //生成视图
             CreateBooks(bookInfos);
             //重置视图高度
-            ChangeGridHeight(bookInfos.Count);
+            ChangeGridHeight(BookItems.Count);
         }
     }
 
@@ -300,8 +300,8 @@ public class CBookWidget : MonoBehaviour
         m_GridSize.y = count % 4 > 0 ? m_GridSize.y + m_GridHorizontalHeigt : m_GridSize.y;
 
         m_rtGridPool.sizeDelta = m_GridSize;
-        // Adds a fixed 750 to the grid height for the rest of the page; the height comes only from
-        // this reply's count, not from every item loaded so far.
+        // Adds a fixed 750 to the grid height for the rest of the page; the count is every item
+        // loaded so far.
         float resHeight = m_GridSize.y + 750;
         EventManager.instance.getSyncListenEventManager.NotifyListenerHasChange<float>((int)EListenEventType.eEvent_ChangeCatalogGridHeight, resHeight);
     }

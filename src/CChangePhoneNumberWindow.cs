@@ -291,7 +291,7 @@ public class CChangePhoneNumberWindow : MonoBehaviour
 
         string strValidatePhone = json["data"].ToString();
         m_strTargetCode = strValidatePhone;
-        m_strCode = m_strTargetCode;
+        m_strCode = m_InputFieldCode.text;
 
         m_ncurrTime = m_nTime;
         CUserInfoManager.instance.m_UserInfo.m_strCode = m_strTargetCode;

@@ -28,7 +28,8 @@ public class NavContentWidget : MonoBehaviour
 
     void Awake()
     {
-
+        m_LScetionsPool = new ObjectPoolSystem.CObjectPoolManager<LSectionItem>();
+        m_LScetionsPool.InitUIPool(lsItem, 10, 25, m_rtGridPool.gameObject, "LSectionItem");
     }
 
     // Use this for initialization
@@ -147,7 +148,6 @@ public class NavContentWidget : MonoBehaviour
             // still gets a row.
             if (m_SectionInfos[i].m_LessonInfos.Count <= 0)
                 continue;
-            // m_LScetionsPool is never assigned in this class. Allocate needs it to be set first.
             LSectionItem temp = m_LScetionsPool.Allocate();
             temp.gameObject.SetActive(true);
             temp.transform.SetParent(m_Grid);

@@ -96,8 +96,8 @@ public class Physics_Assemble : MonoBehaviour {
         if (theFlame != null)
         {
             // State-change experiment: once the flame is lit, swap to the demonstration models,
-            // hide the part UI, start the timer and place the camera at WatchBeginPos aimed at
-            // WatchCenter.
+            // hide the part UI, start the timer and, the first time, place the camera at
+            // WatchBeginPos aimed at WatchCenter.
             if (theFlame.gameObject.activeInHierarchy &&GameObject.Find("物态变化"))
             {
                 Showing();
@@ -109,6 +109,7 @@ public class Physics_Assemble : MonoBehaviour {
                     theCamera.transform.localPosition = GameObject.Find("WatchBeginPos").transform.position;
                     theCamera.GetComponent<CameraControl>().SetWatchTagetObject(GameObject.Find("WatchCenter"));
                     theCamera.GetComponent<CameraControl>().ResetControl();
+                    resetCamera = true;
                 }
 
             }
@@ -132,6 +133,7 @@ public class Physics_Assemble : MonoBehaviour {
                         theCamera.transform.localPosition = GameObject.Find("WatchBeginPos").transform.position;
                         theCamera.GetComponent<CameraControl>().SetWatchTagetObject(GameObject.Find("WatchCenter"));
                         theCamera.GetComponent<CameraControl>().ResetControl();
+                        resetCamera = true;
                     }
                     t = 0;
                 }
@@ -247,6 +249,7 @@ public class Physics_Assemble : MonoBehaviour {
         condition = false;
         i = 0;
         t = 0;
+        resetCamera = false;
         Hiding();
         for (int i = 0; i < modlelist.Count; i++)
         {

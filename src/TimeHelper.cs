@@ -15,7 +15,7 @@ public class TimeHelper : MonoBehaviour
     /// 格林威治时间（Unix）的时间戳是格林威治时间1970年01月01日00时00分00秒起至现在的总秒数
     /// </summary>
     /// <returns></returns>
-    public static int GetTimeStamp(bool tenBits = true)
+    public static long GetTimeStamp(bool tenBits = true)
     {
         // The span runs from the Unix epoch in UTC to now. Convert.ToInt64 rounds to the nearest
         // whole unit, with halves going to the even number.
@@ -26,7 +26,7 @@ public class TimeHelper : MonoBehaviour
         else
             result = Convert.ToInt64(ts.TotalMilliseconds);
         
-        return (int)result;
+        return result;
     }
 
         /// <summary>

@@ -333,6 +333,8 @@ public class AccountTests : EngineTest
         Do("type CChangePhoneNumberWindow/m_InputFieldPhoneNumber 13811115555");
         Do("tap CChangePhoneNumberWindow/m_GetCode");
         Do("wait 0.3");
+        Do("tap CChangePhoneNumberWindow/m_btnSave");
+        Assert.Contains("验证码不能为空！", Do("screen"));
         Do("type CChangePhoneNumberWindow/m_InputFieldCode " + SmsCode("13811115555"));
         Do("tap CChangePhoneNumberWindow/m_btnSave");
         Until(() => GameObject.Find("CChangePhoneNumberWindow/m_SucceedWidget") != null);

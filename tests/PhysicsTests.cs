@@ -245,6 +245,9 @@ public class PhysicsTests : EngineTest
         Assert.True(On(a.theFlame) && On(a.showModle[0]) && !On(a.hideModle[0]) && !On(a.bujianUI));
         Assert.Equal(new Vector3(0, 5, -5), cam.transform.localPosition);
         Assert.Equal("00:06", timer.timerText[0].text);
+        cam.transform.localPosition = Vector3.back;
+        Run(0.1f);
+        Assert.Equal(Vector3.back, cam.transform.localPosition);
     }
 
     [Fact]
