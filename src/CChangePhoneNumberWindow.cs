@@ -106,7 +106,7 @@ public class CChangePhoneNumberWindow : MonoBehaviour
                                                     userInfo.m_strPCdoe,
                                                     userInfo.m_strCityCdoe,
                                                     userInfo.m_strDistrictCode,
-                                                    strSchoolID,
+                                                    strSchoolName,
                                                     userInfo.m_strFocusCateId,
                                                     userInfo.m_strClassName,
                                                     string.Empty,
