@@ -223,6 +223,12 @@ public class CChangePhoneNumberWindow : MonoBehaviour
             Debug.Log("注册提示---------------------->" + strMassage);
             m_isTruePhone = false;
             m_isCanGetCode = true;
+            // A get-code click that waited on this check is dropped, and its button freed.
+            if (m_GetCodeCallback != null)
+            {
+                m_GetCodeCallback = null;
+                m_GetCode.interactable = true;
+            }
             return;
         }
         m_isTruePhone = true;

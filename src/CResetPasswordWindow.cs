@@ -117,6 +117,7 @@ public class CResetPasswordWindow : MonoBehaviour
 
     void InputFieldNewPasswordValueChanged()
     {
+        isNewPw = false;
         if (m_NewPwTip.gameObject.activeSelf)
         {
             m_NewPwTip.gameObject.SetActive(false);
@@ -163,6 +164,7 @@ public class CResetPasswordWindow : MonoBehaviour
         {
             m_ComfirmPwTip.gameObject.SetActive(true);
             m_ComfirmPwTip.text = "密码长度为6~18的字母和数字的组合！";
+            isNewPw = false;
             return;
         }
         int result = m_strCFPW.CompareTo(m_strNewPW);

@@ -1,10 +1,13 @@
 /*
- * Copies an object by creating a new instance of its runtime type and recursively copying every
- * public and non-public instance field; an object met again in the graph gets its one copy.
+ * Copies an object by creating a new instance of its runtime type (an array is cloned, and a
+ * one-dimensional array's elements copied; a type with no parameterless constructor is made
+ * without one) and recursively copying every public and non-public instance field; an object met
+ * again in the graph gets its one copy.
  */
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,13 +18,17 @@ public static class CopyObjHelper
 {
     public static T DeepCopy<T>(T obj, Dictionary<object, object> copies = null)
     {
-        // Strings and value types end the recursion and are returned as they are.
-        if (obj is string || obj.GetType().IsValueType) return obj;
+        // Nulls, strings and value types end the recursion and are returned as they are.
+        if (obj == null || obj is string || obj.GetType().IsValueType) return obj;
         copies = copies ?? new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
         if (copies.TryGetValue(obj, out object copy)) return (T)copy;
 
-        object retval = Activator.CreateInstance(obj.GetType());
+        Type type = obj.GetType();
+        object retval = obj is Array array ? array.Clone()
+            : type.GetConstructor(Type.EmptyTypes) == null ? RuntimeHelpers.GetUninitializedObject(type) : Activator.CreateInstance(type);
         copies[obj] = retval;
+        if (retval is Array items && items.Rank == 1)
+            for (int i = 0; i < items.Length; i++) items.SetValue(DeepCopy(items.GetValue(i), copies), i);
         FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance |
           BindingFlags.Public);
         foreach (FieldInfo field in fields)

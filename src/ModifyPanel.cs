@@ -348,7 +348,7 @@ public class ModifyPanel : MonoBehaviour
         int result = int.Parse(jsonData["code"].ToString());
         if (result != 0)
         {
-            m_Info = CUserInfoManager.instance.m_UserInfo;
+            m_Info = Utils.DeepCopy(CUserInfoManager.instance.m_UserInfo);
             OpenTip("保存失败");
             return;
         }

@@ -98,8 +98,10 @@ public class OpenURL_H5 : MonoSingleton<OpenURL_H5>
         view_.OpenUrl(m_url);
 
 
-        // Handlers are added on every OpenUrl call, so repeated calls deliver each page event more
-        // than once; CloseUrl removes only one.
+        // Handlers are removed before they are added, so repeated calls deliver each page event
+        // once and CloseUrl removes them.
+        view_.OnPageFinished -= OnPageFinished;
+        view_.OnMessageReceived -= _webView_OnMessageReceived;
         view_.OnPageFinished += OnPageFinished;
         view_.OnMessageReceived += _webView_OnMessageReceived;
     }

@@ -415,7 +415,7 @@ public class RegisterOne : MonoBehaviour
 		isAuthCodePass    = false;
 		isPassword        = false;
         isConPassword     = false;
-		isAgree           = false;
+		isAgree           = agreeToggle.isOn;
 
 		m_JobDropdown.m_JobName = string.Empty;
 		m_JobDropdown.m_lbNameText.text = "请选择您的职业";

@@ -482,7 +482,7 @@ public class RegisterTwo : MonoBehaviour
             Debug.Log("职业ID:" + StrJobID);
             strProvinceCode = m_ProvinceDropdown.m_ProvinceCode;
             strCityCode = m_CityDropdown.m_CityCode;
-            strSchoolName = m_SearchSchool.m_strSchoolID;
+            strSchoolName = m_SearchSchool.m_strSchoolName;
             string schoolID = m_SearchSchool.m_strSchoolID;
             // Drops the trailing comma, so "51,60," becomes "51,60"; an empty list stays empty, so
             // Substring never gets a length of -1.

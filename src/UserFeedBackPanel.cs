@@ -27,7 +27,7 @@ public class UserFeedBackPanel : MonoBehaviour
 
     private void SubmitFeedBack()
     {
-        Singleton<PostMgr>.GetInst().GetNewsComment("0",inputFieldFeedBack.text,"00000000", ResolverJson);
+        Singleton<PostMgr>.GetInst().GetNewsComment("0",inputFieldFeedBack.text,inputFieldContactWay.text, ResolverJson);
     }
 
     private void SetTip(string str)

@@ -122,6 +122,13 @@ public class AccountTests : EngineTest
         Do("wait 1");
         Do("type CResetPasswordWindow/m_InputFieldNewPassword abc67890");
         Do("type CResetPasswordWindow/m_InputFieldComfirmPassword abc67890");
+        // A new password changed after it was confirmed is not sent until it is confirmed again.
+        Do("type CResetPasswordWindow/m_InputFieldNewPassword abc11111");
+        Do("tap CResetPasswordWindow/m_btnSave");
+        Do("wait 1");
+        Assert.NotEqual(0, Login("13800000000", "abc11111"));
+        Do("type CResetPasswordWindow/m_InputFieldNewPassword abc67890");
+        Do("type CResetPasswordWindow/m_InputFieldComfirmPassword abc67890");
         Do("tap CResetPasswordWindow/m_btnSave");
         Do("wait 1");
 
@@ -330,6 +337,11 @@ public class AccountTests : EngineTest
     {
         OpenUserCentre();
         Do("tap CUserInfoCenterWidget/m_UserInfoWidget/m_btnChangePhoneNum");
+        // A get-code click that waits on a phone check that fails frees its button and sends nothing.
+        Assert.True(UnityEngine.EventSystems.PointerInput.Type(GameObject.Find("CChangePhoneNumberWindow/m_InputFieldPhoneNumber").GetComponent<InputField>(), "13800000000"));
+        Assert.True(UnityEngine.EventSystems.PointerInput.Tap(GameObject.Find("CChangePhoneNumberWindow/m_GetCode")));
+        Do("wait 0.3");
+        Assert.True(GameObject.Find("CChangePhoneNumberWindow/m_GetCode").GetComponent<Button>().interactable);
         Do("type CChangePhoneNumberWindow/m_InputFieldPhoneNumber 13811115555");
         Do("tap CChangePhoneNumberWindow/m_GetCode");
         Do("wait 0.3");
@@ -342,6 +354,7 @@ public class AccountTests : EngineTest
         Assert.Contains("m_lbPhoneNumber: Text \"138******55\"", Do("screen"));
         Assert.Equal("13811115555", Call(cb => Singleton<PostMgr>.GetInst().GetUserInfo(cb))["data"]["Phone"].ToString());
         Assert.Equal(0, Login("13811115555", "123456"));
+        Assert.DoesNotContain("SMS to 13800000000", console.ToString());
     }
 
     [Fact]

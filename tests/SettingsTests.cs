@@ -103,6 +103,8 @@ public class SettingsTests : EngineTest
         Do("send UIMgr PushPanel UserFeedBackPanel");
         Do("tap UserFeedBackPanel/btnSubmit");
         Assert.Contains("反馈内容不能为空", Do("screen"));
+        Do("tap UserFeedBackPanel/inputFieldContactWay/Text");
+        CustomInput.Submit("13900000000");
         Do("tap UserFeedBackPanel/inputFieldFeedBack/Text");
         CustomInput.Submit("页面加载慢");
         Do("tap UserFeedBackPanel/btnSubmit");
@@ -114,7 +116,7 @@ public class SettingsTests : EngineTest
         Assert.DoesNotContain("FeedBackTipsWidget", Do("screen"));
         string log = console.ToString();
         Assert.Contains("(0): 希望增加更多实验", log);
-        Assert.Contains("(0): 页面加载慢", log);
+        Assert.Contains("(0): 页面加载慢, contact 13900000000", log);
         Assert.Contains("(trial): 很好用", log);
     }
 
@@ -203,6 +205,15 @@ public class SettingsTests : EngineTest
         Type("UPDATE_NAME/inputName", "王小明");
         Do("tap AccountPanel/modifyPanel/btnSave");
         Assert.Equal("修改成功", tip.text);
+        // A refused save keeps the user's info as it was, through the next edit too.
+        string token = CUserInfoManager.instance.m_UserInfo.m_Token;
+        CUserInfoManager.instance.m_UserInfo.m_Token = "";
+        Type("UPDATE_NAME/inputName", "李四");
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        Assert.Equal("保存失败", tip.text);
+        Type("UPDATE_NAME/inputName", "张三");
+        Do("tap AccountPanel/modifyPanel/btnSave");
+        CUserInfoManager.instance.m_UserInfo.m_Token = token;
         Do("tap AccountPanel/modifyPanel/btnBack");
         Assert.Equal("王小明", GameObject.Find("AccountPanel/textName").GetComponent<Text>().text);
 

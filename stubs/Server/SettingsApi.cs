@@ -45,7 +45,7 @@ namespace ReaderServer
             if (content.Trim().Length == 0)
                 return Reply.Fail(1, "反馈内容不能为空");
             Feedbacks.Add(new Feedback { UserId = userId, Type = type, Content = content, Contact = contact, Time = DateTime.Now });
-            Console.WriteLine("[feedback] user " + userId + " (" + type + "): " + content);
+            Console.WriteLine("[feedback] user " + userId + " (" + type + "): " + content + (contact.Length > 0 ? ", contact " + contact : ""));
             return Reply.Ok(true, "提交成功");
         }
     }
